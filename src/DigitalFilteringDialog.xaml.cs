@@ -1,0 +1,168 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace CALVOZO
+{
+    /// <summary>
+    /// DigitalFilteringDialog.xaml 的交互逻辑
+    /// </summary>
+    public partial class DigitalFilteringDialog : Window
+    {
+        /// <summary>
+        /// Starts true so that closing the window by any route other than OK reports a cancel.
+        /// </summary>
+        private bool m_bIsCancel = true;
+        private float m_fLow = 20.0f;
+        private float m_fHigh = 1.0f;
+
+        public DigitalFilteringDialog()
+        {
+            InitializeComponent();
+        }
+
+        public bool BIsCancel
+        {
+            get { return m_bIsCancel; }
+            set { m_bIsCancel = value; }
+        }
+        public float FLow
+        {
+            get { return m_fLow; }
+            set { m_fLow = value; }
+        }
+        public float FHigh
+        {
+            get { return m_fHigh; }
+            set { m_fHigh = value; }
+        }
+
+        /// <summary>
+        /// Loads the dialog with the caller's values; the low value shows two decimals and the high
+        /// none, e.g. 20 and 1.4 display as "20.00" and "1".
+        /// </summary>
+        public void SetValue(float low, float high, bool blow, bool bhigh)
+        {
+            LowFilter.Text = low.ToString("f2");  // "%.2f"
+            HighFilter.Text = high.ToString("f0"); // "%.0f"
+            cbk_Low.IsChecked = blow;
+            cbk_High.IsChecked = bhigh;
+
+            // Kept so a rejected OK can restore these values into the boxes.
+            m_fLow = low;
+            m_fHigh = high;
+        }
+
+        private void OK_Click(object sender, RoutedEventArgs e)
+        {
+            bool bFilterHighError = false;  //检查高截止滤波,输入值得出错判断。
+            bool bFilterError = false;    //检查低截止频率和高截止滤波,输入值得出错判断。
+            float fShumlia = 0.0f;
+            float fShumlia2 = 0.0f;
+            //检查输入值得正确性
+
+            //高滤波
+            try
+            {
+                fShumlia2 = Convert.ToSingle(HighFilter.Text);
+                // High cutoff must lie within 0.01 to 20; the 0.0099995 bound lets a value that
+                // rounds to 0.01 pass.
+                if (fShumlia2 < 0.0099995 || fShumlia2 > 20.0)
+                {
+                    bFilterHighError = true;
+                }
+            }
+            catch (System.FormatException)
+            {
+                // An unparsable high value sets the general error flag; fShumlia2 then stays 0 for
+                // the low check.
+                bFilterError = true;
+            }
+
+
+            //低截止滤波
+            try
+            {
+                fShumlia = Convert.ToSingle(LowFilter.Text);
+                // Low must not be below high, e.g. high 5 with low 3 is rejected.
+                if (fShumlia < fShumlia2)
+                {
+                    bFilterError = true;
+                }
+            }
+            catch (System.FormatException)
+            {
+                bFilterError = true;
+            }
+
+            //弹出提示信息
+            if (bFilterError || bFilterHighError)
+            {
+                MainWindow main = Application.Current.MainWindow as MainWindow;
+                string msg = "输入\"滤波\"数据错误";
+                MessageBox.Show(main, msg, null, MessageBoxButton.OK, MessageBoxImage.Error);
+                // Resets both boxes to the last stored values; these were already overwritten by
+                // OnEnChangeEditHf whenever both boxes parsed.
+                this.LowFilter.Text = this.m_fLow.ToString();
+                this.HighFilter.Text = this.m_fHigh.ToString();
+                return;
+            }
+
+            m_fLow = fShumlia;
+            m_fHigh = fShumlia2;
+
+            // Cleared only after both values pass, so callers read FLow and FHigh only when
+            // BIsCancel is false.
+            m_bIsCancel = false;
+
+            Close();
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            m_bIsCancel = true;
+            Close();
+        }
+
+        //响应enter and esc键
+        private void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                OK_Click(null, null);
+            }
+            if (e.Key == Key.Escape)
+            {
+                Cancel_Click(null, null);
+            }
+        }
+
+        private void OnEnChangeEditHf(object sender, TextChangedEventArgs e)
+        {
+            // TextChanged fires while InitializeComponent sets the XAML defaults, before the other
+            // box exists.
+            if (this.HighFilter == null || this.LowFilter == null)
+                return;
+            float fHigh;
+            float fLow;
+            if (!float.TryParse(this.HighFilter.Text, out fHigh) || !float.TryParse(this.LowFilter.Text, out fLow))
+                return;
+            this.m_fHigh = fHigh;
+            this.m_fLow = fLow;
+
+            // Title shows a warning instead of blocking; OK_Click still enforces the same limits.
+            if (this.m_fHigh > 20.0f || this.m_fHigh < 0.0099995f)
+            {
+                this.Title = Application.Current.FindResource("DF_RangeReminder").ToString();
+                return;
+            }
+            if (this.m_fHigh > this.m_fLow)
+            {
+                this.Title = Application.Current.FindResource("DF_FilterMessage").ToString();
+                return;
+            }
+            this.Title = Application.Current.FindResource("DF_DigitalFiltering").ToString();
+        }
+    }
+}
