@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using IxremexPrjFile20130129;
-using IXREMEXModel;
 
 namespace CALVOZO
 {

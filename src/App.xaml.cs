@@ -163,6 +163,8 @@ namespace CALVOZO
         public static int VOLTAGE_RANGE = 4095;
         public static int VOLTAGE_LOWBOUND = -2048;
         public static int VOLTAGE_LOGICAL_MIDDLE = 2048;
+        // 采集通道位数(12位 AD), 1 << (CAD_CHANNAL - 1) 即 VOLTAGE_LOGICAL_MIDDLE
+        public const int CAD_CHANNAL = 12;
         public static float A_ADJUST = 0.8702f;
         public static double A0_CONST = 2.5e-05;
         public static float Vdifferencevalue = 0.8f;

@@ -302,7 +302,7 @@ namespace CALVOZO
         /// <param name="len"></param>
         /// <param name="cycle"></param>
         /// <param name="freq"></param>
-        private static void LowpassFilter(float[] d1, float[] d2, int len, float cycle, float freq)
+        public static void LowpassFilter(float[] d1, float[] d2, int len, float cycle, float freq)
         {
             // The input is copied first so d1 and d2 may be the same array, as CalFrequence passes
             // them.
@@ -356,6 +356,117 @@ namespace CALVOZO
                 d = e;
                 e = c;
                 d2[i] = VBint(tmpD[i]);
+            }
+        }
+
+        /// <summary>
+        /// 过滤器操作————HighpassFilter, 与 LowpassFilter 相同的二阶巴特沃斯双线性变换, cycle 与 freq 的单位约定也相同
+        /// </summary>
+        public static void HighpassFilter(float[] d1, float[] d2, int len, float cycle, float freq)
+        {
+            // The input is copied first so d1 and d2 may be the same array.
+            float[] src = new float[len];
+            float[] tmpD = new float[len];
+            for (int i = 0; i < len; i++)
+            {
+                src[i] = d1[i];
+                d2[i] = d1[i];
+            }
+            if (cycle == 0 || len < 2)
+                return;
+
+            float ct = 1.0f / cycle;
+            double fs = pi * freq;
+            float x1 = (float)(ct * ct + fs * fs + sqrt2 * fs * ct);
+            float a1 = (float)(2.0f * ct * ct - 2.0 * fs * fs) / x1;
+            float a2 = (float)(ct * ct + fs * fs - sqrt2 * fs * ct) / x1;
+            float b3 = ct * ct / x1;
+
+            // A constant level settles to zero, so the first two outputs start there.
+            d2[0] = 0;
+            d2[1] = 0;
+            for (int i = 2; i < len; i++)
+            {
+                tmpD[i] = -a2 * tmpD[i - 2] + a1 * tmpD[i - 1] + b3 * (src[i] - 2.0f * src[i - 1] + src[i - 2]);
+                d2[i] = VBint(tmpD[i]);
+            }
+        }
+
+        /// <summary>
+        /// 最小二乘法直线拟合 data[start..end] (横坐标为下标), 返回斜率
+        /// </summary>
+        public static float MinSqrMethod_Sng(float[] data, int start, int end, float a1, float a2)
+        {
+            int n = end - start + 1;
+            double sumX = 0, sumY = 0, sumXY = 0, sumXX = 0;
+            for (int i = start; i <= end; i++)
+            {
+                sumX += i;
+                sumY += data[i];
+                sumXY += i * (double)data[i];
+                sumXX += (double)i * i;
+            }
+            a1 = (float)((n * sumXY - sumX * sumY) / COMPARE_ZERO((float)(n * sumXX - sumX * sumX)));
+            a2 = (float)((sumY - a1 * sumX) / COMPARE_ZERO(n));
+            return a1;
+        }
+
+        /// <summary>
+        /// 作除数时防止为零: 绝对值过小时返回同号的最小值
+        /// </summary>
+        public static float COMPARE_ZERO(float x)
+        {
+            const float MinDivisor = 1e-6f;
+            if (Math.Abs(x) < MinDivisor)
+            {
+                return x < 0 ? -MinDivisor : MinDivisor;
+            }
+            return x;
+        }
+
+        /// <summary>
+        /// 求前 length 个数据的最大绝对值
+        /// </summary>
+        public static float GetAbsMaxValue(float[] data, int length)
+        {
+            float max = 0;
+            for (int i = 0; i < length && i < data.Length; i++)
+            {
+                if (Math.Abs(data[i]) > max)
+                {
+                    max = Math.Abs(data[i]);
+                }
+            }
+            return max;
+        }
+
+        /// <summary>
+        /// 幅度谱: 将 input 的前 n 个数据补零到 2 的幂次做 FFT, output[k] 为第 k 个频点 (k/(n·采样间隔)) 的幅值, 共 m 个;
+        /// input 与 output 可为同一数组
+        /// </summary>
+        public static void Getspectrum(float[] input, int n, ref float[] output, int m)
+        {
+            int power = 0;
+            while ((1 << power) < n)
+            {
+                power++;
+            }
+            int size = 1 << power;
+            float[] xr = new float[size];
+            float[] xi = new float[size];
+            for (int i = 0; i < n; i++)
+            {
+                xr[i] = input[i];
+            }
+            CallDatFFT(xr, xi, power, 1);
+            if (output == null || output.Length < m)
+            {
+                output = new float[m];
+            }
+            for (int k = 0; k < m; k++)
+            {
+                int bin = (int)((long)k * size / n) % size;
+                output[k] = (float)(Math.Sqrt(xr[bin] * xr[bin] + xi[bin] * xi[bin]) * 2 / n);
             }
         }
 

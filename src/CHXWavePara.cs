@@ -1582,35 +1582,35 @@ namespace CALVOZO
             for (int j = 0; j < Vboffset; ++j)
                 tmpaa[j] = tmpbb[j];
 
-            adat1 = MyAlgorithm.MinSqrMethod_Sng(tmpaa, 0, Vboffset - 1, adat1, adat2);
+            adat1 = CAlgorithm.MinSqrMethod_Sng(tmpaa, 0, Vboffset - 1, adat1, adat2);
             int Veboffset = (Vboffset << 2);
             lena = new float[datlen + Veboffset];
 
             if (n1 - Veboffset * adat1 > ((1 << (App.CAD_CHANNAL - 1)) - 1))
             {
-                adat1 = (n1 - ((1 << (App.CAD_CHANNAL - 1)) - 1)) / MyAlgorithm.COMPARE_ZERO(Veboffset);
+                adat1 = (n1 - ((1 << (App.CAD_CHANNAL - 1)) - 1)) / CAlgorithm.COMPARE_ZERO(Veboffset);
             }
             else if (n1 - Veboffset * adat1 < -(1 << (App.CAD_CHANNAL - 1)))
             {
-                adat1 = (n1 + (1 << (App.CAD_CHANNAL - 1))) / MyAlgorithm.COMPARE_ZERO(Veboffset);
+                adat1 = (n1 + (1 << (App.CAD_CHANNAL - 1))) / CAlgorithm.COMPARE_ZERO(Veboffset);
             }
-            n1 = MyAlgorithm.VBint(tmpbb[0]);
+            n1 = CAlgorithm.VBint(tmpbb[0]);
 
             // The prefix extends the first sample backward along slope adat1, fitted over the
             // first Vboffset samples.
             for (int j = 0; j < Veboffset; ++j)
-                lena[j] = (int)(MyAlgorithm.VBint(n1 - (Veboffset - j) * adat1));
+                lena[j] = (int)(CAlgorithm.VBint(n1 - (Veboffset - j) * adat1));
 
             for (int m = 0; m < datlen; ++m)
                 lena[m + Veboffset] = tmpbb[m];
 
             if (bLowPass)
             {
-                MyAlgorithm.LowpassFilter(lena, lena, datlen + Veboffset, tmpST, m_nLowPass);
+                CAlgorithm.LowpassFilter(lena, lena, datlen + Veboffset, tmpST, m_nLowPass);
             }
             if (bHighPass)
             {
-                MyAlgorithm.HighpassFilter(lena, lena, datlen + Veboffset, tmpST, m_nHighPass);
+                CAlgorithm.HighpassFilter(lena, lena, datlen + Veboffset, tmpST, m_nHighPass);
             }
             // Only the lower bound is clamped before the offset is added back.
             for (int Vmvi = 0; Vmvi < datlen; ++Vmvi)
@@ -1671,11 +1671,11 @@ namespace CALVOZO
             }
             if (bLowFilter)
             {
-                MyAlgorithm.LowpassFilter(tempWaveData, tempData, waveDataNumber * 2, samplingInterval, m_nLowPass);
+                CAlgorithm.LowpassFilter(tempWaveData, tempData, waveDataNumber * 2, samplingInterval, m_nLowPass);
             }
             else
             {
-                MyAlgorithm.HighpassFilter(tempWaveData, tempData, waveDataNumber * 2, samplingInterval, m_nHighPass);
+                CAlgorithm.HighpassFilter(tempWaveData, tempData, waveDataNumber * 2, samplingInterval, m_nHighPass);
             }
             for (i = (int)(waveDataNumber * 0.5); i < waveDataNumber * 3 / 2; i++)
             {

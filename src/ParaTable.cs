@@ -1,8 +1,6 @@
 using Aspose.Words;
-using CALVOZO.CrcMsg;
 using System.Windows;
 using Aspose.Words.Tables;
-using CALVOZO.WaveAnalyzer;
 
 namespace CALVOZO
 {

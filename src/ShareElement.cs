@@ -292,7 +292,7 @@ namespace CALVOZO
                 __totalBytes = __totalBytes < 4 ? 4 : __totalBytes;  // 至少为1*Int32的长度，因为下面的__value变量有Int32那么长.
                 var __value = new byte[__totalBytes];
 
-                MyBitConvert.Int32InBytes(_len, __value, 0);
+                BitConverterHelper.WriteBytes(_len, __value, 0);
                 fs.Write(__value, 0, 4);
                 System.Text.Encoding.Unicode.GetBytes(__str, 0, _len, __value, 0);
                 fs.Write(__value, 0, _len);

@@ -614,7 +614,7 @@ namespace CALVOZO
                     {
                         array[i] = arrayAnaParamData[i].Famplitude;
                     }
-                    _FmaxY = MyAlgorithm.GetAbsMaxValue(array, _I32SamplingLength) / ZOOM;
+                    _FmaxY = CAlgorithm.GetAbsMaxValue(array, _I32SamplingLength) / ZOOM;
                 }
                 // A result exactly equal to short.MaxValue is treated as no usable peak. That
                 // sends it to the fallback below, where the Y scale is zeroed and DrawWave draws

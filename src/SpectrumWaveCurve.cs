@@ -171,7 +171,7 @@ namespace CALVOZO
                 }
                 // The amplitudes are replaced in place by their spectrum, using the same array as
                 // input and output with the same length.
-                MyAlgorithm.Getspectrum(FAYData, nLen, ref FAYData, nLen);
+                CAlgorithm.Getspectrum(FAYData, nLen, ref FAYData, nLen);
             }
         }
 
@@ -249,7 +249,7 @@ namespace CALVOZO
             {
                         // float.MaxValue returned from GetAbsMaxValue is taken as "no maximum" and
                         // mapped to zero.
-                        _FmaxY = MyAlgorithm.GetAbsMaxValue(FAYData, _Int32SampleNumber);
+                        _FmaxY = CAlgorithm.GetAbsMaxValue(FAYData, _Int32SampleNumber);
 
                         if (_FmaxY == float.MaxValue)
                             _FmaxY = 0;
@@ -298,7 +298,7 @@ namespace CALVOZO
                 _LFpixelRadioX = 1;
             }
 
-            _SpectrumMaxY = MyAlgorithm.GetAbsMaxValue(FAYData, _Int32SampleNumber);
+            _SpectrumMaxY = CAlgorithm.GetAbsMaxValue(FAYData, _Int32SampleNumber);
             // This is the frequency at the right end of the axis: 1e6 / interval / (2*Pinhua).
             // With an interval of 1 that is 62500, which shows in kHz.
             _SpectrumMaxX = 1000000.0f / _FSampleInterval / (2 * _Int32Pinhua);
@@ -345,7 +345,7 @@ namespace CALVOZO
                 {
                     FAYData[i] = arrayAnaParamData[i].Famplitude;
                 }
-                MyAlgorithm.Getspectrum(FAYData, nLen, ref FAYData, nLen);
+                CAlgorithm.Getspectrum(FAYData, nLen, ref FAYData, nLen);
             }
         }
 
