@@ -328,8 +328,9 @@ namespace CALVOZO
             float d, e, c;
 
             // Second-order Butterworth low-pass built by the bilinear transform. ct is the
-            // sampling rate and fs = π × cutoff.
-            ct = 1.0f / cycle;
+            // sampling rate in Hz (cycle is the sampling interval in µs, as every caller passes it)
+            // and fs = π × cutoff in Hz.
+            ct = 1000000.0f / cycle;
             fs = pi * freq;
 
             x1 = (float)(ct * ct + fs * fs + sqrt2 * fs * ct) * 1.0f;
@@ -360,7 +361,7 @@ namespace CALVOZO
         }
 
         /// <summary>
-        /// 过滤器操作————HighpassFilter, 与 LowpassFilter 相同的二阶巴特沃斯双线性变换, cycle 与 freq 的单位约定也相同
+        /// 过滤器操作————HighpassFilter, 与 LowpassFilter 相同的二阶巴特沃斯双线性变换 (cycle 为采样间隔 µs, freq 为截止频率 Hz)
         /// </summary>
         public static void HighpassFilter(float[] d1, float[] d2, int len, float cycle, float freq)
         {
@@ -375,7 +376,7 @@ namespace CALVOZO
             if (cycle == 0 || len < 2)
                 return;
 
-            float ct = 1.0f / cycle;
+            float ct = 1000000.0f / cycle;
             double fs = pi * freq;
             float x1 = (float)(ct * ct + fs * fs + sqrt2 * fs * ct);
             float a1 = (float)(2.0f * ct * ct - 2.0 * fs * fs) / x1;

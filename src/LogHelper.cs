@@ -3,6 +3,8 @@ using System.Linq;
 using log4net;
 using System.IO;
 
+[assembly: log4net.Config.XmlConfigurator(ConfigFile = "log4net.config", Watch = true)]
+
 namespace CALVOZO
 {
     /// <summary>

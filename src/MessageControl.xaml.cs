@@ -6,12 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using CALVOZO;
-using CALVOZO.Common;
-using CALVOZO.Engine;
-using CALVOZO.Forms;
-using CALVOZO.Helper;
-using CALVOZO.Models;
-using CALVOZO.ViewModels;
 
 namespace CALVOZO
 {
@@ -668,7 +662,7 @@ namespace CALVOZO
                 string strDesignStrength = App.CHXWaveParaMsg.CurrentFileMode.DesignStrength;
                 if (strOldDesignStrength != strDesignStrength)
                 {
-                    (Application.Current.MainWindow as MainWindow).SaveRedoHistoryItem(WaveOperationType.ChangeMessage, App.CHXWaveParaMsg.Int32CurrentSelectPart, -1, -1, bIsOperatorFlag, strDesignStrength, MessageType.MT_DesignStrength, MessageType.NULL);
+                    (Application.Current.MainWindow as MainWindow).SaveRedoHistoryItem(WaveOperationType.ChangeMessage, App.CHXWaveParaMsg.Int32CurrentSelectPart, -1, -1, bIsOperatorFlag, strOldDesignStrength, strDesignStrength, MessageType.MT_DesignStrength);
                 }
             }
         }
