@@ -924,6 +924,10 @@ namespace CALVOZO
             m_lstCAppFileMode.Add(cchxAppFileMode);
 
             ComponentPart cchxComponentPart = new ComponentPart();
+            if (cAppFile.CHXOpenFileType == OpenFileType.ACHX)
+            {
+                cchxComponentPart.SetValue(cAppFile.CCHXAnalyseResult);
+            }
             cchxComponentPart.SetValue(cAppFile.CCHXFile);
             m_lstComponentPart.Add(cchxComponentPart);
 

@@ -465,9 +465,8 @@ namespace CALVOZO
             CAppFileMode appFileMode = new CAppFileMode();
             ComponentPart componentPartPara = new ComponentPart();
             // The plain file values are set first. For ACHX files the analysis result is then
-            // applied on top of them.
+            // applied on top of them; the part takes its zero time before its points are built.
             appFileMode.SetValue(appFileAnalyse.CCHXFile);
-            componentPartPara.SetValue(appFileAnalyse.CCHXFile);
 
             //CHX分析结果合并
             if (appFileAnalyse.CHXOpenFileType == OpenFileType.ACHX)
@@ -475,6 +474,7 @@ namespace CALVOZO
                 appFileMode.SetValue(appFileAnalyse.CCHXAnalyseResult);
                 componentPartPara.SetValue(appFileAnalyse.CCHXAnalyseResult);
             }
+            componentPartPara.SetValue(appFileAnalyse.CCHXFile);
 
             strFilrName += string.Format(" [{0}]", componentPartPara.ComponentPartName);
 
