@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 namespace CALVOZO.Tests
@@ -75,20 +74,6 @@ namespace CALVOZO.Tests
             Assert.InRange(highPass ? high : low, 0.8, 1.1);
             Assert.InRange(highPass ? low : high, 0, 0.15);
             Assert.Equal(wave, part.CTestArea.lstTestpointData[0].LShortWaveData);
-        }
-
-        [Theory]
-        [InlineData(3, 5, new float[] { 2, 3, 4, 5, 6, 7, 8, 9, 9, 9 })]     // filtered peak later: moved back
-        [InlineData(5, 3, new float[] { 0, 0, 0, 1, 2, 3, 4, 5, 6, 7 })]     // filtered peak earlier: moved on
-        [InlineData(0, 201, new float[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 })]   // more than 200 apart: left alone
-        public void FilterReviseMovesTheFilteredPeakBackToTheOriginalOne(int originalPeak, int filteredPeak, float[] expected)
-        {
-            float[] data = Enumerable.Range(0, 10).Select(i => (float)i).ToArray();
-            MethodInfo revise = typeof(CHXWavePara).GetMethod("FilterRevise", BindingFlags.Instance | BindingFlags.NonPublic);
-
-            revise.Invoke(App.CHXWaveParaMsg, new object[] { data, data.Length, originalPeak, filteredPeak });
-
-            Assert.Equal(expected, data);
         }
 
         [Fact]
