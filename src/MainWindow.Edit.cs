@@ -374,13 +374,15 @@ namespace CALVOZO
             this.m_AmendmentDialog.SetValue(componentPart.FVoiceTimeCorrection, componentPart.CTestArea.TestPointinterVal);
             this.m_AmendmentDialog.ShowDialog();
 
+            // 预览过的值先恢复, 确定时只按最后选择的当前/全部构件应用
+            if (this.m_AmendmentDialog.BIsPreview)
+            {
+                this.SettingZeroVoiceTime(this.m_LstAmendmentBackup, true);
+            }
+
             if (!this.m_AmendmentDialog.BIsCancel)
             {
                 this.ApplyZeroVoiceTime(this.m_AmendmentDialog.ZeroVoiceTime, this.m_AmendmentDialog.I32StationSpacing, true);
-            }
-            else if (this.m_AmendmentDialog.BIsPreview)
-            {
-                this.SettingZeroVoiceTime(this.m_LstAmendmentBackup, true);
             }
 
             this.m_AmendmentDialog = null;

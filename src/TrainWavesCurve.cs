@@ -441,7 +441,7 @@ namespace CALVOZO
         }
 
         /// <summary>
-        /// 由设置的颜色("#AARRGGBB")、线型序号(DashStyle顺序)、线宽序号(序号+1像素)生成画笔
+        /// 由设置的颜色("#AARRGGBB")、线型序号(DashStyle顺序)、线宽序号(1.0、1.5 … 3.0 像素, 同打印设置的线宽列表)生成画笔
         /// </summary>
         private static Pen CreatePen(string color, int lineStyle, int lineThickness)
         {
@@ -459,7 +459,7 @@ namespace CALVOZO
                 {
                 }
             }
-            Pen pen = new Pen(c, Math.Max(0, lineThickness) + 1);
+            Pen pen = new Pen(c, 1 + Math.Max(0, lineThickness) * 0.5f);
             pen.DashStyle = lineStyle >= (int)DashStyle.Solid && lineStyle <= (int)DashStyle.DashDotDot
                 ? (DashStyle)lineStyle : DashStyle.Solid;
             return pen;
