@@ -52,9 +52,11 @@ namespace CALVOZO
     /// </summary>
     public class Float2String2 : IValueConverter
     {
+        protected int m_iDecimal = 2;
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ShareElement.ToString((float)value, 2);
+            return ShareElement.ToString((float)value, m_iDecimal);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -67,17 +69,11 @@ namespace CALVOZO
     /// <summary>
     /// float ⇄ 三位小数字符串
     /// </summary>
-    public class Float2String3 : IValueConverter
+    public class Float2String3 : Float2String2
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        public Float2String3()
         {
-            return ShareElement.ToString((float)value, 3);
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            float result;
-            return float.TryParse(value as string, out result) ? (object)result : DependencyProperty.UnsetValue;
+            m_iDecimal = 3;
         }
     }
 
@@ -86,30 +82,27 @@ namespace CALVOZO
     /// </summary>
     public class ZeroToTrueConverter : IValueConverter
     {
+        protected int m_iTrueValue = 0;
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (int)value == 0;
+            return (int)value == m_iTrueValue;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return true.Equals(value) ? (object)0 : Binding.DoNothing;
+            return true.Equals(value) ? (object)m_iTrueValue : Binding.DoNothing;
         }
     }
 
     /// <summary>
     /// 1 ⇄ 单选框选中; 未选中不回写
     /// </summary>
-    public class OneToTrueConverter : IValueConverter
+    public class OneToTrueConverter : ZeroToTrueConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        public OneToTrueConverter()
         {
-            return (int)value == 1;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return true.Equals(value) ? (object)1 : Binding.DoNothing;
+            m_iTrueValue = 1;
         }
     }
 
