@@ -342,10 +342,10 @@ namespace CALVOZO
                         //如果是*.CHX检测文件，换保存名称
                         //针对同一文件来说，多次重复保存，保存后不会重新打开，打开的始终是检测文件，保存名称仍需加上JG
                         {
-                            // A name already containing CHXJG is overwritten in place. Any other
+                            // A name already containing CHXJG, in any case, is overwritten in place. Any other
                             // name gets the JG suffix, so repeated saves of a raw file always
                             // target the result name.
-                            if (!fileName.Contains("CHXJG"))
+                            if (fileName.IndexOf("CHXJG", System.StringComparison.OrdinalIgnoreCase) < 0)
                             {
                                 //删除旧文件
                                 if ((new System.IO.FileInfo(fileName)).Exists == true)

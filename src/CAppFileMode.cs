@@ -223,7 +223,7 @@ namespace CALVOZO
             // Convert.ToDateTime throws a FormatException on a save date it cannot parse; a null
             // string gives DateTime.MinValue, and subtracting 30 days from that throws
             // ArgumentOutOfRangeException.
-            m_FillingDate = Convert.ToDateTime(m_FileRetentionTime).AddDays(-30).ToString();
+            m_FillingDate = Convert.ToDateTime(m_FileRetentionTime).AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss");
             m_UsageConventions = UsageSpecificationHelper.GetUsageConventionsId(m_CHXFile.StrUsageSpecification);
             m_SamplingInterval = m_CHXFile.FSamplingInterval;
             m_SamplingLength = m_CHXFile.I32SamplingLength;

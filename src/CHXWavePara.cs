@@ -345,7 +345,7 @@ namespace CALVOZO
 
         /// <summary>
         /// Train-wave row height is 25 × 2^n, so n = 2 gives 100. Total height is 28 plus the row
-        /// height times the point count of part 0. It is never less than the visible form height.
+        /// height times the point count of the current part. It is never less than the visible form height.
         /// </summary>
         public int I32WaveExtendTimes
         {
@@ -359,7 +359,7 @@ namespace CALVOZO
                     25f * (float)Math.Pow(2, _I32WaveExtendTimes);
                 double tmpHeight = 28 +
                     mainWindow.dataFormView.trainWavesCurve.CellHeight *
-                    LstComponentPart[0].CTestArea.lstTestpointData.Count;
+                    CurrentComponentPart.CTestArea.lstTestpointData.Count;
                 if (tmpHeight < mainWindow.dataFormView.TestPointDataForm.ActualHeight)
                 {
                     tmpHeight = mainWindow.dataFormView.TestPointDataForm.ActualHeight;
@@ -1871,7 +1871,7 @@ namespace CALVOZO
                             TestPoint currTestPoint = tmpComponentPart.CTestArea.lstTestpointData[n];
                             // A non-zero ICurrentTestPoint exports every point; zero exports only
                             // the selected point.
-                            if (currenttestpoint!=0|| n== App.CHXWaveParaMsg.Int32CurrentSelectTestPoint)
+                            if (currenttestpoint!=0|| currTestPoint.ParaIndex== App.CHXWaveParaMsg.Int32CurrentSelectTestPoint)
                             {
                                 //单通道伤波图
                                 try

@@ -233,6 +233,7 @@ namespace CALVOZO
             this.m_CHXWavePara = cHXWaveParaMsg;
             this.m_SystemSetData = cSystemSetData;
             this.m_cProjectMessagePara = cProjectMessagePara;
+            SetPageSetup(builder);
 
             // The curve size is read from the live main window, so this method must run on the UI
             // thread while that window is shown.
@@ -400,6 +401,7 @@ namespace CALVOZO
             this.m_CHXWavePara = cHXWaveParaMsg;
             this.m_SystemSetData = cSystemSetData;
             this.m_cProjectMessagePara = cProjectMessagePara;
+            SetPageSetup(builder);
             GengrateProjectReport();
             InsertPageNumber(cSystemSetData);
             Save(true);
@@ -414,6 +416,7 @@ namespace CALVOZO
             this.m_CHXWavePara = cHXWaveParaMsg;
             this.m_SystemSetData = cSystemSetData;
             this.m_cProjectMessagePara = cProjectMessagePara;
+            SetPageSetup(builder);
             GengrateProjectMuliReport();
             InsertPageNumber(cSystemSetData);
             Save(true);
@@ -429,6 +432,7 @@ namespace CALVOZO
             this.m_CHXWavePara = cHXWaveParaMsg;
             this.m_SystemSetData = cSystemSetData;
             this.m_cProjectMessagePara = cProjectMessagePara;
+            SetPageSetup(builder);
             GengrateProjectReport();
             Aspose.Words.Saving.XpsSaveOptions saveOptions = new Aspose.Words.Saving.XpsSaveOptions(Aspose.Words.SaveFormat.Xps);
             // MemoryOptimization trades speed for lower peak memory during the save, which helps
@@ -1826,7 +1830,7 @@ namespace CALVOZO
                     }
                     break;
                 case "灌注日期":
-                    display = _CAppFileMode.FileRetentionTime;
+                    display = _CAppFileMode.FillingDate;
                     int length = display.Length;
                     if (length > 10)
                     {
@@ -2102,9 +2106,7 @@ namespace CALVOZO
                     HeaderFooter builderHeaderFooter = new HeaderFooter(doc, HeaderFooterType.FooterPrimary);
                     Paragraph builderParagraph = new Paragraph(doc);
                     string strFont = cSystemSetData.PageFooterFont;
-                    // The size comes from the header font size setting, as does the footer text in
-                    // InsertHeaderAndFooter.
-                    float fontsize = GetHeaderFontSize(cSystemSetData.PageHeaderFontSize);
+                    float fontsize = GetHeaderFontSize(cSystemSetData.PageFooterFontSize);
                     AddRunToParagraph(builderParagraph, "", strFont, fontsize, false, false);
 
                     builderHeaderFooter.Paragraphs.Add(builderParagraph);
@@ -2317,20 +2319,18 @@ namespace CALVOZO
             if (!m_SystemSetData.IsPrintPageFooter && !m_SystemSetData.IsPrintPageHeader) return;
             HeaderFooter footer = new HeaderFooter(doc, HeaderFooterType.FooterPrimary);
             HeaderFooter header = new HeaderFooter(doc, HeaderFooterType.HeaderPrimary);
-            // The header alignment uses the footer title location setting, so header and footer
-            // always share one alignment.
             if (m_SystemSetData.IsPrintPageHeader)
             {
                 Paragraph paragraph = new Paragraph(doc);
-                if (m_SystemSetData.PageFooterTitleLocation == ETitleLocation.Left)
+                if (m_SystemSetData.PageHeaderTitleLocation == ETitleLocation.Left)
                 {
                     paragraph.ParagraphFormat.Alignment = ParagraphAlignment.Left;
                 }
-                else if (m_SystemSetData.PageFooterTitleLocation == ETitleLocation.Center)
+                else if (m_SystemSetData.PageHeaderTitleLocation == ETitleLocation.Center)
                 {
                     paragraph.ParagraphFormat.Alignment = ParagraphAlignment.Center;
                 }
-                else if (m_SystemSetData.PageFooterTitleLocation == ETitleLocation.Right)
+                else if (m_SystemSetData.PageHeaderTitleLocation == ETitleLocation.Right)
                 {
                     paragraph.ParagraphFormat.Alignment = ParagraphAlignment.Right;
                 }
@@ -2360,7 +2360,7 @@ namespace CALVOZO
                 }
                 string strFont = cSystemSetData.PageFooterFont;
                 string strName = cSystemSetData.PageFooterTitle;
-                float fontsize = GetHeaderFontSize(cSystemSetData.PageHeaderFontSize);
+                float fontsize = GetHeaderFontSize(cSystemSetData.PageFooterFontSize);
                 AddRunToParagraph(paragraph, strName, strFont, fontsize, false, false);
 
                 footer.Paragraphs.Add(paragraph);

@@ -35,6 +35,7 @@ namespace CALVOZO
         {
             App.CommandHistoryItemList.Add(new CommandHistoryItem(wOperationType, part, row, column, oldIsDeal, previousState, presentState, messageType));
             App.CommandRedoHistoryItemList.Clear();
+            App.CHXWaveParaMsg.BIsDeal = true;
         }
 
         private void Reform_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -248,6 +249,11 @@ namespace CALVOZO
                     break;
             }
 
+            if (messageType >= MessageType.MT_VCriticalValue1)
+            {
+                //临界值同"应用"一样重算可疑点
+                this.CalculateCriticalValue(part);
+            }
             this.RefreshAllViews();
         }
 
@@ -303,6 +309,14 @@ namespace CALVOZO
         private void DeletingOutliers_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             this.CurrentDataForm.UnMarkOutliersPoint();
+        }
+
+        /// <summary>
+        /// 同数据表菜单, 只对已标记的异常点取消标记
+        /// </summary>
+        private void DeletingOutliers_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = App.CAppFile != null && App.CAppFile.IsOpen && this.CurrentDataForm.GetSelectItemIsMarkAbnormal() == true;
         }
 
         #endregion
@@ -562,12 +576,12 @@ namespace CALVOZO
                 return;
             }
 
-            // One history item per part, each restoring the BIsDeal from before the whole run.
+            // One history item per part; only the first restores the BIsDeal from before the whole run.
             for (int i = 0; i < parts.Count; i++)
             {
                 App.CHXWaveParaMsg.CalComprehensive(App.CHXWaveParaMsg.LstComponentPart[parts[i]], App.CHXWaveParaMsg.LstCHXAppFileMode[parts[i]]);
                 this.CalculateCriticalValue(parts[i]);
-                this.SaveRedoHistoryItem(WaveOperationType.AutomaticInterpretation, parts[i], 0, 0, isDeal, lstBefore[i], GetPartSnapshot(App.CHXWaveParaMsg.LstComponentPart[parts[i]]));
+                this.SaveRedoHistoryItem(WaveOperationType.AutomaticInterpretation, parts[i], 0, 0, i == 0 ? isDeal : true, lstBefore[i], GetPartSnapshot(App.CHXWaveParaMsg.LstComponentPart[parts[i]]));
             }
 
             App.CHXWaveParaMsg.BIsDeal = true;

@@ -135,12 +135,13 @@ namespace CALVOZO
         /// </summary>
         public void SelectPartChange()
         {
+            curveStaff.waveCurveMessage.SetTestPointSerialNum(App.CHXWaveParaMsg.CurrentSelectTestPoint.TestPointNo);
             UpdateTrainWavesSize();
             RefreshAllViews();
         }
 
         /// <summary>
-        /// 删除当前构件（最后一个构件不删除）
+        /// 删除当前构件（第一个构件和最后一个构件不删除）
         /// </summary>
         public void RemoveMember()
         {
@@ -148,6 +149,12 @@ namespace CALVOZO
             if (waveParaMsg.LstComponentPart.Count <= 1)
             {
                 MessageBox.Show(this, FindResource("MW_LastPartCannotRemove").ToString(), null, MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
+            if (waveParaMsg.Int32CurrentSelectPart == 0)
+            {
+                //第一个构件是打开文件自身的构件，其文件头随保存写出
+                MessageBox.Show(this, FindResource("MW_FirstPartCannotRemove").ToString(), null, MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
 
@@ -172,21 +179,8 @@ namespace CALVOZO
             }
 
             //选中第一个构件
-            if (index != 0)
-            {
-                // The setter switches part and mode, resets the point and calls SelectPartChange.
-                waveParaMsg.Int32CurrentSelectPart = 0;
-            }
-            else
-            {
-                // The index stays 0, so the setter would do nothing: switch by hand.
-                waveParaMsg.CurrentComponentPart = waveParaMsg.LstComponentPart[0];
-                waveParaMsg.CurrentFileMode = waveParaMsg.LstCHXAppFileMode[0];
-                waveParaMsg.TestSequence = waveParaMsg.CurrentComponentPart.CTestArea.TestSequence;
-                waveParaMsg.CalComprehensive(waveParaMsg.CurrentComponentPart, waveParaMsg.CurrentFileMode);
-                waveParaMsg.Int32CurrentSelectTestPoint = 0;
-                SelectPartChange();
-            }
+            // The setter switches part and mode, resets the point and calls SelectPartChange.
+            waveParaMsg.Int32CurrentSelectPart = 0;
 
             //清除历史命令，防止删除的构件带来影响
             App.CommandHistoryItemList.Clear();
@@ -219,8 +213,7 @@ namespace CALVOZO
                 RecentFileList.InsertFile(strFilePath);
                 UpdateTitle();
                 UpdateStatusInfo(FindResource("MW_OpenFileSuccess").ToString() + strFilePath);
-                UpdateTrainWavesSize();
-                RefreshAllViews();
+                SelectPartChange();
             }
             else
             {
@@ -236,6 +229,7 @@ namespace CALVOZO
             if (App.CAppFile.SaveFile(App.CHXWaveParaMsg, App.CProjectMessagePara))
             {
                 App.CHXWaveParaMsg.BIsDeal = false;
+                App.CommandHistoryItemList.ForEach(item => item.BIsDeal = true);
                 if (App.CAppFile.INeedReOpenFile)
                 {
                     // The file was saved under a new result name: open that one.
@@ -407,6 +401,7 @@ namespace CALVOZO
                 if (dlg.FilterIndex == 1)
                 {
                     App.CHXWaveParaMsg.BIsDeal = false;
+                    App.CommandHistoryItemList.ForEach(item => item.BIsDeal = true);
                 }
                 if (App.CAppFile.INeedReOpenFile)
                 {
@@ -526,6 +521,11 @@ namespace CALVOZO
             dialog.Owner = this;
             dialog.SetValue();
             dialog.ShowDialog();
+            //对话框按单构件计算，合并计算时重新合并
+            if (!App.CHXWaveParaMsg.BIsSinglePartComponent)
+            {
+                App.CHXWaveParaMsg.CalculateCriticalValue(App.CHXWaveParaMsg.LstComponentPart);
+            }
             RefreshAllViews();
         }
 

@@ -424,6 +424,18 @@ namespace CALVOZO
                 {
                     App.CHXWaveParaMsg.LstComponentPart[i].ParaIndex = i;
                 }
+                //新构件的临界值与可疑点，同打开文件时的计算
+                if (App.CHXWaveParaMsg.BIsSinglePartComponent)
+                {
+                    foreach (ComponentPart componentPart in App.CHXWaveParaMsg.LstComponentPart)
+                    {
+                        App.CHXWaveParaMsg.CalculateCriticalValue(componentPart);
+                    }
+                }
+                else
+                {
+                    App.CHXWaveParaMsg.CalculateCriticalValue(App.CHXWaveParaMsg.LstComponentPart);
+                }
 
                 MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
                 mainWindow.testPointView.componentDataForm.IsReDraw = true;

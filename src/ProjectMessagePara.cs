@@ -265,9 +265,7 @@ namespace CALVOZO
                 // The filling date is put 30 days before the test date. For example, a save date
                 // of 2020-03-31 gives 2020-03-01.
                 dateTime = dateTime.AddDays(-30.0);
-                // ToString() uses the current culture's date and time format, so the stored text
-                // can differ between machines.
-                FillingDate = dateTime.ToString();
+                FillingDate = dateTime.ToString("yyyy-MM-dd HH:mm:ss");
             }
         }
 

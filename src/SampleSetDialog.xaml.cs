@@ -28,7 +28,7 @@ namespace CALVOZO
             cmb_ReflectedVoltage.SelectedIndex = App.CAppFile.CCHXFile.I32ReflectedVoltage;
             txt_ZeroCalibration.Text = App.CAppFile.CCHXFile.FZeroCalibration.ToString("f1");
             txt_StationSpacing.Text = App.CAppFile.CCHXFile.I32StationSpacing.ToString();
-            txt_HeightDifference.Text = App.CAppFile.CCHXFile.FHighPassFilter.ToString("f2"); ;
+            txt_HeightDifference.Text = App.CAppFile.CCHXFile.I32HeightDifference.ToString();
             txt_RowCount.Text = App.CAppFile.CCHXFile.I32RowCount.ToString();
             txt_ColumnCount.Text = App.CAppFile.CCHXFile.I32ColumnCount.ToString();
             txt_Delay.Text = App.CAppFile.CCHXFile.GetChannelDelay().ToString();

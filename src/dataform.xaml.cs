@@ -348,7 +348,7 @@ namespace CALVOZO
 
             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
             mainWindow.SaveRedoHistoryItem(
-                    WaveOperationType.SettingOutliers,
+                    isMarkAbor ? WaveOperationType.DeleteOutliers : WaveOperationType.SettingOutliers,
                     App.CHXWaveParaMsg.Int32CurrentSelectPart,
                     ts.CurrentRow,
                     ts.CurrentColumn,

@@ -93,7 +93,7 @@ namespace CALVOZO.Tests
             Assert.Equal(0, msg.CurrentSelectTestPoint.ParaIndex);
             Assert.Equal(Chx.SI, msg.CurrentFileMode.SamplingInterval);
             Assert.Equal(Chx.SL, msg.CurrentFileMode.SamplingLength);
-            Assert.Equal(new DateTime(2024, 3, 1, 10, 20, 30).ToString(), msg.CurrentFileMode.FillingDate);
+            Assert.Equal("2024-03-01 10:20:30", msg.CurrentFileMode.FillingDate);
             Assert.Equal("Bridge", App.CProjectMessagePara.ProjectName);
             Assert.Equal("2024-03-31 10:20:30", App.CProjectMessagePara.TestDate);
 

@@ -177,6 +177,21 @@ namespace CALVOZO.Tests
             Assert.True(App.CAppFile.INeedReOpenFile);
         }
 
+        [Fact]
+        public void LowercaseRawNameSavedTwiceKeepsOneResultFile()
+        {
+            Assert.True(OpenAsProgram(Chx.Write("point.chx", Chx.Make("B1", 2, 2, Chx.Points(4)))));
+            Microsoft.Win32.SaveFileDialog.NextResult = true;
+            Microsoft.Win32.SaveFileDialog.NextFileName = "point.chxJG";
+            Assert.True(App.CAppFile.SaveFile(App.CHXWaveParaMsg, App.CProjectMessagePara));
+            Assert.True(OpenAsProgram(App.CAppFile.StrFilePath));
+
+            Assert.True(App.CAppFile.SaveFile(App.CHXWaveParaMsg, App.CProjectMessagePara));
+
+            Assert.Equal(new[] { "point.chx", "point.chxJG" }, Directory.GetFiles(".").Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal("point.chxJG", App.CAppFile.StrFilePath);
+        }
+
         [Theory]
         [InlineData(1)]
         [InlineData(2)]

@@ -76,6 +76,9 @@ namespace CALVOZO
                 poRCHXAnalyseFile.OpenFile(strFileName, true);
                 //obj值赋值
                 objCHXWavePara.SetValue(poRCHXAnalyseFile,false);
+                // The first part is the current one; these setters reach no main window (there is none).
+                objCHXWavePara.CurrentComponentPart = objCHXWavePara.LstComponentPart[0];
+                objCHXWavePara.CurrentFileMode = objCHXWavePara.LstCHXAppFileMode[0];
                 objProjectMessagePara.SetValue(poRCHXAnalyseFile);
                 // The name has second precision, so two files with the same project name done in
                 // the same second give the same path.

@@ -13,11 +13,27 @@ namespace CALVOZO
         public static float Adifferencevalue = 6f;
         public static float Fdifferencevalue = 5f;
         public static int TRAINWAVESMAXLINES = 30;
+        public static int DATAMAXLINES = 30;
 
         public static CAppFileController CAppFile { get; set; }
         public static ProjectMessagePara CProjectMessagePara { get; set; }
         public static CustomTableHeaders CCustomTableHeaders { get; set; }
         public static CHXWavePara CHXWaveParaMsg { get; set; }
         public static SystemSetData CSystemSetData { get; set; }
+        public static System.Windows.Application Current { get { return System.Windows.Application.Current; } }
+    }
+
+    /// <summary>CMyWord's text fitting: a rough count of lines, about one em per character.</summary>
+    public static class ShareElement
+    {
+        public static int MeasureLineCount(string text, double fontsize, string fontFamily, double width)
+        {
+            return (int)System.Math.Ceiling(text.Length * fontsize / width);
+        }
+    }
+
+    public static class CustomWait
+    {
+        public static void Stop() { }
     }
 }

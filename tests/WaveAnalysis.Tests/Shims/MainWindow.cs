@@ -1,5 +1,5 @@
 // Test stand-in for the main window and the views CHXWavePara, CAppFileController,
-// CommandHistoryItem and CMyExcel reach through Application.Current.MainWindow. The window
+// CommandHistoryItem, CMyExcel and CMyWord reach through Application.Current.MainWindow. The window
 // records every method call made on it.
 using System.Collections.Generic;
 using System.Windows.Media.Imaging;
@@ -89,7 +89,12 @@ namespace CALVOZO
         public bool IsReDraw { get; set; }
 
         public bool DrawExportBitmap(ref WriteableBitmap bitmap) { return false; }
-        public bool DrawExportVectorgraph(string path) { return false; }
+        /// <summary>Writes a 1x1 PNG, as the report pages only need an image file.</summary>
+        public bool DrawExportVectorgraph(string path)
+        {
+            System.IO.File.WriteAllBytes(path, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+            return true;
+        }
     }
 
     public class SingleWaveCurve : ExportCurve
