@@ -522,10 +522,7 @@ namespace CALVOZO
             dialog.SetValue();
             dialog.ShowDialog();
             //对话框按单构件计算，合并计算时重新合并
-            if (!App.CHXWaveParaMsg.BIsSinglePartComponent)
-            {
-                App.CHXWaveParaMsg.CalculateCriticalValue(App.CHXWaveParaMsg.LstComponentPart);
-            }
+            CalculateCriticalValue(App.CHXWaveParaMsg.Int32CurrentSelectPart);
             RefreshAllViews();
         }
 
