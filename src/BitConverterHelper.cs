@@ -99,9 +99,9 @@ namespace CALVOZO
         }
 
         /// <summary>
-        /// length is compared with the character count, but UTF-16 takes 2 bytes per character. A
-        /// 4-character string writes 8 bytes. Bytes past the text keep their old content, and null
-        /// or empty input writes nothing but returns true.
+        /// length is the field width in bytes, and UTF-16 takes 2 bytes per character, so a
+        /// 50-byte field holds 25 characters and a longer text is cut there. Bytes past the text
+        /// keep their old content, and null or empty input writes nothing but returns true.
         /// </summary>
         public static bool WriteBytesByUnicode(string iData, byte[] buffer, int offset, int length)
         {
@@ -109,13 +109,13 @@ namespace CALVOZO
             {
                 if (!string.IsNullOrEmpty(iData))
                 {
-                    if (length >= iData.Length)
+                    if (length >= System.Text.Encoding.GetEncoding("Unicode").GetByteCount(iData))
                     {
                         System.Text.Encoding.GetEncoding("Unicode").GetBytes(iData, 0, iData.Length, buffer, offset);
                     }
                     else
                     {
-                        System.Text.Encoding.GetEncoding("Unicode").GetBytes(iData, 0, length, buffer, offset);
+                        System.Text.Encoding.GetEncoding("Unicode").GetBytes(iData, 0, length / 2, buffer, offset);
                     }
                 }
             }
@@ -235,8 +235,9 @@ namespace CALVOZO
         }
 
         /// <summary>
-        /// length is compared with characters. In GB2312 a Chinese character takes 2 bytes and
-        /// ASCII takes 1, so "测试" writes 4 bytes. The rest of the field is left untouched.
+        /// length is the field width in bytes. In GB2312 a Chinese character takes 2 bytes and
+        /// ASCII takes 1, so "测试" writes 4 bytes; a longer text is cut after the last whole
+        /// character that fits. The rest of the field is left untouched.
         /// </summary>
         public static bool WriteBytes(string iData, byte[] buffer, int offset, int length)
         {
@@ -245,13 +246,15 @@ namespace CALVOZO
                 if (!string.IsNullOrEmpty(iData))
                 {
 
-                    if (length >= iData.Length)
+                    if (length >= System.Text.Encoding.GetEncoding("GB2312").GetByteCount(iData))
                     {
                         System.Text.Encoding.GetEncoding("GB2312").GetBytes(iData, 0, iData.Length, buffer, offset);
                     }
                     else
                     {
-                        System.Text.Encoding.GetEncoding("GB2312").GetBytes(iData, 0, length, buffer, offset);
+                        int charsUsed, bytesUsed;
+                        bool completed;
+                        System.Text.Encoding.GetEncoding("GB2312").GetEncoder().Convert(iData.ToCharArray(), 0, iData.Length, buffer, offset, length, true, out charsUsed, out bytesUsed, out completed);
                     }
                 }
             }

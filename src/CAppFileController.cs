@@ -138,9 +138,19 @@ namespace CALVOZO
 
             bool b_ret = false;
             bool bIsOpenOld = this.IsOpen;
+            // The open file's path, type and data are set aside and the new file is read into
+            // fresh objects, so a failed open can put the open file back.
+            string strOldFilePath = m_StrFilePath;
+            OpenFileType oldOpenFileType = m_OpenFileType;
+            CHXFile oldCHXFile = m_CHXFile;
+            AnalyseResult oldCHXAnalyseResult = m_CHXAnalyseResult;
+            List<OtherPartFile> lstOldOtherPartFile = m_lstOtherPartFile;
+            m_CHXFile = new CHXFile();
+            m_CHXAnalyseResult = new AnalyseResult();
+            m_lstOtherPartFile = new List<OtherPartFile>();
             bool fileExist = System.IO.File.Exists(filePath);
-            // The path and type are replaced before reading, so they refer to the new file even
-            // when opening fails.
+            // The path and type are replaced before reading, so they refer to the new file while
+            // it is read.
             m_StrFilePath = filePath;
 
             m_OpenFileType = OpenFileType.Error;
@@ -200,7 +210,7 @@ namespace CALVOZO
                     string str_msg = "打开文件异常！";
                     LogHelper.WriteLog(str_msg);
                     LogHelper.WriteLog(str_msg, ex);
-                    return false;
+                    b_ret = false;
                 }
             }
             else
@@ -209,8 +219,16 @@ namespace CALVOZO
                 b_ret = false;
             }
 
-            // A failed open keeps the open state of the previously loaded file, so the earlier
-            // data stays usable.
+            // A failed open keeps the previously loaded file: its path, type, data and open state
+            // are put back, so the earlier data stays usable.
+            if (!b_ret)
+            {
+                m_StrFilePath = strOldFilePath;
+                m_OpenFileType = oldOpenFileType;
+                m_CHXFile = oldCHXFile;
+                m_CHXAnalyseResult = oldCHXAnalyseResult;
+                m_lstOtherPartFile = lstOldOtherPartFile;
+            }
             if (!IsOpen)
                 IsOpen = bIsOpenOld;
             return b_ret;
@@ -228,9 +246,9 @@ namespace CALVOZO
                 int count = fs.Read(bufferTemp, 0, (int)fileL);
                 fs.Close();
 
-                // Classification uses the same header rule as OpenFile, but leaves the loaded
-                // header in m_CHXFile.
-                if (GetFileType(bufferTemp) == OpenFileType.ACHX)
+                // Classification uses the same header rule as OpenFile, on a controller of its own,
+                // so the header of the file loaded here stays as it is.
+                if (new CAppFileController().GetFileType(bufferTemp) == OpenFileType.ACHX)
                 {
                     bAnalyse = true;
                 }
@@ -259,7 +277,8 @@ namespace CALVOZO
             {
                 #region 结果
                 // The current path is captured before SaveFile, because SaveFile may rewrite
-                // StrFilePath. The record then stores both the old path and the new path.
+                // StrFilePath. The record then stores both the old path and the path written:
+                // the renamed StrFilePath, or else the name given here.
                 string strcurrentName = App.CAppFile.StrFilePath;
                 bRet = this.SaveFile(cHXWaveParaMsg, cProjectMessagePara, filename, true);
                 if (bRet)
@@ -268,7 +287,7 @@ namespace CALVOZO
                     string strInstrumentModel = App.CProjectMessagePara.InstrumentModel.ToString();
                     string strProjectName = App.CProjectMessagePara.ProjectName;
                     string strComponentPart = App.CHXWaveParaMsg.LstComponentPart[0].ComponentPartName;
-                    AnalyseSaveRecord.SaveRecord(strInstrumentModel, strProjectName, strComponentPart, strcurrentName, App.CAppFile.StrFilePath, 0);//保存数据
+                    AnalyseSaveRecord.SaveRecord(strInstrumentModel, strProjectName, strComponentPart, strcurrentName, App.CAppFile.StrFilePath != strcurrentName ? App.CAppFile.StrFilePath : filename, 0);//保存数据
                     #endregion
                 }
                 #endregion
@@ -523,6 +542,8 @@ namespace CALVOZO
                         }
                         #endregion
                         m_CHXFile.STRFileHead = strFileHeadVer;//原始文件兼容版本号
+                        // Part 0's data is loaded into the header structure, as SaveFile does.
+                        m_CHXFile.GetValue(cHXWaveParaMsg.LstComponentPart[0]);
                         m_CHXFile.WriteFile(ref fileBuffer, 0);
                         break;
                     }
@@ -629,15 +650,18 @@ namespace CALVOZO
                 if (filedata != null)
                 {
                     // Create truncates an existing file, so a failed write can leave it shortened.
-                    System.IO.FileStream fileStream = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                    var mainWindow = System.Windows.Application.Current.MainWindow;
+                    // The stream is closed on a failed write too.
+                    using (System.IO.FileStream fileStream = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write))
+                    {
+                        var mainWindow = System.Windows.Application.Current.MainWindow;
 
-                    #region 结果文件
-                    fileStream.Write(filedata, 0, filedata.Length);//这里容易出异常
-                    fileStream.Flush();
-                    fileStream.Close();
-                    b_ret = true;
-                    #endregion
+                        #region 结果文件
+                        fileStream.Write(filedata, 0, filedata.Length);//这里容易出异常
+                        fileStream.Flush();
+                        fileStream.Close();
+                        b_ret = true;
+                        #endregion
+                    }
 
                     // The option configuration is written only after the data has been written
                     // successfully.

@@ -220,10 +220,11 @@ namespace CALVOZO
             m_SavePath = m_CHXFile.StrSavePath;
             m_FileName = m_CHXFile.StrFileName;
             m_FileRetentionTime = m_CHXFile.StrFileSaveDate;
-            // Convert.ToDateTime throws a FormatException on a save date it cannot parse; a null
-            // string gives DateTime.MinValue, and subtracting 30 days from that throws
-            // ArgumentOutOfRangeException.
-            m_FillingDate = Convert.ToDateTime(m_FileRetentionTime).AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss");
+            // The save date, written as "yyyy-MM-dd HH:mm:ss", is read and the filling date written
+            // the same way in any culture. A missing or unreadable save date gives no filling date.
+            DateTime saveDate;
+            m_FillingDate = DateTime.TryParse(m_FileRetentionTime, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out saveDate)
+                ? saveDate.AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) : "";
             m_UsageConventions = UsageSpecificationHelper.GetUsageConventionsId(m_CHXFile.StrUsageSpecification);
             m_SamplingInterval = m_CHXFile.FSamplingInterval;
             m_SamplingLength = m_CHXFile.I32SamplingLength;

@@ -1207,9 +1207,9 @@ namespace CALVOZO
             // wrap to a small or negative int before the size check.
             long recordCount = (long)m_I32ColumnCount * m_I32RowCount;
             // Rejects a point count that cannot fit in the bytes left after the data field 1
-            // offset, at 60 bytes per point, before any list grows. A row or column count read as
-            // zero or negative passes here and yields no points.
-            if (recordCount > (buffer.Length - offset) / 60)
+            // offset, at the 88 bytes each point record takes, before any list grows. A row or
+            // column count read as zero or negative passes here and yields no points.
+            if (recordCount > (buffer.Length - offset) / 88)
             {
                 return false;
             }
@@ -1576,11 +1576,12 @@ namespace CALVOZO
                 m_LStrTestPointNo.Add(tp.TestPointNo);
 
                 // The leading "0" makes an empty or null string parse as 0, while "250" becomes
-                // "0250", which is still 250.
+                // "0250", which is still 250. The amplitude, which may be negative, takes 0 for
+                // null directly.
                 m_LI32DistanceMeasurement.Add(Convert.ToInt32("0" + tp.DistanceMeasurement));//测距(μs)
                 m_LFFirstVoiceTime.Add(Convert.ToSingle("0" + tp.FirstVoiceTime));    //首波声时
                 m_LFFirstVoiceSpeed.Add(Convert.ToSingle("0" + tp.FirstVoiceSpeed));   //首波声速
-                m_LFFirstVoiceAmplitude.Add(Convert.ToSingle("0" + tp.FirstVoiceAmplitude)); //首波幅度
+                m_LFFirstVoiceAmplitude.Add(tp.FirstVoiceAmplitude ?? 0); //首波幅度
                 m_LFBasicFrequency.Add(Convert.ToSingle("0" + tp.BasicFrequency)); //基频
                 m_LI32Gain.Add(tp.Gain);
                 m_LI32Delay.Add(tp.Delay);

@@ -181,8 +181,7 @@ namespace CALVOZO
                     oStr = string.Format("[{0}]", Application.Current.FindResource("Paste").ToString());
                     break;
                 case WaveOperationType.Delete:
-                    // Delete uses the "Paste" resource key, the same as Paste.
-                    oStr = string.Format("[{0}]", Application.Current.FindResource("Paste").ToString());
+                    oStr = string.Format("[{0}]", Application.Current.FindResource("Delete").ToString());
                     break;
                 case WaveOperationType.SettingOutliers:
                     oStr = string.Format("[{0}]", Application.Current.FindResource("SettingOutliers").ToString());

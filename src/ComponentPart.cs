@@ -7,7 +7,7 @@ namespace CALVOZO
     /// One component holding a single test area. The counts below are recomputed from that area on
     /// every read.
     /// </summary>
-    public class ComponentPart
+    public class ComponentPart : INotifyPropertyChanged
     {
         private string m_componentPartName;
         /// <summary>

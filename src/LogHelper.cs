@@ -64,13 +64,13 @@ namespace CALVOZO
                     }
                     break;
                 case LogType.Debug:
-                    if (logInfo.IsDebugEnabled)
+                    if (logDebug.IsDebugEnabled)
                     {
                         logDebug.Debug(info);
                     }
                     break;
                 case LogType.Warning:
-                    if (logInfo.IsInfoEnabled)
+                    if (logWarning.IsWarnEnabled)
                     {
                         logWarning.Warn(info);
                     }
@@ -114,9 +114,9 @@ namespace CALVOZO
                 DirectoryInfo dir = new DirectoryInfo(fileDirect);
                 DirectoryInfo[] sudir = dir.GetDirectories();
                 DateTime rightnow = DateTime.Now;
-                // Runs only when the attributes equal Directory exactly. A folder that also
-                // carries another flag, such as Archive, gets no cleanup.
-                if (File.GetAttributes(fileDirect) == FileAttributes.Directory)
+                // Runs whenever the Directory flag is set, also when the folder carries another
+                // flag, such as Archive.
+                if ((File.GetAttributes(fileDirect) & FileAttributes.Directory) == FileAttributes.Directory)
                 {
                     //如果文件日期早于给定的日期，那么删除掉
                     foreach (var d in sudir)

@@ -656,11 +656,12 @@ namespace CALVOZO
                 m_LStrTestPointNo.Add(tp.TestPointNo);
                 // Prefixing "0" makes an empty or null reading convert to 0 instead of throwing.
                 // For example, "" becomes "0" → 0, and "35" becomes "035" → 35. Text that is not a
-                // number still throws a FormatException.
+                // number still throws a FormatException. The amplitude, which may be negative,
+                // takes 0 for null directly.
                 m_LI32DistanceMeasurement.Add(System.Convert.ToInt32("0" + tp.DistanceMeasurement));
                 m_LFFirstVoiceTime.Add(System.Convert.ToSingle("0" + tp.FirstVoiceTime) );
                 m_LFFirstVoiceSpeed.Add(System.Convert.ToSingle("0" + tp.FirstVoiceSpeed) );
-                m_LFFirstVoiceAmplitude.Add(System.Convert.ToSingle("0" + tp.FirstVoiceAmplitude) );
+                m_LFFirstVoiceAmplitude.Add(tp.FirstVoiceAmplitude ?? 0);
                 m_LFBasicFrequency.Add(System.Convert.ToSingle("0" + tp.BasicFrequency));
                 m_LI32Gain.Add(tp.Gain);
                 m_LI32Delay.Add(tp.Delay);

@@ -259,13 +259,19 @@ namespace CALVOZO
                 // The test date is the file's save date as stored. The filling date is derived
                 // from it.
                 TestDate = cCHXFile.StrFileSaveDate;
-                // Convert.ToDateTime throws FormatException when the text cannot be parsed in the
-                // current culture. By then TestDate has already been set.
-                DateTime dateTime = Convert.ToDateTime(cCHXFile.StrFileSaveDate);
-                // The filling date is put 30 days before the test date. For example, a save date
-                // of 2020-03-31 gives 2020-03-01.
-                dateTime = dateTime.AddDays(-30.0);
-                FillingDate = dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+                // The save date, written as "yyyy-MM-dd HH:mm:ss", is read and the filling date
+                // written the same way in any culture. A save date that cannot be read gives no
+                // filling date.
+                DateTime dateTime;
+                if (DateTime.TryParse(cCHXFile.StrFileSaveDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateTime))
+                {
+                    // The filling date is put 30 days before the test date. For example, a save
+                    // date of 2020-03-31 gives 2020-03-01.
+                    dateTime = dateTime.AddDays(-30.0);
+                    FillingDate = dateTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else
+                    FillingDate = "";
             }
         }
 

@@ -281,9 +281,8 @@ namespace CALVOZO
                     __str = "\0\0";
                 }
 
-                // _len counts characters, but after the prefix only _len bytes are written, so a
-                // record holds roughly half the text's bytes. ReadString reads the same byte
-                // count, which keeps the two methods in step.
+                // _len counts characters. The prefix and the text that follows it hold the byte
+                // count, two bytes a character, which is what ReadString reads back.
                 int _len = __str.Length;
 
                 var __totalBytes = (_len + 1) << 1; // 字符串的长度，和其后的一个长整形，然后再加上0，0的字节数
@@ -292,10 +291,10 @@ namespace CALVOZO
                 __totalBytes = __totalBytes < 4 ? 4 : __totalBytes;  // 至少为1*Int32的长度，因为下面的__value变量有Int32那么长.
                 var __value = new byte[__totalBytes];
 
-                BitConverterHelper.WriteBytes(_len, __value, 0);
+                BitConverterHelper.WriteBytes(_len << 1, __value, 0);
                 fs.Write(__value, 0, 4);
                 System.Text.Encoding.Unicode.GetBytes(__str, 0, _len, __value, 0);
-                fs.Write(__value, 0, _len);
+                fs.Write(__value, 0, _len << 1);
             }
         }
 
@@ -351,7 +350,9 @@ namespace CALVOZO
             if (dtemp < float.Epsilon)
                 return 0;
             int itemp = 0;
-            int n = 1;
+            // A double, so the scale reaches 1e45 for the smallest fraction kept above without
+            // wrapping as an int would.
+            double n = 1;
             int num = 0;
             do
             {

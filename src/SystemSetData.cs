@@ -1076,8 +1076,9 @@ namespace CALVOZO
                 if (File.Exists(sXmlOptionConfigFilePath))
                 {
                     // Deserialising replaces the whole object, so any setting missing from the
-                    // file keeps its field initialiser value.
-                    tempData = XMLHelper.DESerializer<SystemSetData>(new StreamReader(sXmlOptionConfigFilePath).ReadToEnd());
+                    // file keeps its field initialiser value. A file that does not deserialise
+                    // leaves the default. The file is read whole and closed.
+                    tempData = XMLHelper.DESerializer<SystemSetData>(File.ReadAllText(sXmlOptionConfigFilePath)) ?? tempData;
                     int iStart = 0;
                     // Only the last 10 recent colours are loaded. With 14 stored, indices 4 to 13
                     // are used.

@@ -6,11 +6,13 @@ namespace CALVOZO
 {
     /// <summary>
     /// With no DataContract attribute, DataContractSerializer in Clone serializes every field,
-    /// private ones included. A new field is therefore part of the copy.
+    /// private ones included, except the change event's subscribers. A new field is therefore
+    /// part of the copy.
     /// </summary>
     [Serializable]
     public class TestPoint : INotifyPropertyChanged
     {
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         private void OnPropertyChanged(string propertyName)
@@ -271,6 +273,7 @@ namespace CALVOZO
             this.m_isUseful = ts.IsUseful;
             this.m_isDataAbnormal = ts.IsDataAbnormal;
             this.m_isVoiceSpeedAbnormal = ts.IsVoiceSpeedAbnormal;
+            this.m_isVoiceAmplitudeAbnormal = ts.IsVoiceAmplitudeAbnormal;
             this.m_isBasicFrequencyAbnormal = ts.IsBasicFrequencyAbnormal;
             this.m_isMarkAbnormal = ts.IsMarkAbnormal;
             this.m_FirstVoiceTimeIndex = ts.FirstVoiceTimeIndex;

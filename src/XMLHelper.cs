@@ -12,11 +12,13 @@ namespace CALVOZO
             try
             {
                 // FileMode.Create truncates an existing file, so a failed serialize can leave a
-                // partial file; the stream is not closed when an exception is thrown.
-                FileStream fileStream = new FileStream(fileName, System.IO.FileMode.Create);
-                XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
-                xmlSerializer.Serialize(fileStream, obj);
-                fileStream.Close();
+                // partial file; the stream is closed also when an exception is thrown.
+                using (FileStream fileStream = new FileStream(fileName, System.IO.FileMode.Create))
+                {
+                    XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+                    xmlSerializer.Serialize(fileStream, obj);
+                    fileStream.Close();
+                }
                 return true;
 
             }
@@ -40,11 +42,14 @@ namespace CALVOZO
                     return default(T);
                 }
 
-                FileStream readStream = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
-                T o = (T)xmlSerializer.Deserialize(readStream);
-                readStream.Close();
-                return o;
+                // The stream is closed also when deserializing throws.
+                using (FileStream readStream = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                {
+                    XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
+                    T o = (T)xmlSerializer.Deserialize(readStream);
+                    readStream.Close();
+                    return o;
+                }
             }
             catch (System.Exception e)
             {

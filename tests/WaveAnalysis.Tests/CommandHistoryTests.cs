@@ -69,6 +69,23 @@ namespace CALVOZO.Tests
             return made.ToArray();
         }
 
+        [Fact]
+        public void PointSnapshotsTakeEveryFlagAndAWatchedPointClones()
+        {
+            // Paste and its undo copy points with SetValue; a point shown in a view has watchers.
+            TestPoint target = new TestPoint { IsVoiceAmplitudeAbnormal = true };
+            TestPoint source = new TestPoint();
+            source.PropertyChanged += delegate { };
+
+            target.SetValue(source);
+            Assert.False(target.IsVoiceAmplitudeAbnormal);
+            Assert.False(target.IsDataAbnormal);
+            Assert.Equal("Black", target.VoiceAmplitudeAbnormalColor);
+
+            source.IsVoiceAmplitudeAbnormal = true;
+            Assert.True(((TestPoint)source.Clone()).IsVoiceAmplitudeAbnormal);
+        }
+
         [Theory]
         [MemberData(nameof(Edits))]
         public void UndoAndRedoReachTheirApplier(WaveOperationType type, object previous, object present, MessageType messageType, object[] undo, object[] redo)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -151,6 +152,51 @@ namespace CALVOZO.Tests
 
             Assert.False(App.CAppFile.OpenFile(bad));
             Assert.True(App.CAppFile.IsOpen);
+            Assert.Equal(good, App.CAppFile.StrFilePath);
+            Assert.Equal(OpenFileType.CHX, App.CAppFile.CHXOpenFileType);
+            Assert.Equal("B1", App.CAppFile.CCHXFile.StrComponentName);
+            Assert.Equal(4, App.CAppFile.CCHXFile.LIATestData.Count);
+        }
+
+        [Fact]
+        public void CheckingWhetherAnotherFileIsAnalysedLeavesTheOpenFile()
+        {
+            Assert.True(App.CAppFile.OpenFile(Chx.Write("wall.CHX", Chx.Make("B1", 2, 2, Chx.Points(4)))));
+            CHXFile other = Chx.Make("B2", 1, 3, Chx.Points(3));
+            other.STRFileHead = "CHX-SY6-5.0.0-E";
+            Chx.Write("other.CHXJG", other, new AnalyseResult());
+
+            Assert.True(App.CAppFile.IsFileAnalyse("other.CHXJG"));
+
+            Assert.Equal("CHX-SY7-1.0.0-D", App.CAppFile.CCHXFile.STRFileHead);
+            Assert.Equal(0, App.CAppFile.CCHXFile.I32AnalyzeParaIndex);
+            Assert.Equal(576 + 88 * 4, App.CAppFile.CCHXFile.I32DataMessage2);
+        }
+
+        [Theory]
+        [InlineData("ar-SA", "2024-03-31 10:20:30", "2024-03-01 10:20:30")]
+        [InlineData("zh-CN", "", "")]
+        [InlineData("zh-CN", "unknown", "")]
+        public void TheSaveDateIsReadInAnyCultureAndAnUnreadableOneGivesNoFillingDate(string culture, string saveDate, string fillingDate)
+        {
+            CultureInfo oldCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            try
+            {
+                CHXFile f = Chx.Make("B1", 2, 2, Chx.Points(4));
+                f.StrFileSaveDate = saveDate;
+
+                Assert.True(OpenAsProgram(Chx.Write("wall.CHX", f)));
+
+                Assert.Equal(fillingDate, App.CHXWaveParaMsg.CurrentFileMode.FillingDate);
+                Assert.Equal(fillingDate, App.CProjectMessagePara.FillingDate);
+                Assert.Equal(saveDate, App.CHXWaveParaMsg.CurrentFileMode.FileRetentionTime);
+                Assert.Equal(4, App.CHXWaveParaMsg.CurrentComponentPart.TestPointAmount);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = oldCulture;
+            }
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -98,7 +100,7 @@ namespace CALVOZO.Tests
         }
 
         [Fact]
-        public void SaveAsRawWritesTheMeasurementWithoutTheAnalysis()
+        public void SaveAsRawWritesTheEditedMeasurementWithoutTheAnalysis()
         {
             AnalyseResult analysis = new AnalyseResult { ZeroVoiceTime = 3, DesignStrength = "C40" };
             var points = Chx.Points(4);
@@ -113,8 +115,61 @@ namespace CALVOZO.Tests
             Assert.Equal(OpenFileType.CHX, App.CAppFile.CHXOpenFileType);
             Assert.Equal("CHX-SY7-2.0.0-D", App.CAppFile.CCHXFile.STRFileHead);
             Assert.Equal(0, App.CAppFile.CCHXFile.I32OtherDataMessageIndex);
-            Assert.Equal(200, App.CAppFile.CCHXFile.LI32DistanceMeasurement[0]);
+            Assert.Equal(250, App.CAppFile.CCHXFile.LI32DistanceMeasurement[0]);
             Assert.Equal(points[2].Wave, App.CAppFile.CCHXFile.LIATestData[2]);
+        }
+
+        [Fact]
+        public void TextLongerThanItsFieldIsCutThereAndTheNextFieldKeepsItsValue()
+        {
+            Assert.True(OpenAsProgram(Chx.Write("wall.CHX", Chx.Make("B1", 2, 2, Chx.Points(4)))));
+            // The part name goes into a 50-byte UTF-16 field (25 characters), the testing unit
+            // into a 50-byte GB2312 field (25 Chinese characters).
+            App.CHXWaveParaMsg.CurrentComponentPart.ComponentPartName = new string('W', 30);
+            App.CProjectMessagePara.TestingUnit = new string('检', 30);
+            App.CProjectMessagePara.TestMember = "王工";
+            Microsoft.Win32.SaveFileDialog.NextResult = true;
+            Microsoft.Win32.SaveFileDialog.NextFileName = "wall.CHXJG";
+            Assert.True(App.CAppFile.SaveFile(App.CHXWaveParaMsg, App.CProjectMessagePara));
+
+            Restart();
+            Assert.True(OpenAsProgram("wall.CHXJG"));
+            Assert.Equal(new string('W', 25), App.CHXWaveParaMsg.CurrentComponentPart.ComponentPartName);
+            Assert.Equal("D", App.CAppFile.CCHXFile.StrSavePath);
+            Assert.Equal(new string('检', 25), App.CProjectMessagePara.TestingUnit);
+            Assert.Equal("王工", App.CProjectMessagePara.TestMember);
+        }
+
+        [Fact]
+        public void SaveAsResultRecordsTheFileWritten()
+        {
+            string records = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Record.xml";
+            File.Delete(records);
+            Assert.True(OpenAsProgram(Chx.Write("wall.CHX", Chx.Make("B1", 2, 2, Chx.Points(4)))));
+
+            Assert.True(App.CAppFile.SaveAsFile(App.CHXWaveParaMsg, App.CProjectMessagePara, "copy.CHXJG", 1));
+
+            Record record = XMLHelper.DecodeXML<List<Record>>(records)[0];
+            File.Delete(records);
+            Assert.True(File.Exists("copy.CHXJG"));
+            Assert.Equal("wall.CHX", record.OriginalFile);
+            Assert.Equal("copy.CHXJG", record.AnalysisFile);
+        }
+
+        [Fact]
+        public void AnEmptySettingsFileReadsAsTheDefaults()
+        {
+            // A save writes the settings file after the data; one cut short there is empty.
+            string settings = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "//SettingConfig.xml";
+            File.WriteAllText(settings, "");
+            try
+            {
+                Assert.NotNull(SystemSetData.ReadPrintConfig());
+            }
+            finally
+            {
+                File.Delete(settings);
+            }
         }
 
         [Fact]
