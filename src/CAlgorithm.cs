@@ -583,11 +583,12 @@ namespace CALVOZO
         {
             float freqV = 0;//参数分析得到的频率
             // index is 1-based. The whole waveform is analysed whatever the index; the value read
-            // from it is not used further.
+            // from it is not used further. The spectrum array takes the 256 values GetFFTDat
+            // writes, however short the waveform.
             if (index >= 1 && index <= ShortAYData.Length)
             {
                 int num = 0, l = -1;
-                float[] g_YDataArray = new float[_I32SamplingLength];
+                float[] g_YDataArray = new float[Math.Max(_I32SamplingLength, 256)];
                 Int16 value = ShortAYData[index - 1];
 
                 freqV = (float)CAlgorithm.CalFrequence(ShortAYData, _I32SamplingLength, _FSampleInterval, g_YDataArray, num, l);

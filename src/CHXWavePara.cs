@@ -1590,6 +1590,7 @@ namespace CALVOZO
             int Veboffset = (Vboffset << 2);
             lena = new float[datlen + Veboffset];
 
+            n1 = CAlgorithm.VBint(tmpbb[0]);
             if (n1 - Veboffset * adat1 > ((1 << (App.CAD_CHANNAL - 1)) - 1))
             {
                 adat1 = (n1 - ((1 << (App.CAD_CHANNAL - 1)) - 1)) / CAlgorithm.COMPARE_ZERO(Veboffset);
@@ -1598,7 +1599,6 @@ namespace CALVOZO
             {
                 adat1 = (n1 + (1 << (App.CAD_CHANNAL - 1))) / CAlgorithm.COMPARE_ZERO(Veboffset);
             }
-            n1 = CAlgorithm.VBint(tmpbb[0]);
 
             // The prefix extends the first sample backward along slope adat1, fitted over the
             // first Vboffset samples.
@@ -1795,6 +1795,7 @@ namespace CALVOZO
             if (transFromEMFOrBMPImage == "FileFormat")
             {
                 string tmpTempFileName = System.IO.Path.GetTempFileName();
+                System.IO.File.Delete(tmpTempFileName);
                 string tmpFileTempPath = System.IO.Path.GetTempPath();
                 m_strDocFilePath = tmpFileTempPath + filename + System.Guid.NewGuid().ToString() + ".dot";
                 while (System.IO.File.Exists(m_strDocFilePath))

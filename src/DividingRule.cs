@@ -275,6 +275,7 @@ namespace CALVOZO
 
  
                     DrawCoordinateAxis(backBufferGraphics, pen, rect);
+                    pen.Dispose();
 
                     backBufferGraphics.Flush();
                     backBufferGraphics.Dispose();
@@ -361,10 +362,10 @@ namespace CALVOZO
                     }
                 }
             }
-            // Steps one unit at a time from just past the delay. Ticks therefore fall only where
-            // the delay plus a whole number is a multiple of 20. Every 100 gets a long tick with a
-            // label, and every other multiple of 20 a short one.
-            for (i = _fChannelDelay + 1; i <= _FmaxX; i++)
+            // Steps one unit at a time over the whole numbers past the delay, so a delay with a
+            // fraction still meets the multiples of 20. Every 100 gets a long tick with a label,
+            // and every other multiple of 20 a short one.
+            for (i = (float)Math.Floor(_fChannelDelay) + 1; i <= _FmaxX; i++)
             {
                 if (i % nMinAxisScale == 0)
                 {
@@ -376,7 +377,11 @@ namespace CALVOZO
                         backBufferGraphics.DrawLine(pen, new PointF(x, RectAxis.Y + RectAxis.Height),
                             new PointF(x, RectAxis.Y + RectAxis.Height - _Int32AxisScaleLength));
                         RectangleF rf = new RectangleF(x - 15, RectAxis.Y + RectAxis.Height - _Int32AxisScaleLength - 12, 30, 12);
-                        backBufferGraphics.DrawString(i.ToString(), new Font("微软雅黑", this.m_fontSize), new SolidBrush(Color.Black), rf, formatcenter);
+                        using (Font font = new Font("微软雅黑", this.m_fontSize))
+                        using (SolidBrush brush = new SolidBrush(Color.Black))
+                        {
+                            backBufferGraphics.DrawString(i.ToString(), font, brush, rf, formatcenter);
+                        }
 
                     }
                     else
@@ -449,6 +454,7 @@ namespace CALVOZO
                     pen.Width = 1.0f;
 
                     DrawCoordinateAxis(backBufferGraphics, pen, rect);
+                    pen.Dispose();
 
 
                     backBufferGraphics.Flush();

@@ -534,9 +534,9 @@ namespace CALVOZO
         /// <returns>返回总行数</returns>
         public static int MeasureLineCount(string strValue, int fontsize, string fontFamily, double dw, double dh)
         {
-            // Estimates lines by dividing the single-line width by the area width and rounding to
-            // the nearest whole number: a width of 250 in a 100-wide area counts as 3 lines. The
-            // dh parameter is unused.
+            // Estimates lines by dividing the single-line width by the area width and rounding up
+            // to a whole number: a width of 250 in a 100-wide area counts as 3 lines. The dh
+            // parameter is unused.
             FormattedText _text = new FormattedText(
               strValue,
               CultureInfo.InvariantCulture,
@@ -544,7 +544,7 @@ namespace CALVOZO
               new Typeface(fontFamily.ToString()),
               fontsize,
               Brushes.Black);
-            return (int)(_text.WidthIncludingTrailingWhitespace / dw + 0.5);
+            return (int)System.Math.Ceiling(_text.WidthIncludingTrailingWhitespace / dw);
         }
 
         /// <summary>
@@ -633,9 +633,9 @@ namespace CALVOZO
             System.Drawing.Font usedFont = new System.Drawing.Font(fontname, ORIGINAL_FONT_SIZE);
             float textActualWidth = g.MeasureString(content, usedFont).Width;
             float textActualHeight = g.MeasureString(content, usedFont).Height;
-            // The loop has no lower bound. If the text cannot fit, the size drops to zero or below
-            // and the Font constructor throws.
-            while (textActualWidth > rectangle.Width || textActualHeight > rectangle.Height)
+            // The loop stops at the smallest positive size, FONT_SIZE_STEP, so text that cannot
+            // fit still gets a size.
+            while ((textActualWidth > rectangle.Width || textActualHeight > rectangle.Height) && fUsedFontSize > FONT_SIZE_STEP)
             {
                 // 更改字体大小，重新设置usedFont变量，释放原来的字体
                 usedFont.Dispose();
@@ -644,6 +644,7 @@ namespace CALVOZO
                 textActualWidth = g.MeasureString(content, usedFont).Width;
                 textActualHeight = g.MeasureString(content, usedFont).Height;
             }
+            usedFont.Dispose();
 
             // If the text already fits at 16 and the cap is lower, the cap is returned without
             // measuring at that size.

@@ -200,7 +200,8 @@ namespace CALVOZO
             base.OnPreviewMouseLeftButtonDown(e);
             Rect RectAxis = new System.Windows.Rect(0, 0, (int)_DactualWidth, (int)_DactualHeight);
             System.Windows.Point mousePoint = e.GetPosition(this);
-            if (App.CAppFile.IsOpen && RectAxis.Contains(mousePoint))
+            if (App.CAppFile.IsOpen && RectAxis.Contains(mousePoint)
+                && App.CHXWaveParaMsg.CurrentSelectTestPoint != null && App.CHXWaveParaMsg.CurrentSelectTestPoint.IsUseful)
             {
                 _DFMouseMoveX = mousePoint.X;
                 int tempCurIndex = CalLocation(RectAxis);
@@ -261,7 +262,8 @@ namespace CALVOZO
             base.OnPreviewMouseRightButtonDown(e);
             Rect RectAxis = new System.Windows.Rect(0, 0, (int)_DactualWidth, (int)_DactualHeight);
             System.Windows.Point mousePoint = e.GetPosition(this);
-            if (App.CAppFile.IsOpen && RectAxis.Contains(mousePoint))
+            if (App.CAppFile.IsOpen && RectAxis.Contains(mousePoint)
+                && App.CHXWaveParaMsg.CurrentSelectTestPoint != null && App.CHXWaveParaMsg.CurrentSelectTestPoint.IsUseful)
             {
                 _DFMouseMoveX = mousePoint.X;
                 int tempCurIndex = CalLocation(RectAxis);
@@ -485,8 +487,8 @@ namespace CALVOZO
                 mypts2.Clear();
                 // Every sample from 0 to _I32SamplingLength - 1 is read from arrayAnaParamData.
                 // CheckParaOK does not compare that array's length with _I32SamplingLength, so a
-                // shorter array ends in an index error here.
-                for (int i = step; i < _I32SamplingLength; i += step)
+                // shorter array is drawn only as far as it reaches.
+                for (int i = step; i < _I32SamplingLength && i < arrayAnaParamData.Length; i += step)
                 {
                     int i2 = i - step;
                     int i3 = i;
@@ -897,13 +899,17 @@ namespace CALVOZO
                 using (System.Drawing.Graphics backBufferGraphics = System.Drawing.Graphics.FromImage(tempbitmap))
                 {
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(0, 0, (int)_DactualWidth, (int)_DactualHeight);
-                    System.Drawing.Graphics h3gBMPGraphics = System.Drawing.Graphics.FromImage(new Metafile(strPath, backBufferGraphics.GetHdc(), RectAxis, MetafileFrameUnit.Pixel));
-                    CalculateRadio(RectAxis);
-                    DrawWave(h3gBMPGraphics, RectAxis);
-                    DrawFirstwVoiceTimeAndAmplitude(h3gBMPGraphics, RectAxis);
-                    h3gBMPGraphics.Save();
-                    h3gBMPGraphics.Flush();
-                    h3gBMPGraphics.Dispose();
+                    // Disposing the metafile closes and completes the file at strPath.
+                    using (Metafile metafile = new Metafile(strPath, backBufferGraphics.GetHdc(), RectAxis, MetafileFrameUnit.Pixel))
+                    {
+                        System.Drawing.Graphics h3gBMPGraphics = System.Drawing.Graphics.FromImage(metafile);
+                        CalculateRadio(RectAxis);
+                        DrawWave(h3gBMPGraphics, RectAxis);
+                        DrawFirstwVoiceTimeAndAmplitude(h3gBMPGraphics, RectAxis);
+                        h3gBMPGraphics.Save();
+                        h3gBMPGraphics.Flush();
+                        h3gBMPGraphics.Dispose();
+                    }
                 }
             }
             return true;

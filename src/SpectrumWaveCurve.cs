@@ -182,7 +182,7 @@ namespace CALVOZO
             {
                 int Int32FreqStartPoint = 0;
                 int Int32FreqEndPoint = -1;
-                float[] AY = new float[_I32SamplingLength];
+                float[] AY = new float[Math.Max(_I32SamplingLength, 256)];
                 float fValue = ShortAYData[index - 1];
                 ft = CAlgorithm.CalFrequence(ShortAYData, _I32SamplingLength, _FSampleInterval, AY, Int32FreqStartPoint, Int32FreqEndPoint);
                 AY = null;
@@ -399,15 +399,19 @@ namespace CALVOZO
                 using (Graphics backBufferGraphics = Graphics.FromImage(img))
                 {
                     Rectangle renderRectangle = new Rectangle(0, 0, (int)_DactualWidth, (int)_DactualHeight);//绘图范围
-                    Graphics vectorgraph = Graphics.FromImage(new Metafile(strPath, backBufferGraphics.GetHdc(), renderRectangle, MetafileFrameUnit.Pixel));
-                    Pen pen = new Pen(Color.FromArgb(100, 100, 100), 0.5f);
-                    Rectangle RectAxis = new Rectangle(_Int32LeftMargin, _Int32UpMargin, RWidth - 3 - _Int32RightMargin - _Int32LeftMargin, RHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
-                    CalculateRadio(RectAxis);
-                    DrawSpectrumCoordinate(vectorgraph, pen, RectAxis);//绘制坐标系
-                    DrawSpectrumWave(vectorgraph, pen, RectAxis);
-                    vectorgraph.Save();
-                    vectorgraph.Flush();
-                    vectorgraph.Dispose();
+                    // Disposing the metafile closes and completes the file at strPath.
+                    using (Metafile metafile = new Metafile(strPath, backBufferGraphics.GetHdc(), renderRectangle, MetafileFrameUnit.Pixel))
+                    using (Graphics vectorgraph = Graphics.FromImage(metafile))
+                    {
+                        Pen pen = new Pen(Color.FromArgb(100, 100, 100), 0.5f);
+                        Rectangle RectAxis = new Rectangle(_Int32LeftMargin, _Int32UpMargin, RWidth - 3 - _Int32RightMargin - _Int32LeftMargin, RHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
+                        CalculateRadio(RectAxis);
+                        DrawSpectrumCoordinate(vectorgraph, pen, RectAxis);//绘制坐标系
+                        DrawSpectrumWave(vectorgraph, pen, RectAxis);
+                        vectorgraph.Save();
+                        vectorgraph.Flush();
+                        vectorgraph.Dispose();
+                    }
                 }
             }
             return true;
@@ -542,7 +546,7 @@ namespace CALVOZO
             int fs = GetMaxSpectrumPoint();
             // No positive peak gives -1, which is replaced by 1 so the frequency of the maximum
             // stays positive.
-            if (fs == 0)
+            if (fs == -1)
                 fs = 1;
             //计算频率
             m_fFmax = fs * 1000000.0f / (_FSampleInterval * (_Int32SampleNumber - 1));

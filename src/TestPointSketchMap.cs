@@ -563,12 +563,14 @@ namespace CALVOZO
                 float dTop = row * rowDistance + TEXTHEIGHT + rectDisplayMsg.Y - SELECTHEIGHT / 2;
                 System.Drawing.RectangleF dRect = new System.Drawing.RectangleF(dLeft, dTop, SELECTWIDTH, SELECTHEIGHT);
                 // Only the point whose ParaIndex equals the selected index gets the 26-pixel black
-                // ring. This changes the shared pen, so the pen's colour no longer stays gray once
-                // a point is selected.
+                // ring. The shared pen takes its own colour back afterwards, so later unused points
+                // keep their gray outline.
                 if (_iSelectTestPoint == _lstTestPoint[i].ParaIndex)
                 {
+                    System.Drawing.Color penColor = pen.Color;
                     pen.Color = System.Drawing.Color.Black;//黑色
                     backBufferGraphics.DrawEllipse(pen, dRect);
+                    pen.Color = penColor;
                 }
             }
         }
@@ -733,30 +735,33 @@ namespace CALVOZO
                     System.Drawing.Rectangle bitmapsize = new System.Drawing.Rectangle(0, 0, (int)_DactualWidth, (int)_DactualHeight);
                     // The metafile is recorded against the reference DC of a temporary bitmap. Its
                     // frame is measured in pixels at the view's size, and it is written to
-                    // strPath.
-                    System.Drawing.Graphics backBufferGraphics = System.Drawing.Graphics.FromImage(new System.Drawing.Imaging.Metafile(strPath, backgraph.GetHdc(), bitmapsize, System.Drawing.Imaging.MetafileFrameUnit.Pixel));
-
-                    System.Drawing.Rectangle rectDisplayMsg = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, imageWidth - _Int32LeftMargin - _Int32RightMargin, imageHeight - _Int32UpMargin - _Int32BottomMargin);
-                    System.Drawing.Rectangle _rectExplain;
-                    System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(210, 210, 210)) { Width = 0.5f };
-                    //画二维节点图
-                    DrawLine(backBufferGraphics, pen, rectDisplayMsg);
-                    //画问题点异常表示
-                    DrawTestPointPic(backBufferGraphics, pen, rectDisplayMsg);
-                    //画评判表示
-                    if (iExplainlocation == 0)//解释在上边
+                    // strPath; disposing it closes and completes the file.
+                    using (System.Drawing.Imaging.Metafile metafile = new System.Drawing.Imaging.Metafile(strPath, backgraph.GetHdc(), bitmapsize, System.Drawing.Imaging.MetafileFrameUnit.Pixel))
                     {
-                        _rectExplain = new System.Drawing.Rectangle(30, 30, imageWidth, 60);
-                    }
-                    else//解释在下边
-                    {
-                        _rectExplain = new System.Drawing.Rectangle(_Int32LeftMargin + rectDisplayMsg.Width / 2 - 180, imageHeight - _Int32BottomMargin + 30, imageWidth - _Int32LeftMargin, 60);
-                    }
-                    DrawExplain(backBufferGraphics, pen, _rectExplain);
+                        System.Drawing.Graphics backBufferGraphics = System.Drawing.Graphics.FromImage(metafile);
 
-                    backBufferGraphics.Save();
-                    backBufferGraphics.Flush();
-                    backBufferGraphics.Dispose();
+                        System.Drawing.Rectangle rectDisplayMsg = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, imageWidth - _Int32LeftMargin - _Int32RightMargin, imageHeight - _Int32UpMargin - _Int32BottomMargin);
+                        System.Drawing.Rectangle _rectExplain;
+                        System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(210, 210, 210)) { Width = 0.5f };
+                        //画二维节点图
+                        DrawLine(backBufferGraphics, pen, rectDisplayMsg);
+                        //画问题点异常表示
+                        DrawTestPointPic(backBufferGraphics, pen, rectDisplayMsg);
+                        //画评判表示
+                        if (iExplainlocation == 0)//解释在上边
+                        {
+                            _rectExplain = new System.Drawing.Rectangle(30, 30, imageWidth, 60);
+                        }
+                        else//解释在下边
+                        {
+                            _rectExplain = new System.Drawing.Rectangle(_Int32LeftMargin + rectDisplayMsg.Width / 2 - 180, imageHeight - _Int32BottomMargin + 30, imageWidth - _Int32LeftMargin, 60);
+                        }
+                        DrawExplain(backBufferGraphics, pen, _rectExplain);
+
+                        backBufferGraphics.Save();
+                        backBufferGraphics.Flush();
+                        backBufferGraphics.Dispose();
+                    }
                 }   //释放掉GDI对象
             }   //释放掉Bitmap对象
             return true;

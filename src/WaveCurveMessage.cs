@@ -280,8 +280,11 @@ namespace CALVOZO
                         str = "G:" + m_I32G.ToString();
                         break;
                 }
-                backBufferGraphics.DrawString(str, new Font(SFONTFAMILY, FFONTSIZEBEST),
-                                              new SolidBrush(System.Drawing.Color.FromArgb(0, 0, 0)), rectfMsgTime, StringFormatleftCenter);
+                using (Font font = new Font(SFONTFAMILY, FFONTSIZEBEST))
+                using (SolidBrush brush = new SolidBrush(System.Drawing.Color.FromArgb(0, 0, 0)))
+                {
+                    backBufferGraphics.DrawString(str, font, brush, rectfMsgTime, StringFormatleftCenter);
+                }
             }
 
             #endregion

@@ -67,6 +67,18 @@ namespace CALVOZO.Tests
             Assert.InRange(highPass ? lowGain : highGain, 0, 0.1);
         }
 
+        [Theory]
+        [InlineData(1024)]
+        [InlineData(200)]
+        public void DominantFrequencyOfASineIsItsOwn(int n)
+        {
+            // Raw samples about 2048 at 0.5 µs; 98 kHz lies within one 3.9 kHz bin of the result,
+            // which is in kHz. A waveform shorter than the 256-value spectrum is padded.
+            short[] raw = Sine(n, 98, 1000).Select(v => (short)(2048 + v)).ToArray();
+
+            Assert.InRange(CAlgorithm.GetFrequence(1, raw, n, 0.5f), 94f, 102f);
+        }
+
         [Fact]
         public void LeastSquaresGivesTheSlopeOfTheFittedRange()
         {
