@@ -193,6 +193,7 @@ namespace CALVOZO
             {
                 if (item.Id != currentprcess.Id)  //说明是其它已经打开的此窗口程序
                 {
+                    count++;
                     if (count > 5)
                     {
                         MessageBox.Show("程序同时启动已超过5个!");

@@ -381,18 +381,17 @@ namespace CALVOZO
             lbox_Frequency.Items.Clear();
 
             //语速
-            int VoiceSpeedIndex = 0;
+            int VoiceSpeedIndex = -1;
             // The search goes from the largest value downward. Values above the threshold are
-            // skipped. It stops at the first value at or below the threshold that differs from the
-            // one just below it.
+            // skipped. It stops at the first value at or below the threshold, so values equal to
+            // it lower down are highlighted too.
             for (int i = _lstVoiceSpeed.Count - 1; i >= 0; i--)
             {
                 var d1 = _lstVoiceSpeed[i];
 
-                //循环找到前一个值，若在范围内
+                //从最大值往下找，取在范围内的第一个值
                 if (i > 0)
                 {
-                    var d = _lstVoiceSpeed[i - 1];
                     // For example, with sorted values 1, 2, 3, 4 and threshold 2.5, indexes 3 and
                     // 2 are skipped, index 1 (value 2) is kept, and rows 0 and 1 are highlighted.
                     if (d1 > dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart])
@@ -400,18 +399,14 @@ namespace CALVOZO
                         continue;
                     }
 
-                    // 不等于上一个点位(连续)，取的第一个最大可疑点
-                    if (d1 != d)
-                    {
-                        VoiceSpeedIndex = i;
-                        break;
-                    }     
+                    // 取的第一个最大可疑点
+                    VoiceSpeedIndex = i;
+                    break;
                 }
                 else
                 {
-                    // Index 0 has no predecessor to compare with, so only the threshold is
-                    // checked. VoiceSpeedIndex starts at 0, so when the list is not empty, row 0
-                    // is always highlighted.
+                    // Index 0 is checked against the threshold only. VoiceSpeedIndex starts at
+                    // -1, so when every value is above the threshold no row is highlighted.
                     if (d1 <= dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart])
                     {
                         VoiceSpeedIndex = i;
@@ -436,27 +431,23 @@ namespace CALVOZO
             }
 
             //幅值
-            int Index = 0;
+            int Index = -1;
             // Same search as for speed, using the amplitude threshold.
             for (int i = _lstAmplitude.Count - 1; i >= 0; i--)
             {
                 var d1 = _lstAmplitude[i];
 
-                //循环找到前一个值，若在范围内
+                //从最大值往下找，取在范围内的第一个值
                 if (i > 0)
                 {
-                    var d = _lstAmplitude[i - 1];
                     if (d1 > dicAmplitudeSuspiciousData[_Int32CurrentSelectPart])
                     {
                         continue;
                     }
 
-                    // 不等于上一个点位，取的第一个最大可疑点
-                    if (d1 != d)
-                    {
-                        Index = i;
-                        break;
-                    }
+                    // 取的第一个最大可疑点
+                    Index = i;
+                    break;
                 }
                 else
                 {
@@ -482,27 +473,23 @@ namespace CALVOZO
             }
 
             //基频
-            int FIndex = 0;
+            int FIndex = -1;
             // Same search as for speed, using the base frequency threshold.
             for (int i = _lstFrequency.Count - 1; i >= 0; i--)
             {
                 var d1 = _lstFrequency[i];
 
-                //循环找到前一个值，若在范围内
+                //从最大值往下找，取在范围内的第一个值
                 if (i > 0)
                 {
-                    var d = _lstFrequency[i - 1];
                     if (d1 > dicBasicFrequencySuspiciousData[_Int32CurrentSelectPart])
                     {
                         continue;
                     }
 
-                    // 不等于上一个点位，取的第一个最大可疑点
-                    if (d1 != d)
-                    {
-                        FIndex = i;
-                        break;
-                    }                 
+                    // 取的第一个最大可疑点
+                    FIndex = i;
+                    break;
                 }
                 else
                 {
@@ -830,9 +817,11 @@ namespace CALVOZO
         /// <param name="e"></param>
         private void Tb_VoiceSpeed_KeyDown(object sender, KeyEventArgs e)
         {
-            // The value is applied only on Enter. Typing alone changes nothing until then.
+            // The value is applied only on Enter. Typing alone changes nothing until then. The key
+            // is marked handled, so it does not reach Window_KeyDown and close the dialog.
             if (e.Key == Key.Enter)
             {
+                e.Handled = true;
                 if (_componentPart == null)
                 {
                     return;
@@ -872,6 +861,7 @@ namespace CALVOZO
         {
             if (e.Key == Key.Enter)
             {
+                e.Handled = true;
                 if (_componentPart == null)
                 {
                     return;
@@ -908,6 +898,7 @@ namespace CALVOZO
         {
             if (e.Key == Key.Enter)
             {
+                e.Handled = true;
                 if (_componentPart == null)
                 {
                     return;
@@ -980,8 +971,12 @@ namespace CALVOZO
         private void ChangeTestSequence(int index)
         {
 
-            // Writes to the part currently selected. When that is still -1, the entry goes under
-            // key -1, which no part uses.
+            // Writes to the part currently selected. Before any part is selected there is no part
+            // to write to, so a way picked then changes nothing.
+            if (_componentPart == null)
+            {
+                return;
+            }
             dicPartTestSequence[Int32CurrentSelectPart] = index;
         }
         #endregion Event

@@ -5,7 +5,7 @@ namespace CALVOZO
     /// out true. Setters raise PropertyChanged only when the new value differs from the current
     /// one, so assigning the same value again is silent.
     /// </summary>
-    public class CustomTableHeaders
+    public class CustomTableHeaders : System.ComponentModel.INotifyPropertyChanged
     {
         #region 工程标段名称
         /// <summary>

@@ -17,8 +17,9 @@ namespace CALVOZO
 
         // 定义全局变量
         private static bool B_WINDOW_CLOSED = true;//默认为true,此时在程序没有打开WaitWindow时可放心关闭
-        private static WaitWindow waitWinow;
+        private static volatile WaitWindow waitWinow;
         private Thread waitThread = null;
+        private string waitPrompt = null;
 
         /// <summary>
         ///构造函数
@@ -78,10 +79,13 @@ namespace CALVOZO
         /// </summary>
         public static void Stop()
         {
-            // The 100 ms pause gives ShowWaitWindow time to assign waitWinow. If Stop ran while
-            // waitWinow was still null, CloseWaitWindow would return and the window would stay
-            // open.
-            System.Threading.Thread.Sleep(100);
+            // Waits until ShowWaitWindow has assigned waitWinow, or its thread has ended. If Stop
+            // ran while waitWinow was still null, CloseWaitWindow would return and the window would
+            // stay open.
+            while (waitWinow == null && Instance.waitThread != null && Instance.waitThread.IsAlive)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
             Instance.CloseWaitWindow();
             B_WINDOW_CLOSED = true;
         }
@@ -100,6 +104,7 @@ namespace CALVOZO
         public void CreateWaitWindow(string str)
         {
             waitWinow = null;
+            waitPrompt = str;
             waitThread = new Thread(ShowWaitWindow);
             // WPF windows require an STA thread. IsBackground keeps this thread from holding the
             // process open after the main window exits.
@@ -115,6 +120,7 @@ namespace CALVOZO
         public void CreateWaitWindow()
         {
             waitWinow = null;
+            waitPrompt = null;
             waitThread = new Thread(ShowWaitWindow);
             waitThread.SetApartmentState(ApartmentState.STA);
             waitThread.IsBackground = true;
@@ -130,12 +136,24 @@ namespace CALVOZO
             try
             {
                 waitWinow = new WaitWindow();
+                if (waitPrompt != null)
+                {
+                    waitWinow.PromptStr = waitPrompt;
+                }
                 waitWinow.ShowDialog();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                waitWinow.Close();
-                Thread.ResetAbort();
+                // The window is null when its constructor threw, and ResetAbort throws unless an
+                // abort is pending.
+                if (waitWinow != null)
+                {
+                    waitWinow.Close();
+                }
+                if (ex is ThreadAbortException)
+                {
+                    Thread.ResetAbort();
+                }
             }
 
         }
@@ -151,10 +169,12 @@ namespace CALVOZO
             }
 
             // The window belongs to the wait thread's dispatcher, so Close has to be marshalled
-            // there; calling it directly from another thread would throw.
-            waitWinow.Dispatcher.BeginInvoke(new Action(() =>
+            // there; calling it directly from another thread would throw. The window is taken
+            // now, because a Start before the close runs puts a new one in waitWinow.
+            WaitWindow window = waitWinow;
+            window.Dispatcher.BeginInvoke(new Action(() =>
             {
-                waitWinow.Close();
+                window.Close();
             }), null);          
         }
 

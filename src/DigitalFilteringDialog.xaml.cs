@@ -39,13 +39,13 @@ namespace CALVOZO
         }
 
         /// <summary>
-        /// Loads the dialog with the caller's values; the low value shows two decimals and the high
-        /// none, e.g. 20 and 1.4 display as "20.00" and "1".
+        /// Loads the dialog with the caller's values; both show two decimals, e.g. 20 and 0.5
+        /// display as "20.00" and "0.50".
         /// </summary>
         public void SetValue(float low, float high, bool blow, bool bhigh)
         {
             LowFilter.Text = low.ToString("f2");  // "%.2f"
-            HighFilter.Text = high.ToString("f0"); // "%.0f"
+            HighFilter.Text = high.ToString("f2"); // "%.2f"
             cbk_Low.IsChecked = blow;
             cbk_High.IsChecked = bhigh;
 
@@ -79,6 +79,10 @@ namespace CALVOZO
                 // the low check.
                 bFilterError = true;
             }
+            catch (System.OverflowException)
+            {
+                bFilterError = true;
+            }
 
 
             //低截止滤波
@@ -95,6 +99,10 @@ namespace CALVOZO
             {
                 bFilterError = true;
             }
+            catch (System.OverflowException)
+            {
+                bFilterError = true;
+            }
 
             //弹出提示信息
             if (bFilterError || bFilterHighError)
@@ -102,8 +110,8 @@ namespace CALVOZO
                 MainWindow main = Application.Current.MainWindow as MainWindow;
                 string msg = "输入\"滤波\"数据错误";
                 MessageBox.Show(main, msg, null, MessageBoxButton.OK, MessageBoxImage.Error);
-                // Resets both boxes to the last stored values; these were already overwritten by
-                // OnEnChangeEditHf whenever both boxes parsed.
+                // Resets both boxes to the last accepted values, those from SetValue or from the
+                // last OK.
                 this.LowFilter.Text = this.m_fLow.ToString();
                 this.HighFilter.Text = this.m_fHigh.ToString();
                 return;
@@ -146,18 +154,18 @@ namespace CALVOZO
                 return;
             float fHigh;
             float fLow;
+            // The typed values are only checked here. The stored ones change on OK alone, so a
+            // rejected OK can restore them.
             if (!float.TryParse(this.HighFilter.Text, out fHigh) || !float.TryParse(this.LowFilter.Text, out fLow))
                 return;
-            this.m_fHigh = fHigh;
-            this.m_fLow = fLow;
 
             // Title shows a warning instead of blocking; OK_Click still enforces the same limits.
-            if (this.m_fHigh > 20.0f || this.m_fHigh < 0.0099995f)
+            if (fHigh > 20.0f || fHigh < 0.0099995f)
             {
                 this.Title = Application.Current.FindResource("DF_RangeReminder").ToString();
                 return;
             }
-            if (this.m_fHigh > this.m_fLow)
+            if (fHigh > fLow)
             {
                 this.Title = Application.Current.FindResource("DF_FilterMessage").ToString();
                 return;

@@ -276,20 +276,21 @@ namespace CALVOZO
                     }
 
                     //9.初检日期
-                    if (!string.IsNullOrEmpty(projectPara.FillingDate))
+                    DateTime date;
+                    if (!string.IsNullOrEmpty(projectPara.FillingDate) && DateTime.TryParse(projectPara.FillingDate.Substring(0, Math.Min(10, projectPara.FillingDate.Length)), out date))
                     {
                         // Unlike the other fields, the dates always overwrite the pickers.
-                        // Substring(0, 10) keeps the date part of a string such as "yyyy-MM-dd
-                        // hh:mm:ss" and needs at least 10 characters.
-                        dp_FillingDate.SelectedDate = Convert.ToDateTime(projectPara.FillingDate.Substring(0, 10));
+                        // Substring keeps the date part, at most 10 characters, of a string such
+                        // as "yyyy-MM-dd hh:mm:ss". A date that does not parse leaves the picker
+                        // as it is.
+                        dp_FillingDate.SelectedDate = date;
                     }
 
                     //10.检测日期
-                    if (!string.IsNullOrEmpty(projectPara.TestDate))
+                    if (!string.IsNullOrEmpty(projectPara.TestDate) && DateTime.TryParse(projectPara.TestDate.Substring(0, Math.Min(10, projectPara.TestDate.Length)), out date))
                     {
-                        // Same rule as the filling date: the first 10 characters must parse as a
-                        // date.
-                        dp_InspectionDate.SelectedDate = Convert.ToDateTime(projectPara.TestDate.Substring(0, 10));
+                        // Same rule as the filling date.
+                        dp_InspectionDate.SelectedDate = date;
                     }
                 }
             }

@@ -121,8 +121,9 @@ namespace CALVOZO
             {
                 string strDeskPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 // A path under the desktop is walked from the desktop node. For example,
-                // "<Desktop>\A\B\" becomes the segments "A" and "B".
-                if (m_strLastExpansionPath.Contains(strDeskPath))
+                // "<Desktop>\A\B\" becomes the segments "A" and "B". A sibling folder whose name
+                // only begins with the desktop folder's name is not under it.
+                if ((m_strLastExpansionPath + "\\").StartsWith(strDeskPath + "\\", StringComparison.Ordinal))
                 {
                     string strRelativePath = m_strLastExpansionPath.Replace(strDeskPath, string.Empty);
                     if (strRelativePath.StartsWith("\\"))

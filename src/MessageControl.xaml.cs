@@ -114,7 +114,7 @@ namespace CALVOZO
             if (App.CSystemSetData.LstSupervisingUnit.Count > 0)
             {
                 App.CSystemSetData.LstSupervisingUnit = App.CSystemSetData.LstSupervisingUnit.Distinct().ToList();
-                string strStr = cmb_EntrustingParty.Text.ToString();
+                string strStr = cmb_SupervisingUnit.Text.ToString();
                 cmb_SupervisingUnit.Items.Clear();
                 for (int i = App.CSystemSetData.LstSupervisingUnit.Count - 1; i >= 0; i--)
                 {
@@ -124,7 +124,7 @@ namespace CALVOZO
                         cmb_SupervisingUnit.Items.Add(new ComboBoxItem { Content = item });
                     }
                 }
-                cmb_EntrustingParty.Text = strStr;
+                cmb_SupervisingUnit.Text = strStr;
             }
         }
 
@@ -1080,10 +1080,10 @@ namespace CALVOZO
             // The box text is compared with the model formatted to three decimals. Text like "4.5"
             // differs from "4.500" and so reaches the update, where the float comparison records
             // nothing if the values are equal.
-            if (!tb_VCriticalValue1.IsReadOnly && tb_VCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue1.ToString("f3"))
+            if (!tb_VCriticalValue1.IsReadOnly && tb_VCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue1.ToString("f3") && BCheckIsPositiveNum(tb_VCriticalValue1.Text))
             {
-                // Convert.ToSingle throws on empty or malformed text. Nothing in this handler
-                // catches it.
+                // Empty or malformed text, on which Convert.ToSingle throws, is not a positive
+                // number and is left for Apply to report.
                 UpdateVCriticalValue1(App.CHXWaveParaMsg.Int32CurrentSelectPart, Convert.ToSingle(tb_VCriticalValue1.Text), false);
             }
         }
@@ -1095,7 +1095,7 @@ namespace CALVOZO
             }
             if (!tb_VCriticalValue1.IsReadOnly)
             {
-                if (e.Key == Key.Enter && tb_VCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue1.ToString("f3"))
+                if (e.Key == Key.Enter && tb_VCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue1.ToString("f3") && BCheckIsPositiveNum(tb_VCriticalValue1.Text))
                 {
                     UpdateVCriticalValue1(App.CHXWaveParaMsg.Int32CurrentSelectPart);
                 }
@@ -1136,7 +1136,7 @@ namespace CALVOZO
             {
                 return;
             }
-            if (!tb_VCriticalValue1.IsReadOnly && tb_VCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue2.ToString("f3"))
+            if (!tb_VCriticalValue1.IsReadOnly && tb_VCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue2.ToString("f3") && BCheckIsPositiveNum(tb_VCriticalValue2.Text))
             {
                 UpdateVCriticalValue2(App.CHXWaveParaMsg.Int32CurrentSelectPart, Convert.ToSingle(tb_VCriticalValue2.Text), false);
             }
@@ -1149,7 +1149,7 @@ namespace CALVOZO
             }
             if (!tb_VCriticalValue1.IsReadOnly)
             {
-                if (e.Key == Key.Enter && tb_VCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue2.ToString("f3"))
+                if (e.Key == Key.Enter && tb_VCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.WaveSpeedCriticalValue2.ToString("f3") && BCheckIsPositiveNum(tb_VCriticalValue2.Text))
                 {
                     UpdateVCriticalValue2(App.CHXWaveParaMsg.Int32CurrentSelectPart);
                 }
@@ -1185,7 +1185,7 @@ namespace CALVOZO
             {
                 return;
             }
-            if (!tb_VCriticalValue1.IsReadOnly && tb_ACriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue1.ToString("f2"))
+            if (!tb_VCriticalValue1.IsReadOnly && tb_ACriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue1.ToString("f2") && BCheckIsPositiveNum(tb_ACriticalValue1.Text))
             {
                 UpdateACriticalValue1(App.CHXWaveParaMsg.Int32CurrentSelectPart, Convert.ToSingle(tb_ACriticalValue1.Text), false);
             }
@@ -1198,7 +1198,7 @@ namespace CALVOZO
             }
             if (!tb_VCriticalValue1.IsReadOnly)
             {
-                if (e.Key == Key.Enter && tb_ACriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue1.ToString("f2"))
+                if (e.Key == Key.Enter && tb_ACriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue1.ToString("f2") && BCheckIsPositiveNum(tb_ACriticalValue1.Text))
                 {
                     UpdateACriticalValue1(App.CHXWaveParaMsg.Int32CurrentSelectPart);
                 }
@@ -1235,7 +1235,7 @@ namespace CALVOZO
             {
                 return;
             }
-            if (!tb_VCriticalValue1.IsReadOnly && tb_ACriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue2.ToString("f2"))
+            if (!tb_VCriticalValue1.IsReadOnly && tb_ACriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue2.ToString("f2") && BCheckIsPositiveNum(tb_ACriticalValue2.Text))
             {
                 UpdateACriticalValue2(App.CHXWaveParaMsg.Int32CurrentSelectPart, Convert.ToSingle(tb_ACriticalValue2.Text), false);
             }
@@ -1248,7 +1248,7 @@ namespace CALVOZO
             }
             if (!tb_VCriticalValue1.IsReadOnly)
             {
-                if (e.Key == Key.Enter && tb_ACriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue2.ToString("f2"))
+                if (e.Key == Key.Enter && tb_ACriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.AmplitudeCriticalValue2.ToString("f2") && BCheckIsPositiveNum(tb_ACriticalValue2.Text))
                 {
                     UpdateACriticalValue2(App.CHXWaveParaMsg.Int32CurrentSelectPart);
                 }
@@ -1283,7 +1283,7 @@ namespace CALVOZO
             {
                 return;
             }
-            if (!tb_VCriticalValue1.IsReadOnly && tb_FCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue1.ToString("f3"))
+            if (!tb_VCriticalValue1.IsReadOnly && tb_FCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue1.ToString("f3") && BCheckIsPositiveNum(tb_FCriticalValue1.Text))
             {
                 UpdateFCriticalValue1(App.CHXWaveParaMsg.Int32CurrentSelectPart, Convert.ToSingle(tb_FCriticalValue1.Text), false);
             }
@@ -1296,7 +1296,7 @@ namespace CALVOZO
             }
             if (!tb_VCriticalValue1.IsReadOnly)
             {
-                if (e.Key == Key.Enter && tb_FCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue1.ToString("f3"))
+                if (e.Key == Key.Enter && tb_FCriticalValue1.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue1.ToString("f3") && BCheckIsPositiveNum(tb_FCriticalValue1.Text))
                 {
                     UpdateFCriticalValue1(App.CHXWaveParaMsg.Int32CurrentSelectPart);
                 }
@@ -1332,7 +1332,7 @@ namespace CALVOZO
             {
                 return;
             }
-            if (!tb_VCriticalValue1.IsReadOnly && tb_FCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue2.ToString("f3"))
+            if (!tb_VCriticalValue1.IsReadOnly && tb_FCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue2.ToString("f3") && BCheckIsPositiveNum(tb_FCriticalValue2.Text))
             {
                 UpdateFCriticalValue2(App.CHXWaveParaMsg.Int32CurrentSelectPart, Convert.ToSingle(tb_FCriticalValue2.Text), false);
             }
@@ -1345,7 +1345,7 @@ namespace CALVOZO
             }
             if (!tb_VCriticalValue1.IsReadOnly)
             {
-                if (e.Key == Key.Enter && tb_FCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue2.ToString("f3"))
+                if (e.Key == Key.Enter && tb_FCriticalValue2.Text != App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.BasicFrequencyCriticalValue2.ToString("f3") && BCheckIsPositiveNum(tb_FCriticalValue2.Text))
                 {
                     UpdateFCriticalValue2(App.CHXWaveParaMsg.Int32CurrentSelectPart);
                 }

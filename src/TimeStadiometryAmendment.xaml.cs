@@ -147,8 +147,8 @@ namespace CALVOZO
             int zeroVoiceTime = 0;
             try
             {
-                // An empty box or a non-integer such as "12.5" throws FormatException and is
-                // reported as a zero-time error.
+                // An empty box or a non-integer such as "12.5" throws FormatException, and a number
+                // beyond the int range OverflowException; both are reported as a zero-time error.
                 zeroVoiceTime = Convert.ToInt32(txt_ZeroVoiceTime.Text.Trim());
                 if (zeroVoiceTime < -5000 || zeroVoiceTime > 5000)
                 {
@@ -156,6 +156,10 @@ namespace CALVOZO
                 }
             }
             catch (FormatException)
+            {
+                bError = true;
+            }
+            catch (OverflowException)
             {
                 bError = true;
             }
@@ -168,6 +172,10 @@ namespace CALVOZO
                 }
             }
             catch (FormatException)
+            {
+                bSPErrModify = true;
+            }
+            catch (OverflowException)
             {
                 bSPErrModify = true;
             }

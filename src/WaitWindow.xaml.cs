@@ -14,6 +14,7 @@ namespace CALVOZO
         Storyboard showClockFaceStoryboard;
         Storyboard hideClockFaceStoryboard;
         private string Prompt = "正在执行任务中,请稍后.....";
+        private volatile bool bClosed = false;
         public string PromptStr
         {
             get { return Prompt; }
@@ -33,6 +34,7 @@ namespace CALVOZO
             // add a handler for the window's Closed event
             Closed += delegate
             {
+                bClosed = true;
                 showClockFaceStoryboard.Stop(this);
                 hideClockFaceStoryboard.Begin(this);
             };
@@ -60,8 +62,12 @@ namespace CALVOZO
         private void ContinueFetch()
         {
             // Each cycle waits one second, then queues the text change on the UI thread and starts
-            // the next cycle; nothing ever stops the loop, even after the window closes.
+            // the next cycle, until the window has closed.
             Thread.Sleep(1000);
+            if (bClosed)
+            {
+                return;
+            }
 
             tbPrompt.Dispatcher.BeginInvoke(new Action(
                        () =>

@@ -28,11 +28,17 @@ namespace CALVOZO
         private void Confirm_Click(object sender, RoutedEventArgs e)
         {
             // Setting DialogResult needs the window to be opened with ShowDialog. If the text is
-            // empty, not a number, or outside the Int32 range, Convert.ToInt32 throws and the
-            // setting is not changed.
+            // empty, not a number, or outside the Int32 range, an error is shown, the setting is
+            // not changed and the dialog stays open.
+            int i32BasicFrequency;
+            if (!int.TryParse(txt_BasicFrequency.Text, out i32BasicFrequency))
+            {
+                MessageBox.Show("输入\"基频\"数据错误，请输入整数", null, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             this.DialogResult = true;
             //保存当前设置
-            App.CSystemSetData.I32BasicFrequency = System.Convert.ToInt32(txt_BasicFrequency.Text);
+            App.CSystemSetData.I32BasicFrequency = i32BasicFrequency;
             this.Close();
         }
         /// <summary>

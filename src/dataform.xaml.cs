@@ -601,10 +601,10 @@ namespace CALVOZO
                     if (dataGridRow != null)
                     {
                         int index = dataGridRow.GetIndex();
-                        // When one row or fewer is selected, the right-clicked row becomes the
-                        // current test point. A multi-row selection is otherwise left as the
-                        // current point.
-                        if (this.gDagaGrid.SelectedItems.Count == 1 || this.gDagaGrid.SelectedItems.Contains(this.gDagaGrid.Items) == false)
+                        // When one row is selected, or the right-clicked row is not among the
+                        // selected rows, that row becomes the current test point. A right-click
+                        // inside a multi-row selection leaves the current point as it is.
+                        if (this.gDagaGrid.SelectedItems.Count == 1 || this.gDagaGrid.SelectedItems.Contains(this.gDagaGrid.Items[index]) == false)
                         {
                             TestPoint ts = (TestPoint)this.gDagaGrid.Items[index];
                             if (ts != null && App.CHXWaveParaMsg.Int32CurrentSelectTestPoint != ts.ParaIndex)
@@ -988,6 +988,13 @@ namespace CALVOZO
             BindingExpression bindingExpress = textBox.GetBindingExpression(TextBox.TextProperty);
             bindingExpress.UpdateSource();
 
+            // Leaving the editor without changing the time recalculates nothing and writes no
+            // undo entry.
+            if (ts.FirstVoiceTime == oldVoiceTime)
+            {
+                return;
+            }
+
             float samplingInterval = App.CHXWaveParaMsg.CurrentFileMode.SamplingInterval;  //// 采样时间间隔
             // The effective delay is the point's own delay minus the component's time correction.
             // The index computed below therefore moves when that correction changes.
@@ -1003,11 +1010,11 @@ namespace CALVOZO
                 ts.FirstVoiceTimeIndex = -1;
             }
 
-            // Rejects an index at or past the end of the sampled trace, and an index of exactly 0.
+            // Rejects an index at or past the end of the sampled trace, and a negative index, such
+            // as -1 when no time was entered or one for a time more than a sample before the delay.
             // The old time and index are put back and the method returns, so nothing is
-            // recalculated and no undo entry is written. A negative index, such as -1 when no time
-            // was entered, is not caught by this check.
-            if (ts.FirstVoiceTimeIndex >= App.CHXWaveParaMsg.CurrentFileMode.SamplingLength || ts.FirstVoiceTimeIndex == 0)
+            // recalculated and no undo entry is written.
+            if (ts.FirstVoiceTimeIndex >= App.CHXWaveParaMsg.CurrentFileMode.SamplingLength || ts.FirstVoiceTimeIndex < 0)
             {
                 ts.FirstVoiceTime = oldVoiceTime;
                 ts.FirstVoiceTimeIndex = oldVoiceTimeIndex;
@@ -1077,7 +1084,7 @@ namespace CALVOZO
         private void VoiceTime_LostFocus(object sender, RoutedEventArgs e)
         {
             // This runs on every focus loss of the editor, including when the value did not
-            // change. Each run writes an undo entry.
+            // change; only a changed time writes an undo entry.
             this.UpdateFirstVoiceTime();
         }
     }

@@ -44,5 +44,18 @@ namespace CALVOZO.Tests
             foreach (string image in Directory.GetFiles(AppContext.BaseDirectory, "TempImage*"))
                 File.Delete(image);
         }
+
+        [Fact]
+        public void HeaderViewsHearAChangedField()
+        {
+            // The header dialog binds to App.CCustomTableHeaders; a binding listens through the
+            // change-notification interface.
+            var header = new CustomTableHeaders() as System.ComponentModel.INotifyPropertyChanged;
+            Assert.NotNull(header);
+            string changed = null;
+            header.PropertyChanged += (sender, e) => changed = e.PropertyName;
+            ((CustomTableHeaders)header).InstrumentNum = "No. 7";
+            Assert.Equal("InstrumentNum", changed);
+        }
     }
 }
