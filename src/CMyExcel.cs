@@ -70,9 +70,9 @@ namespace CALVOZO
             // Adding a sheet also makes it the current sheet for later writes.
             sheet = book.Worksheets.Add(sheetName);
             if (sheet == null)
-                return true;
-            else
                 return false;
+            else
+                return true;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace CALVOZO
         /// <summary>
         /// 保存Excel
         /// </summary>
-        private void SaveExcel()
+        private bool SaveExcel()
         {
             try
             {
@@ -108,11 +108,11 @@ namespace CALVOZO
             }
             catch (Exception ex)
             {
-                // Save failures are only logged, and DoExportExcel still tries to open the file
-                // afterwards.
+                // Save failures are only logged, and DoExportExcel then does not open the file.
                 LogHelper.WriteLog("保存excel时报错", ex);
-                return;
+                return false;
             }
+            return true;
         }
 
         /// <summary>
@@ -137,6 +137,7 @@ namespace CALVOZO
         {
             //创建一个临时文件并打开
             string temppath = System.IO.Path.GetTempFileName();
+            File.Delete(temppath);
             // Writes to a unique temporary path instead of asking the user; title is unused. The
             // GUID loop repeats until the name is free.
             string tempdir = System.IO.Path.GetTempPath();
@@ -195,8 +196,8 @@ namespace CALVOZO
             // The order matters: the workbook must exist before editing, and must be saved before
             // it is opened.
             EditResourceExcel(cHXWaveParaMsg, cProjectMessagePara);
-            SaveExcel();  //保存
-            OpenCurExcel(_strExcelPath);
+            if (SaveExcel())  //保存
+                OpenCurExcel(_strExcelPath);
         }
 
         /// <summary>

@@ -1636,8 +1636,8 @@ namespace CALVOZO
         /// <summary>
         /// Returns a statistic for one measurement row: 1 = wave speed, 2 = amplitude, 3 = main
         /// frequency. Any other row, or an unknown column, gives an empty string. Max and min use
-        /// only points with IsUseful set. Average, deviation and critical values come from the test
-        /// area.
+        /// only points with IsUseful set, and are empty when no point is useful. Average, deviation
+        /// and critical values come from the test area.
         /// </summary>
         private string GetDataContentByColumnName(ProjectMessagePara cProjectMessagePara, ComponentPart componentPart, int iRow, string ColumnElementName)
         {
@@ -1660,6 +1660,8 @@ namespace CALVOZO
             switch (ColumnElementName)
             {
                 case "最大值":
+                    if (listFirstVoiceSpeed.Count == 0)
+                        break;
                     if (iRow == 1)
                         display = listFirstVoiceSpeed.Max().ToString("f3");
                     if (iRow == 2)
@@ -1669,6 +1671,8 @@ namespace CALVOZO
                     break;
 
                 case "最小值":
+                    if (listFirstVoiceSpeed.Count == 0)
+                        break;
                     if (iRow == 1)
                         display = listFirstVoiceSpeed.Min().ToString("f3");
                     if (iRow == 2)
@@ -2609,8 +2613,8 @@ namespace CALVOZO
             int zoom = 5;
             // Zoom, rotation and offsets are fixed inputs for the sketch renderer.
             testPointSketchMap.SetValue(width, height, offsetX, offsetY, rotation, zoom, _componentPart);
-            // Vector images are written under the application folder. They must still exist when
-            // SetImage reads them, and this method does not delete them.
+            // Vector images are written under the application folder. SetImage reads the file into
+            // the document, so it is deleted right after.
             string imagePath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "TempImage";
             if (!System.IO.Directory.Exists(imagePath))
             {
@@ -2621,6 +2625,7 @@ namespace CALVOZO
 
             testPointSketchMap.DrawExportVectorgraph(tempFileName);
             shape.ImageData.SetImage(tempFileName);
+            System.IO.File.Delete(tempFileName);
 
             shape.Height = height;
             shape.Width = width;
@@ -2710,6 +2715,7 @@ namespace CALVOZO
 
             trainWavesCurve.DrawExportVectorgraph(tempFileName);
             shape.ImageData.SetImage(tempFileName);
+            System.IO.File.Delete(tempFileName);
 
             shape.Height = height;
             shape.Width = width;
@@ -2944,7 +2950,7 @@ namespace CALVOZO
                         else
                         {
                             string displayTitle = "";
-                            if (i + App.DATAMAXLINES == lstTestPoint.Count + 1)
+                            if (i + App.DATAMAXLINES == Math.Max(lstTestPoint.Count, App.DATAMAXLINES) + 1)
                             {
                                 if (j - columnName.Count == 0)
                                 {

@@ -18,6 +18,12 @@ namespace CALVOZO
         /// </summary>
         private XpsStream m_xpsStream;
 
+        /// <summary>
+        /// The printer and its settings chosen in the print settings dialog; null until one is chosen.
+        /// </summary>
+        public static System.Printing.PrintQueue PrintQueue;
+        public static System.Printing.PrintTicket PrintTicket;
+
         public PrintPreviewWindow(MemoryStream ms)
         {
             InitializeComponent();
@@ -39,6 +45,11 @@ namespace CALVOZO
         {
             XpsStream xpsStream = new XpsStream(ms);
             PrintDialog dlg = new PrintDialog();
+            if (PrintQueue != null)
+            {
+                dlg.PrintQueue = PrintQueue;
+                dlg.PrintTicket = PrintTicket;
+            }
             if (dlg.ShowDialog() == true)
             {
                 dlg.PrintDocument(xpsStream.Document.DocumentPaginator, description);

@@ -361,10 +361,14 @@ namespace CALVOZO
         /// <param name="e"></param>
         private void PrintMachineSet(object sender, RoutedEventArgs e)
         {
-            // The printer dialog opens without an owner. Its result and any printer chosen in it
-            // are not read here.
+            // The printer dialog opens without an owner. A confirmed printer and its settings are
+            // kept for printing (PrintPreviewWindow.PrintDocument) while the program runs.
             System.Windows.Controls.PrintDialog dlg = new System.Windows.Controls.PrintDialog();
-            dlg.ShowDialog();
+            if (dlg.ShowDialog() == true)
+            {
+                PrintPreviewWindow.PrintQueue = dlg.PrintQueue;
+                PrintPreviewWindow.PrintTicket = dlg.PrintTicket;
+            }
         }
 
         /// <summary>

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using DocumentFormat.OpenXml.Packaging;
 using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace CALVOZO.Tests
 {
@@ -43,6 +45,57 @@ namespace CALVOZO.Tests
             }
             foreach (string image in Directory.GetFiles(AppContext.BaseDirectory, "TempImage*"))
                 File.Delete(image);
+        }
+
+        /// <summary>Data pages of a part whose points are all marked not useful, and of two blocks on a short last page.</summary>
+        [Theory]
+        [InlineData(false, 0)]
+        [InlineData(true, 1)]
+        public void DataPagesGiveAReportWithWholeMerges(bool useful, int blocks)
+        {
+            Assert.True(OpenAsProgram(Chx.Write("wall.CHX", Chx.Make("B7", 2, 3, Chx.Points(6)))));
+            ComponentPart part = App.CHXWaveParaMsg.LstComponentPart[0];
+            foreach (TestPoint point in part.CTestArea.lstTestpointData)
+                point.IsUseful = useful;
+            App.CHXWaveParaMsg.CalculateCriticalValue(part);  // as marking the points recomputes the part
+            App.CSystemSetData.IsCheckTrainWaves = App.CSystemSetData.IsCheckDefectDiagram = false;
+            App.CSystemSetData.IsCheckDataPageNum = blocks;
+            CMyWord word = new CMyWord { StrDocFilePath = Path.Combine(Dir, "data.docx") };
+            try
+            {
+                word.GengrateSingleReport(App.CSystemSetData, App.CProjectMessagePara, App.CHXWaveParaMsg);
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // Opening the saved document needs its program.
+            }
+
+            using (WordprocessingDocument docx = WordprocessingDocument.Open(word.StrDocFilePath, false))
+            {
+                Assert.Contains("1-3", docx.MainDocumentPart.Document.Body.InnerText);
+                // Each cell that continues a vertical merge lies under a merged cell of the row above.
+                foreach (W.Table table in docx.MainDocumentPart.Document.Body.Descendants<W.Table>())
+                {
+                    var above = new HashSet<int>();
+                    foreach (W.TableRow row in table.Elements<W.TableRow>())
+                    {
+                        var merged = new HashSet<int>();
+                        int column = 0;
+                        foreach (W.TableCell cell in row.Elements<W.TableCell>())
+                        {
+                            W.VerticalMerge merge = cell.TableCellProperties.GetFirstChild<W.VerticalMerge>();
+                            if (merge != null)
+                            {
+                                if (merge.Val == null || merge.Val.Value == W.MergedCellValues.Continue)
+                                    Assert.Contains(column, above);
+                                merged.Add(column);
+                            }
+                            column += cell.TableCellProperties.GetFirstChild<W.GridSpan>()?.Val?.Value ?? 1;
+                        }
+                        above = merged;
+                    }
+                }
+            }
         }
     }
 }

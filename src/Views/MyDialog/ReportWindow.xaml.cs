@@ -81,8 +81,9 @@ namespace CALVOZO
                 objCHXWavePara.CurrentFileMode = objCHXWavePara.LstCHXAppFileMode[0];
                 objProjectMessagePara.SetValue(poRCHXAnalyseFile);
                 // The name has second precision, so two files with the same project name done in
-                // the same second give the same path.
-                myWord.StrDocFilePath = App.ReportModeFilePath + "\\" + objProjectMessagePara.ProjectName + "_" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".doc";
+                // the same second give the same path. Characters not allowed in file names become
+                // "_", so the report stays in the output folder.
+                myWord.StrDocFilePath = App.ReportModeFilePath + "\\" + string.Join("_", objProjectMessagePara.ProjectName.Split(System.IO.Path.GetInvalidFileNameChars())) + "_" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".doc";
                 if(App.CurrentEReportType == EReportType.SingleReprot)
                 {
                     myWord.GengrateSingleReport(App.CSystemSetData, objProjectMessagePara, objCHXWavePara);
