@@ -204,9 +204,9 @@ namespace CALVOZO
         public bool DoExportReport(string title)
         {
             string fileName = title;
-            // The return value is discarded. GetTempFileName still creates an empty file in the
-            // temp folder as a side effect.
-            System.IO.Path.GetTempFileName();
+            // The return value is discarded. GetTempFileName creates an empty file in the temp
+            // folder as a side effect, which is deleted at once.
+            System.IO.File.Delete(System.IO.Path.GetTempFileName());
             string folder = System.IO.Path.GetTempPath();
             // A new GUID is added to the title and the name is regenerated until no file with that
             // name exists, so an earlier report is never overwritten.

@@ -30,10 +30,10 @@ namespace CALVOZO
         /// <param name="other"></param>
         public void Copy(CurveStyleItem other)
         {
-            _sLabelContent = other.sLabelContent;
-            _clr = other.clrValue;
-            _styleIndex = other.lineStyleIndex;
-            _widthIndex = other.lineWidthIndex;
+            sLabelContent = other.sLabelContent;
+            clrValue = other.clrValue;
+            lineStyleIndex = other.lineStyleIndex;
+            lineWidthIndex = other.lineWidthIndex;
         }
 
 
