@@ -1222,21 +1222,21 @@ namespace CALVOZO
                 // Trailing NUL characters from the fixed 16-byte field are stripped, so short
                 // point numbers compare equal to their in-memory values.
                 m_LStrTestPointNo.Add(BitConverterHelper.GetStringByUnicode(buffer, ref offset, 16).Trim(new char[] {'\0'}));//测点编号
-                int temp=BitConverterHelper.GetInt32(buffer, ref offset);
+                int distance=BitConverterHelper.GetInt32(buffer, ref offset);
                 // Older files hold the distance as a float, not an int. Read as an int, those
                 // float bits land far outside 0..10000. For example, 250.0f read as an int is
                 // 1132068864, so the same 4 bytes are read again as a float, giving 250.
-                if(temp<0||temp>10000)
+                if(distance<0||distance>10000)
                 {
                     // Steps back over the int just read, so the float read uses the same 4 bytes
                     // and the field width stays 4.
                     offset -= 4;
                     // Convert.ToInt32 rounds the float to the nearest integer, with halves going
                     // to even. So 12.5 becomes 12 and 13.5 becomes 14.
-                    temp=Convert.ToInt32(BitConverterHelper.GetFloat(buffer, ref offset));
+                    distance=Convert.ToInt32(BitConverterHelper.GetFloat(buffer, ref offset));
                 }
 
-                m_LI32DistanceMeasurement.Add(temp);//测距(μs) ,兼容存储为浮点数的version
+                m_LI32DistanceMeasurement.Add(distance);//测距(μs) ,兼容存储为浮点数的version
 
                 m_LFFirstVoiceTime.Add(BitConverterHelper.GetFloat(buffer, ref offset));    //首波声时
                 m_LFFirstVoiceSpeed.Add(BitConverterHelper.GetFloat(buffer, ref offset));   //首波声速
@@ -1244,17 +1244,17 @@ namespace CALVOZO
                 m_LFBasicFrequency.Add(BitConverterHelper.GetFloat(buffer, ref offset)); //基频
                 m_LI32Gain.Add(BitConverterHelper.GetInt32(buffer, ref offset)); //增益
                 m_LI32Delay.Add(BitConverterHelper.GetInt32(buffer, ref offset)); //延时
-                int temp2 = BitConverterHelper.GetInt32(buffer, ref offset);
+                int usefulFlag = BitConverterHelper.GetInt32(buffer, ref offset);
                 bool isUseful = true;
                 // Any nonzero value counts as true, not only 1.
-                if (temp2 == 0)
+                if (usefulFlag == 0)
                 {
                     isUseful = false;
                 }
                 m_LIsUseful.Add(isUseful);//是否有效
-                int temp3 = BitConverterHelper.GetInt32(buffer, ref offset);
+                int abnormalFlag = BitConverterHelper.GetInt32(buffer, ref offset);
                 bool isMarkAbnormal = true;
-                if (temp3 == 0)
+                if (abnormalFlag == 0)
                 {
                     isMarkAbnormal = false;
                 }
@@ -1438,19 +1438,19 @@ namespace CALVOZO
                 offset = offset + 4;
                 // Booleans are stored as 4-byte ints, 1 or 0, to match the int read back in
                 // ReadFile.
-                int temp = 0;
+                int usefulFlag = 0;
                 if (m_LIsUseful[i32i] == true)
                 {
-                    temp = 1;
+                    usefulFlag = 1;
                 }
-                BitConverterHelper.WriteBytes(temp, buffer, offset);//是否有效
+                BitConverterHelper.WriteBytes(usefulFlag, buffer, offset);//是否有效
                 offset = offset + 4;
-                int temp2 = 0;
+                int abnormalFlag = 0;
                 if (m_LIsMarkAbnormal[i32i] == true)
                 {
-                    temp2 = 1;
+                    abnormalFlag = 1;
                 }
-                BitConverterHelper.WriteBytes(temp2, buffer, offset);//是否异常
+                BitConverterHelper.WriteBytes(abnormalFlag, buffer, offset);//是否异常
                 offset = offset + 4;
                 //增加28保留字节
                 offset = offset + 28;

@@ -174,8 +174,8 @@ namespace CALVOZO
                     testPoint.LAnaParamData = new AnaParamData[otherPartFile.I32SamplingLength];
                     for (Int32 j = 0; j < otherPartFile.I32SamplingLength; j++)
                     {
-                        Int16 fAmp = testPoint.LShortWaveData[j];
-                        testPoint.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, fAmp, fSamplingInterval, fVoiceTimeCorrection, i32Gain, i32StationSpacing, i32SamplingLength);
+                        Int16 sample = testPoint.LShortWaveData[j];
+                        testPoint.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, sample, fSamplingInterval, fVoiceTimeCorrection, i32Gain, i32StationSpacing, i32SamplingLength);
                     }
                     // Turns the time back into a sample index: with time 26, correction 6 and
                     // interval 0.5, the index is 40. A cast toward zero truncates partial samples,
@@ -268,8 +268,8 @@ namespace CALVOZO
                     testPoint.LAnaParamData = new AnaParamData[cCHXFile.I32SamplingLength];
                     for (Int32 j = 0; j < cCHXFile.I32SamplingLength; j++)
                     {
-                        Int16 fAmp = testPoint.LShortWaveData[j];
-                        testPoint.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, fAmp, fSamplingInterval, fVoiceTimeCorrection, i32Gain, i32StationSpacing, i32SamplingLength);
+                        Int16 sample = testPoint.LShortWaveData[j];
+                        testPoint.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, sample, fSamplingInterval, fVoiceTimeCorrection, i32Gain, i32StationSpacing, i32SamplingLength);
                     }
                     testPoint.FirstVoiceTimeIndex = (Int32)((testPoint.FirstVoiceTime - fVoiceTimeCorrection)/fSamplingInterval); //计算点的首波时间在AnaData中的下标
                     testPoint.FirstVoiceAmplitudeIndex = CAlgorithm.GetMaxCurIndex(testPoint.LAnaParamData, testPoint.FirstVoiceTimeIndex);

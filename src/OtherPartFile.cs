@@ -575,12 +575,12 @@ namespace CALVOZO
             }
 
             //测点波形数据，测点波形数据，当测点不会时是没有波形数据的
-            foreach (short[] na in LIATestData)
+            foreach (short[] waveData in LIATestData)
             {
                 // A null waveform still takes up SamplingLength samples, so the size does not
                 // depend on whether a point has data. WriteFile skips the same number of bytes for
                 // it.
-                if (null != na)
+                if (null != waveData)
                 {
                     // This adds 2 bytes per sample, the same as the else branch. It does not look
                     // at the array's own length.
@@ -838,16 +838,16 @@ namespace CALVOZO
             foreach (bool bb in m_LIsUseful)
             {
                 //增加短波的计数
-                Int16[] pValue = new Int16[m_I32SamplingLength];
+                Int16[] waveData = new Int16[m_I32SamplingLength];
 
                 for (int j = 0; j < m_I32SamplingLength; j++)
                 {
-                    pValue[j] = BitConverterHelper.GetShort(buffer, ref offset);
+                    waveData[j] = BitConverterHelper.GetShort(buffer, ref offset);
                 }
 
                 // The waveforms are always non-null after a read. Any that were null on write come
                 // back as whatever bytes the writer left in the buffer.
-                m_LIATestData.Add(pValue);
+                m_LIATestData.Add(waveData);
             }
 
             // This returns true as soon as the waveforms are read. The analysis result that
@@ -984,27 +984,27 @@ namespace CALVOZO
                 BitConverterHelper.WriteBytes(m_LI32Delay[i], buffer, offset);
                 offset = offset + sizeof(int);
                 //是否有效测点
-                int i32Value = 0;
+                int i32IsUseful = 0;
                 // Booleans are stored as 4-byte ints, 1 or 0, so each record keeps its fixed
                 // length.
                 if (m_LIsUseful[i])
                 {
-                    i32Value = 1;
+                    i32IsUseful = 1;
                 }
 
                 //判断该测点是否为有效测点
-                BitConverterHelper.WriteBytes(i32Value, buffer, offset);
+                BitConverterHelper.WriteBytes(i32IsUseful, buffer, offset);
                 offset = offset + sizeof(int);
                 //是否异常测点
                 //判断该测点是否为异常点
-                int i32Value2 = 0;
+                int i32IsMarkAbnormal = 0;
                 if (m_LIsMarkAbnormal[i])
                 {
-                    i32Value2 = 1;
+                    i32IsMarkAbnormal = 1;
                 }
 
                 //判断该测点是否为异常点
-                BitConverterHelper.WriteBytes(i32Value2, buffer, offset);
+                BitConverterHelper.WriteBytes(i32IsMarkAbnormal, buffer, offset);
                 offset = offset + sizeof(int);
 
                 //备用
@@ -1012,15 +1012,15 @@ namespace CALVOZO
             }
 
             //测点波形数据，测点波形数据，当测点不会时是没有波形数据的
-            foreach (Int16[] na in LIATestData)
+            foreach (Int16[] waveData in LIATestData)
             {
-                // A non-null waveform must have at least SamplingLength samples, or na[i] throws.
+                // A non-null waveform must have at least SamplingLength samples, or waveData[i] throws.
                 // Any samples beyond that are not written.
-                if (null != na)
+                if (null != waveData)
                 {
                     for (int i = 0; i < this.m_I32SamplingLength; i++)
                     {
-                        BitConverterHelper.WriteBytes(na[i], buffer, offset);
+                        BitConverterHelper.WriteBytes(waveData[i], buffer, offset);
                         offset = offset + sizeof(Int16);
                     }
                 }
