@@ -243,22 +243,22 @@ namespace CALVOZO
             {
                 Int32 _len = 0;
 
-                byte[] _bt = new byte[10];
+                byte[] lengthBytes = new byte[10];
 
                 // Record layout: a 4-byte length, then that many bytes of UTF-16 text. The length
                 // is a byte count, so reading 6 gives 3 characters.
-                fs.Read(_bt, 0, 4);
-                _len = BitConverter.ToInt32(_bt, 0);
+                fs.Read(lengthBytes, 0, 4);
+                _len = BitConverter.ToInt32(lengthBytes, 0);
 
-                var __tmp = new byte[_len + 2];
+                var textBytes = new byte[_len + 2];
 
-                fs.Read(__tmp, 0, _len);
+                fs.Read(textBytes, 0, _len);
                 // The decode is limited to _len bytes, so the 2 spare bytes in the buffer are
                 // never decoded.
-                __str = System.Text.Encoding.Unicode.GetString(__tmp, 0, _len);
+                __str = System.Text.Encoding.Unicode.GetString(textBytes, 0, _len);
 
-                _bt = null;
-                __tmp = null;
+                lengthBytes = null;
+                textBytes = null;
 
             }
 
@@ -346,10 +346,10 @@ namespace CALVOZO
         {
             // Takes the fractional part only. For negative values it is negative and falls below
             // the epsilon, so 0 is returned.
-            double dtemp = dvalue - (int)dvalue;
-            if (dtemp < float.Epsilon)
+            double dFraction = dvalue - (int)dvalue;
+            if (dFraction < float.Epsilon)
                 return 0;
-            int itemp = 0;
+            int iScaled = 0;
             // A double, so the scale reaches 1e45 for the smallest fraction kept above without
             // wrapping as an int would.
             double n = 1;
@@ -359,13 +359,13 @@ namespace CALVOZO
                 // Scales by powers of ten until the first non-zero digit appears. For 0.05, n
                 // reaches 100 and the result is 2, so the count is the leading-zero position plus
                 // one, not the total number of decimals.
-                itemp = (int)(n * dtemp);
-                if (itemp < 1)
+                iScaled = (int)(n * dFraction);
+                if (iScaled < 1)
                 {
                     n *= 10;
                     num++;
                 }
-            } while (itemp < 1);
+            } while (iScaled < 1);
             return num;
         }
 
@@ -378,21 +378,21 @@ namespace CALVOZO
         {
             // Float variant of the same leading-digit count, with a fixed threshold instead of
             // float.Epsilon.
-            float ftemp = fvalue - (int)fvalue;
-            if (ftemp < 0.0000001)
+            float fFraction = fvalue - (int)fvalue;
+            if (fFraction < 0.0000001)
                 return 0;
-            int itemp = 0;
+            int iScaled = 0;
             int n = 1;
             int num = 0;
             do
             {
-                itemp = (int)(n * ftemp);
-                if (itemp < 1)
+                iScaled = (int)(n * fFraction);
+                if (iScaled < 1)
                 {
                     n *= 10;
                     num++;
                 }
-            } while (itemp < 1);
+            } while (iScaled < 1);
             return num;
         }
 
@@ -705,25 +705,23 @@ namespace CALVOZO
                 {
                     // Compares whole digit runs by value, so "A10" sorts after "A9". A run longer
                     // than int's range makes int.Parse throw.
-                    int n = p;
-                    int m = q;
-                    int n1 = p;
-                    int m2 = q;
-                    while (n1 < str1.Length && char.IsDigit(str1[n1]))
+                    int end1 = p;
+                    int end2 = q;
+                    while (end1 < str1.Length && char.IsDigit(str1[end1]))
                     {
-                        n1++;
+                        end1++;
                     }
-                    while (m2 < str2.Length && char.IsDigit(str2[m2]))
+                    while (end2 < str2.Length && char.IsDigit(str2[end2]))
                     {
-                        m2++;
+                        end2++;
                     }
-                    int a = int.Parse(str1.Substring(n, n1 - n));
-                    int b = int.Parse(str2.Substring(m, m2 - m));
-                    if (a > b)
+                    int number1 = int.Parse(str1.Substring(p, end1 - p));
+                    int number2 = int.Parse(str2.Substring(q, end2 - q));
+                    if (number1 > number2)
                     {
                         return true;
                     }
-                    else if (a < b)
+                    else if (number1 < number2)
                     {
                         return false;
                     }
@@ -731,8 +729,8 @@ namespace CALVOZO
                     {
                         // Equal numbers resume right after each run, which skips the shared p++
                         // and q++ step.
-                        p = n1;
-                        q = m2;
+                        p = end1;
+                        q = end2;
                         continue;
                     }
                 }

@@ -19,7 +19,7 @@ namespace CALVOZO
         public static float GetObviousSmallBylist(List<float> lstData, float differencevalue)
         {
             // Min throws on an empty list. When no gap is found, the overall minimum is returned.
-            float k = lstData.Min();
+            float smallValue = lstData.Min();
 
             if (lstData.Count > 1)
             {
@@ -30,12 +30,12 @@ namespace CALVOZO
                     // 0.5, the result is 3.
                     if (lstData[i] - lstData[i + 1] > differencevalue)
                     {
-                        k = lstData[i + 1];
+                        smallValue = lstData[i + 1];
                         break;
                     }
                 }
             }
-            return k;
+            return smallValue;
         }
 
         /// <summary>
