@@ -46,7 +46,6 @@ namespace CALVOZO
             string _StroginPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Record.xml";
             List<Record> lstRecord = new List<Record>();
             lstRecord.Add(record);//排在第一位
-            System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(_StroginPath);
             if (System.IO.File.Exists(_StroginPath))
             {
                 lstRecord.AddRange(XMLHelper.DecodeXML<List<Record>>(_StroginPath));

@@ -206,7 +206,6 @@ namespace CALVOZO
                 }
                 catch (System.Exception ex)
                 {
-                    string err_num_msg = string.Empty;
                     string str_msg = "打开文件异常！";
                     LogHelper.WriteLog(str_msg);
                     LogHelper.WriteLog(str_msg, ex);

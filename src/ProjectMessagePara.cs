@@ -237,8 +237,7 @@ namespace CALVOZO
             if (cAppFile.CHXOpenFileType == OpenFileType.ACHX)
             {
                 //通过解析cHX文件后，重新刷新数据并绑定数据      
-                AnalyseResult analyseResult = cAppFile.CCHXAnalyseResult;
-                UpdateProjectMessage(analyseResult);
+                UpdateProjectMessage(cAppFile.CCHXAnalyseResult);
             }
         }
 

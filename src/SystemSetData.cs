@@ -40,7 +40,7 @@ namespace CALVOZO
         /// <summary>
         /// 左边页边距
         /// </summary>
-        private int _PageleftMargin = (int)20;
+        private int _PageleftMargin = 20;
         /// <summary>
         /// Margins are in millimetres, like PageWidth and PageHeight, and feed UsedPageWidth and
         /// UsedPageHeight.

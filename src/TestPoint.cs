@@ -251,8 +251,7 @@ namespace CALVOZO
             MemoryStream memStream = new MemoryStream();
             DCS.WriteObject(memStream, this);
             memStream.Position = 0;
-            object newobj = DCS.ReadObject(memStream);
-            return newobj;
+            return DCS.ReadObject(memStream);
         }
 
         /// <summary>

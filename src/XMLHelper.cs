@@ -71,7 +71,6 @@ namespace CALVOZO
             {
                 // The runtime type of obj drives serialization, so a derived instance is written
                 // with its own members; a null obj throws here.
-                Type t = obj.GetType();
                 XmlSerializer serializer = new XmlSerializer(obj.GetType());
                 serializer.Serialize(sw, obj);
                 // StringWriter keeps its text after Close, so ToString still returns the full XML.
