@@ -43,14 +43,14 @@ namespace CALVOZO
         /// </summary>
         private static void AutoSave(Record record)
         {
-            string _StroginPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Record.xml";
+            string recordFilePath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Record.xml";
             List<Record> lstRecord = new List<Record>();
             lstRecord.Add(record);//排在第一位
-            if (System.IO.File.Exists(_StroginPath))
+            if (System.IO.File.Exists(recordFilePath))
             {
-                lstRecord.AddRange(XMLHelper.DecodeXML<List<Record>>(_StroginPath));
+                lstRecord.AddRange(XMLHelper.DecodeXML<List<Record>>(recordFilePath));
             }
-            XMLHelper.SaveObjAsXml<List<Record>>(lstRecord, _StroginPath);
+            XMLHelper.SaveObjAsXml<List<Record>>(lstRecord, recordFilePath);
         }
 
         public static void SaveRecord(string InstrumentNo, string ProjectName, string componentPartName, string srcfile, string dstfile, int type)

@@ -450,15 +450,15 @@ namespace CALVOZO
                         // Only the third dash-separated field of the header is replaced. For
                         // example, "A-B-C-D" becomes "A-B-5.0.0-D". With fewer than two dashes the
                         // header is written back unchanged.
-                        int a = System.Text.RegularExpressions.Regex.Matches(m_CHXFile.STRFileHead, "-").Count;
-                        for (int i = 0; i <= a; i++)
+                        int dashCount = System.Text.RegularExpressions.Regex.Matches(m_CHXFile.STRFileHead, "-").Count;
+                        for (int i = 0; i <= dashCount; i++)
                         {
                             if (i == 2)
                                 strFileHeadVer += "5.0.0";//结果文件版本号
                             else
                                 strFileHeadVer += m_CHXFile.STRFileHead.Split('-')[i];
 
-                            if (i != a)
+                            if (i != dashCount)
                                 strFileHeadVer += "-";
                         }
                         #endregion
@@ -528,15 +528,15 @@ namespace CALVOZO
 
                         string strFileHeadVer = "";
                         #region 取出版本号
-                        int a = System.Text.RegularExpressions.Regex.Matches(m_CHXFile.STRFileHead, "-").Count;
-                        for (int i = 0; i <= a; i++)
+                        int dashCount = System.Text.RegularExpressions.Regex.Matches(m_CHXFile.STRFileHead, "-").Count;
+                        for (int i = 0; i <= dashCount; i++)
                         {
                             if (i == 2)
                                 strFileHeadVer += "2.0.0";//原始文件兼容版本号
                             else
                                 strFileHeadVer += m_CHXFile.STRFileHead.Split('-')[i];
 
-                            if (i != a)
+                            if (i != dashCount)
                                 strFileHeadVer += "-";
                         }
                         #endregion

@@ -213,23 +213,23 @@ namespace CALVOZO
         #endregion
 
         //设置值
-        public void SetValue(CHXFile m_CHXFile)
+        public void SetValue(CHXFile cCHXFile)
         {
-            m_ProjectName = m_CHXFile.StrProjectName;
+            m_ProjectName = cCHXFile.StrProjectName;
             m_DesignStrength = "C30";
-            m_SavePath = m_CHXFile.StrSavePath;
-            m_FileName = m_CHXFile.StrFileName;
-            m_FileRetentionTime = m_CHXFile.StrFileSaveDate;
+            m_SavePath = cCHXFile.StrSavePath;
+            m_FileName = cCHXFile.StrFileName;
+            m_FileRetentionTime = cCHXFile.StrFileSaveDate;
             // The save date, written as "yyyy-MM-dd HH:mm:ss", is read and the filling date written
             // the same way in any culture. A missing or unreadable save date gives no filling date.
             DateTime saveDate;
             m_FillingDate = DateTime.TryParse(m_FileRetentionTime, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out saveDate)
                 ? saveDate.AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) : "";
-            m_UsageConventions = UsageSpecificationHelper.GetUsageConventionsId(m_CHXFile.StrUsageSpecification);
-            m_SamplingInterval = m_CHXFile.FSamplingInterval;
-            m_SamplingLength = m_CHXFile.I32SamplingLength;
-            m_PulseWidth = m_CHXFile.I32PulseWidth;
-            m_ReflectedVoltage = m_CHXFile.I32ReflectedVoltage;
+            m_UsageConventions = UsageSpecificationHelper.GetUsageConventionsId(cCHXFile.StrUsageSpecification);
+            m_SamplingInterval = cCHXFile.FSamplingInterval;
+            m_SamplingLength = cCHXFile.I32SamplingLength;
+            m_PulseWidth = cCHXFile.I32PulseWidth;
+            m_ReflectedVoltage = cCHXFile.I32ReflectedVoltage;
             m_TestItemName = "超声不密实区和空洞检测";
         }
 
@@ -251,10 +251,10 @@ namespace CALVOZO
         }
 
         //设置值
-        public void SetValue(AnalyseResult m_AnalyseResult)
+        public void SetValue(AnalyseResult analyseResult)
         {
-            m_ProjectName = m_AnalyseResult.ProjectName;
-            m_DesignStrength = m_AnalyseResult.DesignStrength;
+            m_ProjectName = analyseResult.ProjectName;
+            m_DesignStrength = analyseResult.DesignStrength;
         }
     }
 }

@@ -92,14 +92,14 @@ namespace CALVOZO
             // Int32CurrentSelectPart outside LstComponentPart throws to the caller and never
             // reaches the "UndoFail" status message.
             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
-            string str = Application.Current.FindResource("ComponentPart").ToString();
-            str = str + "[" + App.CHXWaveParaMsg.LstComponentPart[this.Int32CurrentSelectPart].ComponentPartName + "]";
+            string strPosition = Application.Current.FindResource("ComponentPart").ToString();
+            strPosition = strPosition + "[" + App.CHXWaveParaMsg.LstComponentPart[this.Int32CurrentSelectPart].ComponentPartName + "]";
             // Row and column only go into the message when both are above zero. Operations on a
             // whole part, such as paste, filtering or switching mode, can store 0 here to leave
             // out the position.
             if (this.Int32CurrentSelectRowNum > 0 && this.Int32CurrentSelectColumnNum > 0)
             {
-                str += string.Format(Application.Current.FindResource("RowColumn").ToString(), this.Int32CurrentSelectRowNum.ToString(), this.Int32CurrentSelectColumnNum);
+                strPosition += string.Format(Application.Current.FindResource("RowColumn").ToString(), this.Int32CurrentSelectRowNum.ToString(), this.Int32CurrentSelectColumnNum);
             }
 
             string oStr = GetStringByOperationType();
@@ -155,14 +155,14 @@ namespace CALVOZO
                         break;
                 }
 
-                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("UndoSuccess").ToString(), str, oStr));
+                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("UndoSuccess").ToString(), strPosition, oStr));
                 // The stored BIsDeal is written back only after a successful undo. If the switch
                 // throws, the global flag keeps its current value.
                 App.CHXWaveParaMsg.BIsDeal = this.BIsDeal;
             }
             catch (Exception)
             {
-                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("UndoFail").ToString(), str, oStr));
+                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("UndoFail").ToString(), strPosition, oStr));
             }
 
         }
@@ -290,11 +290,11 @@ namespace CALVOZO
             // above is not caught.
             bool isSucceed = true;
             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
-            string str = Application.Current.FindResource("ComponentPart").ToString();
-            str = str + "[" + App.CHXWaveParaMsg.LstComponentPart[this.Int32CurrentSelectPart].ComponentPartName + "]";
+            string strPosition = Application.Current.FindResource("ComponentPart").ToString();
+            strPosition = strPosition + "[" + App.CHXWaveParaMsg.LstComponentPart[this.Int32CurrentSelectPart].ComponentPartName + "]";
             if (this.Int32CurrentSelectRowNum > 0 && this.Int32CurrentSelectColumnNum > 0)
             {
-                str += string.Format(Application.Current.FindResource("RowColumn").ToString(), this.Int32CurrentSelectRowNum.ToString(), this.Int32CurrentSelectColumnNum);
+                strPosition += string.Format(Application.Current.FindResource("RowColumn").ToString(), this.Int32CurrentSelectRowNum.ToString(), this.Int32CurrentSelectColumnNum);
             }
 
             string oStr = GetStringByOperationType();
@@ -347,12 +347,12 @@ namespace CALVOZO
                 }
 
                 // Redo does not touch App.CHXWaveParaMsg.BIsDeal, unlike Undo.
-                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("RedoSuccess").ToString(), str, oStr));
+                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("RedoSuccess").ToString(), strPosition, oStr));
             }
             catch (Exception)
             {
                 isSucceed = false;
-                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("RedoFail").ToString(), str, oStr));
+                mainWindow.UpdateStatusInfo(string.Format(Application.Current.FindResource("RedoFail").ToString(), strPosition, oStr));
             }
             return isSucceed;
         }

@@ -1070,7 +1070,7 @@ namespace CALVOZO
         public static SystemSetData ReadPrintConfig()
         {
             // This default is returned when the file does not exist or deserialising fails.
-            SystemSetData tempData = new SystemSetData();
+            SystemSetData systemSetData = new SystemSetData();
             try
             {
                 if (File.Exists(sXmlOptionConfigFilePath))
@@ -1078,17 +1078,17 @@ namespace CALVOZO
                     // Deserialising replaces the whole object, so any setting missing from the
                     // file keeps its field initialiser value. A file that does not deserialise
                     // leaves the default. The file is read whole and closed.
-                    tempData = XMLHelper.DESerializer<SystemSetData>(File.ReadAllText(sXmlOptionConfigFilePath)) ?? tempData;
+                    systemSetData = XMLHelper.DESerializer<SystemSetData>(File.ReadAllText(sXmlOptionConfigFilePath)) ?? systemSetData;
                     int iStart = 0;
                     // Only the last 10 recent colours are loaded. With 14 stored, indices 4 to 13
                     // are used.
-                    if (tempData.LstRecentColors.Count > 10)
+                    if (systemSetData.LstRecentColors.Count > 10)
                     {
-                        iStart = tempData.LstRecentColors.Count - 10;
+                        iStart = systemSetData.LstRecentColors.Count - 10;
                     }
-                    for (int i = iStart; i < tempData.LstRecentColors.Count; i++)
+                    for (int i = iStart; i < systemSetData.LstRecentColors.Count; i++)
                     {
-                        string sCurRGB = tempData.LstRecentColors[i];
+                        string sCurRGB = systemSetData.LstRecentColors[i];
                         // Drops the leading '#', so "#FF000000" becomes the hex text "FF000000".
                         if (sCurRGB.StartsWith("#"))
                         {
@@ -1096,14 +1096,14 @@ namespace CALVOZO
                         }
                         // The hex text is read as a 32-bit ARGB value. A text that is not hex, or
                         // is too long, throws, which ends the whole loop in the outer catch.
-                        System.Drawing.Color c1 = System.Drawing.Color.FromArgb(System.Convert.ToInt32(sCurRGB, 16));
-                        System.Windows.Media.Color mediaColor = System.Windows.Media.Color.FromArgb(c1.A, c1.R, c1.G, c1.B);
+                        System.Drawing.Color drawingColor = System.Drawing.Color.FromArgb(System.Convert.ToInt32(sCurRGB, 16));
+                        System.Windows.Media.Color mediaColor = System.Windows.Media.Color.FromArgb(drawingColor.A, drawingColor.R, drawingColor.G, drawingColor.B);
                         string sColorName = "";
                         try
                         {
                             // A names list shorter than the colours list throws here. The colour
                             // is then kept with an empty name.
-                            sColorName = tempData.LstRecentColorNames[i];
+                            sColorName = systemSetData.LstRecentColorNames[i];
                         }
                         catch
                         {
@@ -1131,7 +1131,7 @@ namespace CALVOZO
                     App.CSystemSetData = new SystemSetData();
                 }
             }
-            return tempData;
+            return systemSetData;
         }
 
         /// <summary>
