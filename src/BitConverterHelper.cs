@@ -73,9 +73,9 @@ namespace CALVOZO
 
         public static float GetFloat(byte[] buffer, ref int offset)
         {
-            float iValue = BitConverter.ToSingle(buffer, offset);
+            float fValue = BitConverter.ToSingle(buffer, offset);
             offset += 4;
-            return iValue;
+            return fValue;
         }
 
         public static byte GetByte(byte[] buffer, ref int offset)
@@ -103,19 +103,19 @@ namespace CALVOZO
         /// 50-byte field holds 25 characters and a longer text is cut there. Bytes past the text
         /// keep their old content, and null or empty input writes nothing but returns true.
         /// </summary>
-        public static bool WriteBytesByUnicode(string iData, byte[] buffer, int offset, int length)
+        public static bool WriteBytesByUnicode(string strData, byte[] buffer, int offset, int length)
         {
             try
             {
-                if (!string.IsNullOrEmpty(iData))
+                if (!string.IsNullOrEmpty(strData))
                 {
-                    if (length >= System.Text.Encoding.GetEncoding("Unicode").GetByteCount(iData))
+                    if (length >= System.Text.Encoding.GetEncoding("Unicode").GetByteCount(strData))
                     {
-                        System.Text.Encoding.GetEncoding("Unicode").GetBytes(iData, 0, iData.Length, buffer, offset);
+                        System.Text.Encoding.GetEncoding("Unicode").GetBytes(strData, 0, strData.Length, buffer, offset);
                     }
                     else
                     {
-                        System.Text.Encoding.GetEncoding("Unicode").GetBytes(iData, 0, length / 2, buffer, offset);
+                        System.Text.Encoding.GetEncoding("Unicode").GetBytes(strData, 0, length / 2, buffer, offset);
                     }
                 }
             }
@@ -239,22 +239,22 @@ namespace CALVOZO
         /// ASCII takes 1, so "测试" writes 4 bytes; a longer text is cut after the last whole
         /// character that fits. The rest of the field is left untouched.
         /// </summary>
-        public static bool WriteBytes(string iData, byte[] buffer, int offset, int length)
+        public static bool WriteBytes(string strData, byte[] buffer, int offset, int length)
         {
             try
             {
-                if (!string.IsNullOrEmpty(iData))
+                if (!string.IsNullOrEmpty(strData))
                 {
 
-                    if (length >= System.Text.Encoding.GetEncoding("GB2312").GetByteCount(iData))
+                    if (length >= System.Text.Encoding.GetEncoding("GB2312").GetByteCount(strData))
                     {
-                        System.Text.Encoding.GetEncoding("GB2312").GetBytes(iData, 0, iData.Length, buffer, offset);
+                        System.Text.Encoding.GetEncoding("GB2312").GetBytes(strData, 0, strData.Length, buffer, offset);
                     }
                     else
                     {
                         int charsUsed, bytesUsed;
                         bool completed;
-                        System.Text.Encoding.GetEncoding("GB2312").GetEncoder().Convert(iData.ToCharArray(), 0, iData.Length, buffer, offset, length, true, out charsUsed, out bytesUsed, out completed);
+                        System.Text.Encoding.GetEncoding("GB2312").GetEncoder().Convert(strData.ToCharArray(), 0, strData.Length, buffer, offset, length, true, out charsUsed, out bytesUsed, out completed);
                     }
                 }
             }
