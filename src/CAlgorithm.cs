@@ -32,12 +32,12 @@ namespace CALVOZO
             // zero.
             if (pT <= 0)
             {
-                return 0; ;
+                return 0;
             }
 
             if (len <= 0)
             {
-                return 0; ;
+                return 0;
             }
 
             int i, j, k;
@@ -57,7 +57,7 @@ namespace CALVOZO
             for (i = 0; i < len; i++)
             {
                 // Each raw sample is shifted by 2048 so it becomes signed about zero.
-                tmpD[i] = sour[i] * 1.0f - 2048.0f;
+                tmpD[i] = sour[i] * 1.0f - App.VOLTAGE_LOGICAL_MIDDLE;
             }
 
             // j is the decimation step and k the FFT zoom; both are fixed at 1 here, so every
@@ -182,8 +182,7 @@ namespace CALVOZO
             // Bin to Hz: bin 25 with HzWide = 1e6 gives 25 × 1e6 / 255 = 98039 Hz. Integer
             // truncation applies.
             TmpF = (int)(TmpF * HzWide / 255);
-            int dataF = 0;
-            dataF = TmpF;
+            int dataF = TmpF;
             // With an all-zero spectrum the divisor becomes 1, so every output is 0 instead of
             // NaN.
             if (TmpAMP == 0)
@@ -242,7 +241,7 @@ namespace CALVOZO
                 W = Math.Cos(DA / LE2);
                 if (LE2 == 0)
                     return;
-                U1 = (int)s * -Math.Sin(DA / LE2);
+                U1 = s * -Math.Sin(DA / LE2);
 
                 for (k = 0; k < LE2; k++)
                 {
@@ -540,15 +539,14 @@ namespace CALVOZO
         {
             float f_result = 0;
 
-            int temp = i32Gain;
             // A gain of 0 is treated as 1 so the division does not fail.
-            if (temp == 0)
+            if (i32Gain == 0)
             {
                 f_result = ((float)Voltage - (float)App.VOLTAGE_LOGICAL_MIDDLE) * 4000f / App.VOLTAGE_RANGE;
             }
             else
             {
-                f_result = ((float)Voltage - (float)App.VOLTAGE_LOGICAL_MIDDLE) * 4000f / temp / App.VOLTAGE_RANGE;
+                f_result = ((float)Voltage - (float)App.VOLTAGE_LOGICAL_MIDDLE) * 4000f / i32Gain / App.VOLTAGE_RANGE;
             }
             f_result = f_result / App.A_ADJUST;
             return f_result;
@@ -591,7 +589,7 @@ namespace CALVOZO
                 float[] g_YDataArray = new float[Math.Max(_I32SamplingLength, 256)];
                 Int16 value = ShortAYData[index - 1];
 
-                freqV = (float)CAlgorithm.CalFrequence(ShortAYData, _I32SamplingLength, _FSampleInterval, g_YDataArray, num, l);
+                freqV = CAlgorithm.CalFrequence(ShortAYData, _I32SamplingLength, _FSampleInterval, g_YDataArray, num, l);
                 g_YDataArray = null;
             }
 
@@ -609,7 +607,7 @@ namespace CALVOZO
             // The direction is fixed by the first unequal pair after curIndex. The method returns
             // where that rising or falling run first turns, which is a local maximum or minimum,
             // and the last index if it never turns.
-            bool? bIsDesc = null;
+            bool? bIsRising = null;
             if (curIndex >= arrayAnaParamData.Length - 1)
             {
                 return arrayAnaParamData.Length - 1;
@@ -617,21 +615,21 @@ namespace CALVOZO
 
             for (int i = curIndex; i < arrayAnaParamData.Length - 1; i++)
             {
-                if (bIsDesc == null)
+                if (bIsRising == null)
                 {
                     if (arrayAnaParamData[i].Famplitude > arrayAnaParamData[i + 1].Famplitude)
-                        bIsDesc = false;//递减
+                        bIsRising = false;//递减
                     else if (arrayAnaParamData[i].Famplitude < arrayAnaParamData[i + 1].Famplitude)
-                        bIsDesc = true;//递增
+                        bIsRising = true;//递增
                 }
                 else
                 {
-                    if (bIsDesc == true)
+                    if (bIsRising == true)
                     {
                         if (arrayAnaParamData[i].Famplitude > arrayAnaParamData[i + 1].Famplitude)
                             return i;
                     }
-                    else if (bIsDesc == false)
+                    else if (bIsRising == false)
                     {
                         if (arrayAnaParamData[i].Famplitude < arrayAnaParamData[i + 1].Famplitude)
                             return i;
