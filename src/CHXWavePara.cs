@@ -732,7 +732,7 @@ namespace CALVOZO
             }
         }
         /*根据当前工件更新测点序列*/
-        private void UpdateTestSequence(int m_TestSequence)
+        private void UpdateTestSequence(int testSequence)
         {
             //组件行
             int I32RowCount = CurrentComponentPart.CTestArea.RowCount;
@@ -745,13 +745,13 @@ namespace CALVOZO
 
             foreach (TestPoint testPoint in m_CurrentComponentPart.CTestArea.lstTestpointData)
             {
-                testPoint.ParaIndex = GetIndexByRowAndColum(testPoint.CurrentRow, testPoint.CurrentColumn, I32RowCount, I32ColumnCount, m_TestSequence);
+                testPoint.ParaIndex = GetIndexByRowAndColum(testPoint.CurrentRow, testPoint.CurrentColumn, I32RowCount, I32ColumnCount, testSequence);
                 if (testPoint.CurrentRow == curTestPointRow && testPoint.CurrentColumn == curTestPointCol)
                 {
                     this._Int32CurrentSelectTestPoint = testPoint.ParaIndex;
                 }
             }
-            CurrentComponentPart.CTestArea.TestSequence = m_TestSequence;
+            CurrentComponentPart.CTestArea.TestSequence = testSequence;
         }
         /// <summary>
         /// 获取当前行列，属于实际行列的第几行第几列
@@ -760,12 +760,12 @@ namespace CALVOZO
         /// <param name="iCurrentColumn">当前列</param>
         /// <param name="iRowCount">行总数</param>
         /// <param name="iColumnCount">列总数</param>
-        /// <param name="m_TestSequence">测长序列</param>
+        /// <param name="testSequence">测长序列</param>
         /// <returns>当前点的测点序号</returns>
-        private int GetIndexByRowAndColum(int iCurrentRow, int iCurrentColumn, int iRowCount, int iColumnCount, int m_TestSequence)
+        private int GetIndexByRowAndColum(int iCurrentRow, int iCurrentColumn, int iRowCount, int iColumnCount, int testSequence)
         {
             int index = 0;
-            switch (m_TestSequence)
+            switch (testSequence)
             {
                 case 0:
                 default:
@@ -1074,13 +1074,13 @@ namespace CALVOZO
             List<float> lstFVoiceAmplitude = new List<float>();
             List<float> lstVoiceSpeed = new List<float>();
             List<float> lstBasicFrequency = new List<float>();
-            bool bAllProcedureIsZero=true;/*是否没有采用统计方法判别的部件*/
+            bool bNoProcedureIsZero=true;/*是否没有采用统计方法判别的部件*/
 
             foreach (ComponentPart componentPart in lstComponentPart)
             {
                 if (componentPart.CTestArea.DecisionProcedure == 0)
                 {
-                    bAllProcedureIsZero = false;
+                    bNoProcedureIsZero = false;
                     break;
                 }
             }
@@ -1088,7 +1088,7 @@ namespace CALVOZO
 
             // No statistical part exists, so only the flags are refreshed. This also avoids
             // calling Max() on empty lists.
-            if (bAllProcedureIsZero)
+            if (bNoProcedureIsZero)
             {
                 foreach (ComponentPart componentPart in lstComponentPart)
                 {
@@ -1194,7 +1194,7 @@ namespace CALVOZO
         {
             RemoveSuspiciousData(anaParam, fSuspiciousData);
             float tmpcriticalvalue1 = 0;
-            bool issignal;
+            bool isSingle;
             // Walks from the smallest value upward. The mean and deviation are recomputed each
             // pass, so each removal raises the bar for the next point.
             for (int i = anaParam.Count - 1; i >= 0; i--)
@@ -1211,14 +1211,14 @@ namespace CALVOZO
                     break;
                 }
             }
-            issignal = false;
+            isSingle = false;
             // With one point or none left, λ3 replaces λ2 for the second critical value.
             if (anaParam.Count <= 1)
             {
-                issignal = true;
+                isSingle = true;
             }
             /*计算第二界限值*/
-            avalue2 = GetCriticalValue2(anaParam, issignal);
+            avalue2 = GetCriticalValue2(anaParam, isSingle);
         }
 
         /// <summary>
@@ -1276,10 +1276,10 @@ namespace CALVOZO
 
         }
 
-        private float GetCriticalValue2(List<float> lstAnaParam, bool issignal)
+        private float GetCriticalValue2(List<float> lstAnaParam, bool isSingle)
         {
             int arrayLength = lstAnaParam.Count;
-            float lambda = GetLambadaValue2or3(arrayLength, issignal);
+            float lambda = GetLambadaValue2or3(arrayLength, isSingle);
             FLambda2 = lambda;
             float fAvg = Stavg(lstAnaParam.ToArray());
             float fDev = StDev(lstAnaParam.ToArray());
@@ -1329,15 +1329,15 @@ namespace CALVOZO
         }
 
         /// <summary>
-        /// Same lookup and interpolation as GetLambadaValue1. It returns Lambda3 when issignal is
+        /// Same lookup and interpolation as GetLambadaValue1. It returns Lambda3 when isSingle is
         /// true and Lambda2 otherwise.
         /// </summary>
-        private float GetLambadaValue2or3(int pointnum, bool issignal)
+        private float GetLambadaValue2or3(int pointnum, bool isSingle)
         {
             float tmpLamda2 = 0;
             if (pointnum <= 20)
             {
-                if (issignal)
+                if (isSingle)
                 {
                     tmpLamda2 = m_dlamdaMaps[20].Lambda3;
                 }
@@ -1348,7 +1348,7 @@ namespace CALVOZO
             }
             else if (pointnum >= 160)
             {
-                if (issignal)
+                if (isSingle)
                 {
                     tmpLamda2 = m_dlamdaMaps[160].Lambda3;
                 }
@@ -1359,7 +1359,7 @@ namespace CALVOZO
             }
             else if (m_dlamdaMaps.ContainsKey(pointnum))
             {
-                if (issignal)
+                if (isSingle)
                 {
                     tmpLamda2 = m_dlamdaMaps[pointnum].Lambda3;
                 }
@@ -1379,7 +1379,7 @@ namespace CALVOZO
                         nextkey = key;
                         if (prekey < pointnum && pointnum < nextkey)
                         {
-                            if (issignal)
+                            if (isSingle)
                             {
                                 tmpLamda2 = (m_dlamdaMaps[prekey].Lambda3 + m_dlamdaMaps[nextkey].Lambda3) / 2;
                             }
