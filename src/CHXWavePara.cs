@@ -590,9 +590,7 @@ namespace CALVOZO
                     }
                     for (int j = 0; j < tmpNst; j++)
                     {
-                        int dbLg = mbwTemp[j];
-
-                        tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, dbLg, tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
+                        tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, mbwTemp[j], tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
                     }
                     // Arrival time = sample index × sampling interval + offset. Example: index
                     // 120, interval 0.1, offset 2 gives 14. Speed is distance divided by this
@@ -659,9 +657,7 @@ namespace CALVOZO
                 }
                 for (int j = 0; j < tmpNst; j++)
                 {
-                    int dbLg = mbwTemp[j];
-
-                    tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, dbLg, tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
+                    tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, mbwTemp[j], tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
                 }
                 tmpTestPointData.FirstVoiceTime = tmpTestPointData.FirstVoiceTimeIndex * tmpST + tmpTM;
                 //重新计算初波速度
@@ -1202,7 +1198,6 @@ namespace CALVOZO
                 tmpcriticalvalue1 = GetCriticalValue(anaParam, ref fAvg, ref fDev);
                 if (anaParam[i] < tmpcriticalvalue1)
                 {
-                    float tmp = anaParam[i];
                     anaParam.RemoveAt(i);
                 }
                 else//第一个超过界限值的点
@@ -1603,7 +1598,7 @@ namespace CALVOZO
             // The prefix extends the first sample backward along slope adat1, fitted over the
             // first Vboffset samples.
             for (int j = 0; j < Veboffset; ++j)
-                lena[j] = (int)(CAlgorithm.VBint(n1 - (Veboffset - j) * adat1));
+                lena[j] = CAlgorithm.VBint(n1 - (Veboffset - j) * adat1);
 
             for (int m = 0; m < datlen; ++m)
                 lena[m + Veboffset] = tmpbb[m];
@@ -1685,8 +1680,8 @@ namespace CALVOZO
             {
                 tempSourceData[i - waveDataNumber / 2] = tempData[i];
             }
-            point1 = (int)(point3 - 200);
-            point2 = (int)(point3 + 200);
+            point1 = point3 - 200;
+            point2 = point3 + 200;
             if (point1 < 0)
             {
                 point1 = 0;
@@ -1924,13 +1919,13 @@ namespace CALVOZO
                 double tmpw = mainWindow.testPointView.testPointSketchMap.ActualWidth;
                 double tmph = mainWindow.testPointView.testPointSketchMap.ActualHeight;
                 TestPointSketchMap testPointSketchMap = new TestPointSketchMap();
-                int isignal = 0;
-                int idef = 0;
-                int idefine = 80;
-                int idefpr = 10;
+                int leftMargin = 0;
+                int rightMargin = 0;
+                int bottomMargin = 80;
+                int upMargin = 10;
                 string strFilePathTmp = m_strDocFilePath + "\\" + App.CHXWaveParaMsg.CurrentComponentPart.ComponentPartName + "_DefectDiagramPic.png";
-                testPointSketchMap.SetValue(tmpw, tmph, isignal,
-                idef, idefine, idefpr, App.CHXWaveParaMsg.CurrentComponentPart);
+                testPointSketchMap.SetValue(tmpw, tmph, leftMargin,
+                rightMargin, bottomMargin, upMargin, App.CHXWaveParaMsg.CurrentComponentPart);
                 testPointSketchMap.IExplainlocation = 1;
                 img = null;
                 testPointSketchMap.DrawExportBitmap(ref img);
@@ -1948,16 +1943,16 @@ namespace CALVOZO
             {
                 double tmpw = mainWindow.dataFormView.TestPointDataForm.ActualWidth;
                 double tmph = mainWindow.dataFormView.TestPointDataForm.ActualHeight;
-                int ipositiondis = 50;
-                int ioff = 10;
-                int ioffh = 30;
-                int i32TraceNO = 5;//列波信息
+                int leftMargin = 50;
+                int rightMargin = 10;
+                int bottomMargin = 30;
+                int upMargin = 5;
                 // Each image holds pagenum × TRAINWAVESMAXLINES points, rounded up to whole
                 // images. Example: 45 points, pagenum 2 and 10 lines per page give 3 images, the
                 // last holding 5 points.
                 int pagenum = App.CSystemSetData.IsCheckTrainWavesPageNum + 1;
                 int iCurrTestPointNum = App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.lstTestpointData.Count;
-                int ipagecount = (int)(iCurrTestPointNum / (pagenum*App.TRAINWAVESMAXLINES));//画几页
+                int ipagecount = iCurrTestPointNum / (pagenum*App.TRAINWAVESMAXLINES);//画几页
                 if (iCurrTestPointNum % (pagenum * App.TRAINWAVESMAXLINES) != 0)
                 {
                     ipagecount++;
@@ -1977,7 +1972,7 @@ namespace CALVOZO
                     }
                     string strFilePathTmp = m_strDocFilePath + "\\" + App.CHXWaveParaMsg.CurrentComponentPart.ComponentPartName + "_TrainWavesPic_" + i1.ToString() + ".png";
                     TrainWavesCurve trainWavesCurve = new TrainWavesCurve();
-                    trainWavesCurve.SetValue(tmpw, tmph, ipositiondis, ioff, ioffh, i32TraceNO,
+                    trainWavesCurve.SetValue(tmpw, tmph, leftMargin, rightMargin, bottomMargin, upMargin,
                         App.CHXWaveParaMsg.LstCHXAppFileMode[App.CHXWaveParaMsg.Int32CurrentSelectPart], App.CHXWaveParaMsg.CurrentComponentPart, lstTp);
                     img = null;
                     trainWavesCurve.DrawExportBitmap(ref img);
@@ -2031,14 +2026,14 @@ namespace CALVOZO
             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
             double w = mainWindow.dataFormView.TestPointDataForm.ActualWidth;
             double h = mainWindow.dataFormView.TestPointDataForm.ActualHeight;
-            int ipositiondis = 50;
-            int ioff = 10;
-            int ioffh = 30;
+            int leftMargin = 50;
+            int rightMargin = 10;
+            int bottomMargin = 30;
             int iSelectPart = App.CHXWaveParaMsg.Int32CurrentSelectPart;
-            int i32TraceNO = 5;//列波信息
+            int upMargin = 5;
 
             TrainWavesCurve trainWavesCurve = new TrainWavesCurve();
-            trainWavesCurve.SetValue(w, h, ipositiondis, ioff, ioffh, i32TraceNO, App.CHXWaveParaMsg.LstCHXAppFileMode[iSelectPart],
+            trainWavesCurve.SetValue(w, h, leftMargin, rightMargin, bottomMargin, upMargin, App.CHXWaveParaMsg.LstCHXAppFileMode[iSelectPart],
                 App.CHXWaveParaMsg.CurrentComponentPart, null);
 
             bool bRet = trainWavesCurve.DrawExportVectorgraph(m_strDocFilePath);
@@ -2056,13 +2051,13 @@ namespace CALVOZO
         /// </summary>
         private void OpenCurPic(string strFilePath)
         {
-            System.Diagnostics.Process App1 = new System.Diagnostics.Process();
-            App1.StartInfo.FileName = strFilePath;
+            System.Diagnostics.Process process = new System.Diagnostics.Process();
+            process.StartInfo.FileName = strFilePath;
             
-            App1.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Maximized;
+            process.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Maximized;
             try
             {
-                App1.Start();
+                process.Start();
             }
             catch (System.Exception ex)
             {
@@ -2076,12 +2071,12 @@ namespace CALVOZO
             double w = mainWindow.testPointView.testPointSketchMap.ActualWidth;
             double h = mainWindow.testPointView.testPointSketchMap.ActualHeight;
             TestPointSketchMap testPointSketchMap = new TestPointSketchMap();
-            int isignal = 0;
-            int idef = 0;
-            int idefine = 80;
-            int idefpr = 10;
-            testPointSketchMap.SetValue(w, h, isignal,
-            idef, idefine, idefpr, App.CHXWaveParaMsg.CurrentComponentPart);
+            int leftMargin = 0;
+            int rightMargin = 0;
+            int bottomMargin = 80;
+            int upMargin = 10;
+            testPointSketchMap.SetValue(w, h, leftMargin,
+            rightMargin, bottomMargin, upMargin, App.CHXWaveParaMsg.CurrentComponentPart);
             bool bRet = testPointSketchMap.DrawExportVectorgraph(m_strDocFilePath);
             if (bRet)
                 OpenCurPic(m_strDocFilePath);
