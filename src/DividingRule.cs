@@ -221,7 +221,7 @@ namespace CALVOZO
             {
                 // End of the ruler is interval × length + delay, for example 0.5 × 1024 + 20 =
                 // 532. A length of 0 leaves the previous maximum.
-                _FmaxX = (float)_FSampleInterval * (float)_I32SamplingLength + _fChannelDelay;
+                _FmaxX = _FSampleInterval * (float)_I32SamplingLength + _fChannelDelay;
             }
 
 
@@ -247,8 +247,6 @@ namespace CALVOZO
 
             int nWidth = (int)_DactualWidth;
             int nHeight = (int)_DactualHeight;
-
-            SolidBrush b = new SolidBrush(Color.Black);
 
             _DividingRuleBitmap.Lock();
             // The GDI+ bitmap wraps the back buffer directly as 24-bit RGB. The WriteableBitmap's
@@ -302,15 +300,15 @@ namespace CALVOZO
             // span 400 give 200 pixels per major step.
             float fAScaleHorizontalSpace = (float)RectAxis.Width * ((float)nMaxAxisScale / (_FmaxX - _fChannelDelay));
 
-            StringFormat formatRight = new StringFormat(StringFormatFlags.NoWrap);
-            formatRight.LineAlignment = StringAlignment.Near;
-            formatRight.Alignment = StringAlignment.Near;
+            StringFormat formatLeft = new StringFormat(StringFormatFlags.NoWrap);
+            formatLeft.LineAlignment = StringAlignment.Near;
+            formatLeft.Alignment = StringAlignment.Near;
 
             StringFormat formatcenter = new StringFormat(StringFormatFlags.NoWrap);
             formatcenter.LineAlignment = StringAlignment.Center;
             formatcenter.Alignment = StringAlignment.Center;
             float i;
-            bool bJudge = false;
+            bool bUnitDrawn = false;
             if (_fChannelDelay == 0)
             {
                 //绘制0位置的标尺
@@ -327,8 +325,8 @@ namespace CALVOZO
                 {
                     this.m_fontSize = fSuitableSize;
                 }
-				backBufferGraphics.DrawString(_fChannelDelay.ToString() + "(us)", new Font("微软雅黑", this.m_fontSize), new SolidBrush(Color.Black), rf, formatRight);
-				bJudge = true;
+				backBufferGraphics.DrawString(_fChannelDelay.ToString() + "(us)", new Font("微软雅黑", this.m_fontSize), new SolidBrush(Color.Black), rf, formatLeft);
+				bUnitDrawn = true;
             }
             else
             {
@@ -344,15 +342,15 @@ namespace CALVOZO
                         RectangleF rf = new RectangleF(RectAxis.X - 2, RectAxis.Y + RectAxis.Height - _Int32AxisScaleLength - 12, 30, 12);
                         string message = _fChannelDelay.ToString();
 
-                        // bJudge is still false in this branch, so the origin label always carries
+                        // bUnitDrawn is still false in this branch, so the origin label always carries
                         // the unit.
-                        if (bJudge==false)
+                        if (bUnitDrawn==false)
                         {
 							rf = new RectangleF(RectAxis.X - 2, RectAxis.Y + RectAxis.Height - _Int32AxisScaleLength - 12, 40, 12);
 							message = _fChannelDelay.ToString() + "(us)";
-							bJudge = true;
+							bUnitDrawn = true;
                         }
-						backBufferGraphics.DrawString(message, new Font("微软雅黑", this.m_fontSize), new SolidBrush(Color.Black), rf, formatRight);
+						backBufferGraphics.DrawString(message, new Font("微软雅黑", this.m_fontSize), new SolidBrush(Color.Black), rf, formatLeft);
 
                     }
                     else
@@ -430,8 +428,6 @@ namespace CALVOZO
 
             int nWidth = (int)_DactualWidth;
             int nHeight = (int)_DactualHeight;
-
-            SolidBrush b = new SolidBrush(Color.Black);
 
             _ExportBitmap.Lock();
             using (Bitmap backBuffer = new Bitmap(nWidth, nHeight, _ExportBitmap.BackBufferStride,

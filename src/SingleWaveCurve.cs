@@ -173,7 +173,6 @@ namespace CALVOZO
         protected override void OnPreviewMouseMove(MouseEventArgs e)
         {
             base.OnPreviewMouseMove(e);
-            bool breGenerateBitmap = true;
             Rect RectAxis = new System.Windows.Rect(0, 0, (int)_DactualWidth, (int)_DactualHeight);
             System.Windows.Point mousePoint = e.GetPosition(this);
             MainWindow mianWindow = Application.Current.MainWindow as MainWindow;
@@ -185,11 +184,10 @@ namespace CALVOZO
                 SynchronizationCurIndex = -1;
                 _DFMouseMoveX = mousePoint.X;
                 _DFMouseMoveY = mousePoint.Y;
-                int tempCurIndex = CalLocation(RectAxis);
-                _CurIndex = tempCurIndex;
+                _CurIndex = CalLocation(RectAxis);
                 mianWindow.dataFormView.trainWavesCurve.SynchronizationCurIndex = _CurIndex;
                 mianWindow.dataFormView.trainWavesCurve.IsReDraw = true;
-                this.IsReDraw = breGenerateBitmap;
+                this.IsReDraw = true;
             }
         }
         /// <summary>
@@ -430,7 +428,7 @@ namespace CALVOZO
                      arrayAnaParamData[_CurIndex].FVoiceSpeed, _TestPointinterVal, _Int32ChannelGain);
                     }
                     DrawFirstwVoiceTimeAndAmplitude(backBufferGraphics, RectAxis);
-                    System.Drawing.Pen VerticalDashedLine_Pen = new System.Drawing.Pen(m_MouseVerticalColor) { Width = 1 };
+                    System.Drawing.Pen cursorPen = new System.Drawing.Pen(m_MouseVerticalColor) { Width = 1 };
                     if (CheckParaOK())
                     {
                         // An index from the other curve is drawn as a vertical line only. The
@@ -438,22 +436,22 @@ namespace CALVOZO
                         // index of 0 draws no cursor line in either case.
                         if (SynchronizationCurIndex > 0)
                         {
-                            backBufferGraphics.DrawLine(VerticalDashedLine_Pen, new System.Drawing.PointF(GetXByCurIndex(SynchronizationCurIndex), 0),
+                            backBufferGraphics.DrawLine(cursorPen, new System.Drawing.PointF(GetXByCurIndex(SynchronizationCurIndex), 0),
                                 new PointF(GetXByCurIndex(SynchronizationCurIndex), RectAxis.Y + RectAxis.Height));
                         }
                         else
                         {
                             if (_CurIndex > 0)
                             {
-                                backBufferGraphics.DrawLine(VerticalDashedLine_Pen, new System.Drawing.PointF(GetXByCurIndex(_CurIndex), RectAxis.Y),
+                                backBufferGraphics.DrawLine(cursorPen, new System.Drawing.PointF(GetXByCurIndex(_CurIndex), RectAxis.Y),
                                     new PointF(GetXByCurIndex(_CurIndex), RectAxis.Y + RectAxis.Height));
 
-                                backBufferGraphics.DrawLine(VerticalDashedLine_Pen, new PointF(RectAxis.X, (float)_DFMouseMoveY),
+                                backBufferGraphics.DrawLine(cursorPen, new PointF(RectAxis.X, (float)_DFMouseMoveY),
                                     new PointF(RectAxis.X + RectAxis.Width, (float)_DFMouseMoveY));
                             }
                         }
                     }
-                    VerticalDashedLine_Pen.Dispose();
+                    cursorPen.Dispose();
                     backBufferGraphics.Flush();
                     backBufferGraphics.Dispose();
                 }
@@ -684,7 +682,7 @@ namespace CALVOZO
         /// <summary>
         /// 根据横坐标求得当前索引值
         /// </summary>
-        private int GetCurIndex(double _DFMouseMoveX)
+        private int GetCurIndex(double mouseX)
         {
             int tempCurIndex = 0;
             // When the scale is above 1 the index is rounded up, and otherwise it is truncated.
@@ -692,11 +690,11 @@ namespace CALVOZO
             // otherwise, so a click on a sample's own column maps back to that sample.
             if (_LFpixelRadioX > 1)
             {
-                tempCurIndex = (int)Math.Ceiling(_DFMouseMoveX / _LFpixelRadioX);
+                tempCurIndex = (int)Math.Ceiling(mouseX / _LFpixelRadioX);
             }
             else
             {
-                tempCurIndex = (int)(_DFMouseMoveX / _LFpixelRadioX);
+                tempCurIndex = (int)(mouseX / _LFpixelRadioX);
             }
 
             if (tempCurIndex < 0)
@@ -712,7 +710,7 @@ namespace CALVOZO
                 // If the click is between sample columns, the index moves to the neighbour whose
                 // raw |value| is not smaller. The neighbour is the previous sample when zoomed in
                 // and the next when zoomed out. Ties move the index too.
-                if (GetXByCurIndex(tempCurIndex) != (int)_DFMouseMoveX)
+                if (GetXByCurIndex(tempCurIndex) != (int)mouseX)
                 {
                     if (_LFpixelRadioX > 1)
                     {
@@ -902,13 +900,13 @@ namespace CALVOZO
                     // Disposing the metafile closes and completes the file at strPath.
                     using (Metafile metafile = new Metafile(strPath, backBufferGraphics.GetHdc(), RectAxis, MetafileFrameUnit.Pixel))
                     {
-                        System.Drawing.Graphics h3gBMPGraphics = System.Drawing.Graphics.FromImage(metafile);
+                        System.Drawing.Graphics metafileGraphics = System.Drawing.Graphics.FromImage(metafile);
                         CalculateRadio(RectAxis);
-                        DrawWave(h3gBMPGraphics, RectAxis);
-                        DrawFirstwVoiceTimeAndAmplitude(h3gBMPGraphics, RectAxis);
-                        h3gBMPGraphics.Save();
-                        h3gBMPGraphics.Flush();
-                        h3gBMPGraphics.Dispose();
+                        DrawWave(metafileGraphics, RectAxis);
+                        DrawFirstwVoiceTimeAndAmplitude(metafileGraphics, RectAxis);
+                        metafileGraphics.Save();
+                        metafileGraphics.Flush();
+                        metafileGraphics.Dispose();
                     }
                 }
             }

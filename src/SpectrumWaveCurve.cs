@@ -161,7 +161,6 @@ namespace CALVOZO
             _Int32SampleNumber = App.CHXWaveParaMsg.LstCHXAppFileMode[App.CHXWaveParaMsg.Int32CurrentSelectPart].SamplingLength;
             if (App.CHXWaveParaMsg.CurrentSelectTestPoint != null && App.CHXWaveParaMsg.CurrentSelectTestPoint.IsUseful == true)
             {
-                short[] sh = App.CHXWaveParaMsg.CurrentSelectTestPoint.LShortWaveData;
                 arrayAnaParamData = App.CHXWaveParaMsg.CurrentSelectTestPoint.LAnaParamData;
                 int nLen = arrayAnaParamData.Length;
                 FAYData = new float[nLen];
@@ -337,7 +336,6 @@ namespace CALVOZO
             _Int32SampleNumber = cAppFileMode.SamplingLength;
             if (testPoint != null && testPoint.IsUseful == true)
             {
-                short[] sh = testPoint.LShortWaveData;
                 arrayAnaParamData = testPoint.LAnaParamData;
                 int nLen = arrayAnaParamData.Length;
                 FAYData = new float[nLen];
@@ -502,7 +500,6 @@ namespace CALVOZO
             backBufferGraphics.DrawString(_SpectrumUnit, new System.Drawing.Font("微软雅黑", FontSize), new SolidBrush(Color.Black), txtrect, NoWrapStringRight);
             int scale = 10;
             float stepz = 1;
-            stepz = 1;
             // The number of whole units on the axis; ticks and labels are placed every 5 units.
             scale = (int)Math.Floor(_SpectrumMaxX / fenmu / stepz);
             // Pixels per displayed unit; for example 337 px / 62.5 is about 5.39.

@@ -387,9 +387,9 @@ namespace CALVOZO
             // GDI+ draws straight into the WPF back buffer, which stays locked while it is used.
             // This assumes CreateWriteableBitmap gives a 24-bit RGB layout with the same stride;
             // otherwise the pixels are read wrongly.
-            using (System.Drawing.Bitmap graphics = new System.Drawing.Bitmap(imageWidth, imageHeight, _SketchBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _SketchBitmap.BackBuffer))
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(imageWidth, imageHeight, _SketchBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _SketchBitmap.BackBuffer))
             {
-                using (System.Drawing.Graphics backBufferGraphics = System.Drawing.Graphics.FromImage(graphics))
+                using (System.Drawing.Graphics backBufferGraphics = System.Drawing.Graphics.FromImage(bitmap))
                 {
                     backBufferGraphics.SmoothingMode = App.MSMOOTHINGMODE;
                     backBufferGraphics.CompositingQuality = App.MCOMPOSITINGQUALITY;
@@ -674,9 +674,9 @@ namespace CALVOZO
             int imageWidth = (int)_DactualWidth;
             int imageHeight = (int)_DactualHeight;
             _ExportBitmap.Lock();
-            using (System.Drawing.Bitmap graphics = new System.Drawing.Bitmap(imageWidth, imageHeight, _ExportBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _ExportBitmap.BackBuffer))
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(imageWidth, imageHeight, _ExportBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _ExportBitmap.BackBuffer))
             {
-                using (System.Drawing.Graphics backBufferGraphics = System.Drawing.Graphics.FromImage(graphics))
+                using (System.Drawing.Graphics backBufferGraphics = System.Drawing.Graphics.FromImage(bitmap))
                 {
                     backBufferGraphics.SmoothingMode = App.MSMOOTHINGMODE;
                     backBufferGraphics.CompositingQuality = App.MCOMPOSITINGQUALITY;
