@@ -203,7 +203,7 @@ namespace CALVOZO
                     break;
             }
             App.CHXWaveParaMsg.CalComprehensive(App.CHXWaveParaMsg.CurrentComponentPart, App.CHXWaveParaMsg.CurrentFileMode);   //计算X正负最大值
-            IsRefresh = true; ;                  //刷新视图
+            IsRefresh = true;                  //刷新视图
             BWaveDeal = false;                          //设置成为off
         }
 
@@ -249,9 +249,9 @@ namespace CALVOZO
         /// 更新状态栏
         /// </summary>
         ///
-        public void UpdateMsg(float fTime, float fA, float fFrequency, float fSpeed, float fLen, int I32G)
+        public void UpdateMsg(float fTime, float fA, float fAmplitudeDB, float fSpeed, float fLen, int I32G)
         {
-            this.waveCurveMessage.SetWaveMsgValue(fTime, fA, fFrequency, fSpeed, fLen, I32G);
+            this.waveCurveMessage.SetWaveMsgValue(fTime, fA, fAmplitudeDB, fSpeed, fLen, I32G);
             // Values are stored first, and the redraw flag then shows them.
             waveCurveMessage.IsReDraw = true;
         }

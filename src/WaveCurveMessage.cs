@@ -36,7 +36,7 @@ namespace CALVOZO
         //前端待绘制的数据
         private float m_fTime;
         private float m_fA;
-        private float m_fFrequency;
+        private float m_fAmplitudeDB;
         private float m_fSpeed;
         private float m_fLen;
         private int m_I32G;
@@ -66,15 +66,15 @@ namespace CALVOZO
         /// </summary>
         /// <param name="fTime"></param>
         /// <param name="fA"></param>
-        /// <param name="fFrequency"></param>
+        /// <param name="fAmplitudeDB"></param>
         /// <param name="fSpeed"></param>
         /// <param name="fLen"></param>
         /// <param name="i32G"></param>
-        public void SetWaveMsgValue(float fTime, float fA, float fFrequency, float fSpeed, float fLen,int i32G)
+        public void SetWaveMsgValue(float fTime, float fA, float fAmplitudeDB, float fSpeed, float fLen,int i32G)
         {
             m_fTime = fTime;
             m_fA = fA;
-            m_fFrequency = fFrequency;
+            m_fAmplitudeDB = fAmplitudeDB;
             m_fSpeed = fSpeed;
             m_fLen = fLen;
             m_I32G = i32G;
@@ -182,7 +182,6 @@ namespace CALVOZO
             }
             int i32Width = (int)_FactualWidth;
             int i32Height = (int)_FactualHeight;
-            SolidBrush BlackBrush = new SolidBrush(System.Drawing.Color.Black);
             _waveMsgBitmap.Lock();
             // The GDI+ bitmap writes straight into the WriteableBitmap back buffer with the same
             // stride. It is only valid between Lock and Unlock, and its pixel format has to match
@@ -267,7 +266,7 @@ namespace CALVOZO
                         str = "A(mv):" + m_fA.ToString("f2");
                         break;
                     case 3:
-                        str ="A(dB):" + m_fFrequency.ToString("f2");
+                        str ="A(dB):" + m_fAmplitudeDB.ToString("f2");
                         break;
                     case 4:
                         str ="V(Km/s):" + m_fSpeed.ToString("f3");
