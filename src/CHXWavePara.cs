@@ -590,9 +590,7 @@ namespace CALVOZO
                     }
                     for (int j = 0; j < tmpNst; j++)
                     {
-                        int dbLg = mbwTemp[j];
-
-                        tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, dbLg, tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
+                        tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, mbwTemp[j], tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
                     }
                     // Arrival time = sample index × sampling interval + offset. Example: index
                     // 120, interval 0.1, offset 2 gives 14. Speed is distance divided by this
@@ -659,9 +657,7 @@ namespace CALVOZO
                 }
                 for (int j = 0; j < tmpNst; j++)
                 {
-                    int dbLg = mbwTemp[j];
-
-                    tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, dbLg, tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
+                    tmpTestPointData.LAnaParamData[j] = CAlgorithm.GetAnaParamData(j, mbwTemp[j], tmpST, tmpTM, tmpGn, tmpPST, tmpNst);
                 }
                 tmpTestPointData.FirstVoiceTime = tmpTestPointData.FirstVoiceTimeIndex * tmpST + tmpTM;
                 //重新计算初波速度
@@ -732,7 +728,7 @@ namespace CALVOZO
             }
         }
         /*根据当前工件更新测点序列*/
-        private void UpdateTestSequence(int m_TestSequence)
+        private void UpdateTestSequence(int testSequence)
         {
             //组件行
             int I32RowCount = CurrentComponentPart.CTestArea.RowCount;
@@ -745,13 +741,13 @@ namespace CALVOZO
 
             foreach (TestPoint testPoint in m_CurrentComponentPart.CTestArea.lstTestpointData)
             {
-                testPoint.ParaIndex = GetIndexByRowAndColum(testPoint.CurrentRow, testPoint.CurrentColumn, I32RowCount, I32ColumnCount, m_TestSequence);
+                testPoint.ParaIndex = GetIndexByRowAndColum(testPoint.CurrentRow, testPoint.CurrentColumn, I32RowCount, I32ColumnCount, testSequence);
                 if (testPoint.CurrentRow == curTestPointRow && testPoint.CurrentColumn == curTestPointCol)
                 {
                     this._Int32CurrentSelectTestPoint = testPoint.ParaIndex;
                 }
             }
-            CurrentComponentPart.CTestArea.TestSequence = m_TestSequence;
+            CurrentComponentPart.CTestArea.TestSequence = testSequence;
         }
         /// <summary>
         /// 获取当前行列，属于实际行列的第几行第几列
@@ -760,12 +756,12 @@ namespace CALVOZO
         /// <param name="iCurrentColumn">当前列</param>
         /// <param name="iRowCount">行总数</param>
         /// <param name="iColumnCount">列总数</param>
-        /// <param name="m_TestSequence">测长序列</param>
+        /// <param name="testSequence">测长序列</param>
         /// <returns>当前点的测点序号</returns>
-        private int GetIndexByRowAndColum(int iCurrentRow, int iCurrentColumn, int iRowCount, int iColumnCount, int m_TestSequence)
+        private int GetIndexByRowAndColum(int iCurrentRow, int iCurrentColumn, int iRowCount, int iColumnCount, int testSequence)
         {
             int index = 0;
-            switch (m_TestSequence)
+            switch (testSequence)
             {
                 case 0:
                 default:
@@ -1074,13 +1070,13 @@ namespace CALVOZO
             List<float> lstFVoiceAmplitude = new List<float>();
             List<float> lstVoiceSpeed = new List<float>();
             List<float> lstBasicFrequency = new List<float>();
-            bool bAllProcedureIsZero=true;/*是否没有采用统计方法判别的部件*/
+            bool bNoProcedureIsZero=true;/*是否没有采用统计方法判别的部件*/
 
             foreach (ComponentPart componentPart in lstComponentPart)
             {
                 if (componentPart.CTestArea.DecisionProcedure == 0)
                 {
-                    bAllProcedureIsZero = false;
+                    bNoProcedureIsZero = false;
                     break;
                 }
             }
@@ -1088,7 +1084,7 @@ namespace CALVOZO
 
             // No statistical part exists, so only the flags are refreshed. This also avoids
             // calling Max() on empty lists.
-            if (bAllProcedureIsZero)
+            if (bNoProcedureIsZero)
             {
                 foreach (ComponentPart componentPart in lstComponentPart)
                 {
@@ -1194,7 +1190,7 @@ namespace CALVOZO
         {
             RemoveSuspiciousData(anaParam, fSuspiciousData);
             float tmpcriticalvalue1 = 0;
-            bool issignal;
+            bool isSingle;
             // Walks from the smallest value upward. The mean and deviation are recomputed each
             // pass, so each removal raises the bar for the next point.
             for (int i = anaParam.Count - 1; i >= 0; i--)
@@ -1202,7 +1198,6 @@ namespace CALVOZO
                 tmpcriticalvalue1 = GetCriticalValue(anaParam, ref fAvg, ref fDev);
                 if (anaParam[i] < tmpcriticalvalue1)
                 {
-                    float tmp = anaParam[i];
                     anaParam.RemoveAt(i);
                 }
                 else//第一个超过界限值的点
@@ -1211,14 +1206,14 @@ namespace CALVOZO
                     break;
                 }
             }
-            issignal = false;
+            isSingle = false;
             // With one point or none left, λ3 replaces λ2 for the second critical value.
             if (anaParam.Count <= 1)
             {
-                issignal = true;
+                isSingle = true;
             }
             /*计算第二界限值*/
-            avalue2 = GetCriticalValue2(anaParam, issignal);
+            avalue2 = GetCriticalValue2(anaParam, isSingle);
         }
 
         /// <summary>
@@ -1276,10 +1271,10 @@ namespace CALVOZO
 
         }
 
-        private float GetCriticalValue2(List<float> lstAnaParam, bool issignal)
+        private float GetCriticalValue2(List<float> lstAnaParam, bool isSingle)
         {
             int arrayLength = lstAnaParam.Count;
-            float lambda = GetLambadaValue2or3(arrayLength, issignal);
+            float lambda = GetLambadaValue2or3(arrayLength, isSingle);
             FLambda2 = lambda;
             float fAvg = Stavg(lstAnaParam.ToArray());
             float fDev = StDev(lstAnaParam.ToArray());
@@ -1329,15 +1324,15 @@ namespace CALVOZO
         }
 
         /// <summary>
-        /// Same lookup and interpolation as GetLambadaValue1. It returns Lambda3 when issignal is
+        /// Same lookup and interpolation as GetLambadaValue1. It returns Lambda3 when isSingle is
         /// true and Lambda2 otherwise.
         /// </summary>
-        private float GetLambadaValue2or3(int pointnum, bool issignal)
+        private float GetLambadaValue2or3(int pointnum, bool isSingle)
         {
             float tmpLamda2 = 0;
             if (pointnum <= 20)
             {
-                if (issignal)
+                if (isSingle)
                 {
                     tmpLamda2 = m_dlamdaMaps[20].Lambda3;
                 }
@@ -1348,7 +1343,7 @@ namespace CALVOZO
             }
             else if (pointnum >= 160)
             {
-                if (issignal)
+                if (isSingle)
                 {
                     tmpLamda2 = m_dlamdaMaps[160].Lambda3;
                 }
@@ -1359,7 +1354,7 @@ namespace CALVOZO
             }
             else if (m_dlamdaMaps.ContainsKey(pointnum))
             {
-                if (issignal)
+                if (isSingle)
                 {
                     tmpLamda2 = m_dlamdaMaps[pointnum].Lambda3;
                 }
@@ -1379,7 +1374,7 @@ namespace CALVOZO
                         nextkey = key;
                         if (prekey < pointnum && pointnum < nextkey)
                         {
-                            if (issignal)
+                            if (isSingle)
                             {
                                 tmpLamda2 = (m_dlamdaMaps[prekey].Lambda3 + m_dlamdaMaps[nextkey].Lambda3) / 2;
                             }
@@ -1603,7 +1598,7 @@ namespace CALVOZO
             // The prefix extends the first sample backward along slope adat1, fitted over the
             // first Vboffset samples.
             for (int j = 0; j < Veboffset; ++j)
-                lena[j] = (int)(CAlgorithm.VBint(n1 - (Veboffset - j) * adat1));
+                lena[j] = CAlgorithm.VBint(n1 - (Veboffset - j) * adat1);
 
             for (int m = 0; m < datlen; ++m)
                 lena[m + Veboffset] = tmpbb[m];
@@ -1685,8 +1680,8 @@ namespace CALVOZO
             {
                 tempSourceData[i - waveDataNumber / 2] = tempData[i];
             }
-            point1 = (int)(point3 - 200);
-            point2 = (int)(point3 + 200);
+            point1 = point3 - 200;
+            point2 = point3 + 200;
             if (point1 < 0)
             {
                 point1 = 0;
@@ -1924,13 +1919,13 @@ namespace CALVOZO
                 double tmpw = mainWindow.testPointView.testPointSketchMap.ActualWidth;
                 double tmph = mainWindow.testPointView.testPointSketchMap.ActualHeight;
                 TestPointSketchMap testPointSketchMap = new TestPointSketchMap();
-                int isignal = 0;
-                int idef = 0;
-                int idefine = 80;
-                int idefpr = 10;
+                int leftMargin = 0;
+                int rightMargin = 0;
+                int bottomMargin = 80;
+                int upMargin = 10;
                 string strFilePathTmp = m_strDocFilePath + "\\" + App.CHXWaveParaMsg.CurrentComponentPart.ComponentPartName + "_DefectDiagramPic.png";
-                testPointSketchMap.SetValue(tmpw, tmph, isignal,
-                idef, idefine, idefpr, App.CHXWaveParaMsg.CurrentComponentPart);
+                testPointSketchMap.SetValue(tmpw, tmph, leftMargin,
+                rightMargin, bottomMargin, upMargin, App.CHXWaveParaMsg.CurrentComponentPart);
                 testPointSketchMap.IExplainlocation = 1;
                 img = null;
                 testPointSketchMap.DrawExportBitmap(ref img);
@@ -1948,16 +1943,16 @@ namespace CALVOZO
             {
                 double tmpw = mainWindow.dataFormView.TestPointDataForm.ActualWidth;
                 double tmph = mainWindow.dataFormView.TestPointDataForm.ActualHeight;
-                int ipositiondis = 50;
-                int ioff = 10;
-                int ioffh = 30;
-                int i32TraceNO = 5;//列波信息
+                int leftMargin = 50;
+                int rightMargin = 10;
+                int bottomMargin = 30;
+                int upMargin = 5;
                 // Each image holds pagenum × TRAINWAVESMAXLINES points, rounded up to whole
                 // images. Example: 45 points, pagenum 2 and 10 lines per page give 3 images, the
                 // last holding 5 points.
                 int pagenum = App.CSystemSetData.IsCheckTrainWavesPageNum + 1;
                 int iCurrTestPointNum = App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.lstTestpointData.Count;
-                int ipagecount = (int)(iCurrTestPointNum / (pagenum*App.TRAINWAVESMAXLINES));//画几页
+                int ipagecount = iCurrTestPointNum / (pagenum*App.TRAINWAVESMAXLINES);//画几页
                 if (iCurrTestPointNum % (pagenum * App.TRAINWAVESMAXLINES) != 0)
                 {
                     ipagecount++;
@@ -1977,7 +1972,7 @@ namespace CALVOZO
                     }
                     string strFilePathTmp = m_strDocFilePath + "\\" + App.CHXWaveParaMsg.CurrentComponentPart.ComponentPartName + "_TrainWavesPic_" + i1.ToString() + ".png";
                     TrainWavesCurve trainWavesCurve = new TrainWavesCurve();
-                    trainWavesCurve.SetValue(tmpw, tmph, ipositiondis, ioff, ioffh, i32TraceNO,
+                    trainWavesCurve.SetValue(tmpw, tmph, leftMargin, rightMargin, bottomMargin, upMargin,
                         App.CHXWaveParaMsg.LstCHXAppFileMode[App.CHXWaveParaMsg.Int32CurrentSelectPart], App.CHXWaveParaMsg.CurrentComponentPart, lstTp);
                     img = null;
                     trainWavesCurve.DrawExportBitmap(ref img);
@@ -2031,14 +2026,14 @@ namespace CALVOZO
             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
             double w = mainWindow.dataFormView.TestPointDataForm.ActualWidth;
             double h = mainWindow.dataFormView.TestPointDataForm.ActualHeight;
-            int ipositiondis = 50;
-            int ioff = 10;
-            int ioffh = 30;
+            int leftMargin = 50;
+            int rightMargin = 10;
+            int bottomMargin = 30;
             int iSelectPart = App.CHXWaveParaMsg.Int32CurrentSelectPart;
-            int i32TraceNO = 5;//列波信息
+            int upMargin = 5;
 
             TrainWavesCurve trainWavesCurve = new TrainWavesCurve();
-            trainWavesCurve.SetValue(w, h, ipositiondis, ioff, ioffh, i32TraceNO, App.CHXWaveParaMsg.LstCHXAppFileMode[iSelectPart],
+            trainWavesCurve.SetValue(w, h, leftMargin, rightMargin, bottomMargin, upMargin, App.CHXWaveParaMsg.LstCHXAppFileMode[iSelectPart],
                 App.CHXWaveParaMsg.CurrentComponentPart, null);
 
             bool bRet = trainWavesCurve.DrawExportVectorgraph(m_strDocFilePath);
@@ -2056,13 +2051,13 @@ namespace CALVOZO
         /// </summary>
         private void OpenCurPic(string strFilePath)
         {
-            System.Diagnostics.Process App1 = new System.Diagnostics.Process();
-            App1.StartInfo.FileName = strFilePath;
+            System.Diagnostics.Process process = new System.Diagnostics.Process();
+            process.StartInfo.FileName = strFilePath;
             
-            App1.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Maximized;
+            process.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Maximized;
             try
             {
-                App1.Start();
+                process.Start();
             }
             catch (System.Exception ex)
             {
@@ -2076,12 +2071,12 @@ namespace CALVOZO
             double w = mainWindow.testPointView.testPointSketchMap.ActualWidth;
             double h = mainWindow.testPointView.testPointSketchMap.ActualHeight;
             TestPointSketchMap testPointSketchMap = new TestPointSketchMap();
-            int isignal = 0;
-            int idef = 0;
-            int idefine = 80;
-            int idefpr = 10;
-            testPointSketchMap.SetValue(w, h, isignal,
-            idef, idefine, idefpr, App.CHXWaveParaMsg.CurrentComponentPart);
+            int leftMargin = 0;
+            int rightMargin = 0;
+            int bottomMargin = 80;
+            int upMargin = 10;
+            testPointSketchMap.SetValue(w, h, leftMargin,
+            rightMargin, bottomMargin, upMargin, App.CHXWaveParaMsg.CurrentComponentPart);
             bool bRet = testPointSketchMap.DrawExportVectorgraph(m_strDocFilePath);
             if (bRet)
                 OpenCurPic(m_strDocFilePath);
