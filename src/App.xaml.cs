@@ -241,29 +241,29 @@ namespace CALVOZO
                 if (IsReportMode == true)
                 {
                     //命令行里带有txt则获取该txt
-                    string strPath = string.Empty;
+                    string strTxtPath = string.Empty;
                     //命令行最后一项就是导出路径
-                    string strPath1 = string.Empty;
+                    string strChxPath = string.Empty;
                     //获取的命令是"-projectreport" "D:\分析软件\IXREMEX-CQX-workshop\IXREMEX-CQX-workshop\bin\Debug\22222.txt" "D:\分析软件\IXREMEX-CQX-workshop\IXREMEX-CQX-workshop\bin\Debug\20160926_004_WordTest.chx"
                     string[] strcommandarr = strcommand.Split('"');
 
-                    // Splitting on quotes leaves each quoted argument as its own piece. strPath
-                    // becomes the last piece containing "txt". strPath1 becomes the last non-empty
+                    // Splitting on quotes leaves each quoted argument as its own piece. strTxtPath
+                    // becomes the last piece containing "txt". strChxPath becomes the last non-empty
                     // piece from there on, which is the final argument (the chx path).
                     for (int i = 0; i < strcommandarr.Length; i++)
                     {
                         if (strcommandarr[i].Contains("txt"))
                         {
-                            strPath = strcommandarr[i];
+                            strTxtPath = strcommandarr[i];
                         }
-                        if (strPath != string.Empty && strcommandarr[i] != "")
+                        if (strTxtPath != string.Empty && strcommandarr[i] != "")
                         {
-                            strPath1 = strcommandarr[i];
+                            strChxPath = strcommandarr[i];
                         }
                     }
 
-                    ReportProjectFileTxtPath = strPath;
-                    ReportModeFilePath = strPath1;
+                    ReportProjectFileTxtPath = strTxtPath;
+                    ReportModeFilePath = strChxPath;
 
                     //执行打印单页页面
                     StartupUri = new Uri("Views/MyDialog/ReportWindow.xaml", UriKind.Relative);
@@ -286,10 +286,10 @@ namespace CALVOZO
 
                     // Removes everything up to and including ".exe" and the one character after
                     // it, for when the path came in the same unquoted piece as the program name.
-                    int num = filepath.IndexOf(".exe");
-                    if (num != -1)
+                    int exeIndex = filepath.IndexOf(".exe");
+                    if (exeIndex != -1)
                     {
-                        filepath = filepath.Remove(0, num + 5);
+                        filepath = filepath.Remove(0, exeIndex + 5);
                     }
 
                     ArgsOpenFile = filepath;
