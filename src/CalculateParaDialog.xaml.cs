@@ -127,9 +127,9 @@ namespace CALVOZO
         /// </summary>
         private void InitContext()
         {
-            MenuItem m1 = new MenuItem() { Header = HeaderSetSuspicious };
-            m1.Click += new RoutedEventHandler(SetSuspicious_Click);
-            context.Items.Add(m1);
+            MenuItem menuItem = new MenuItem() { Header = HeaderSetSuspicious };
+            menuItem.Click += new RoutedEventHandler(SetSuspicious_Click);
+            context.Items.Add(menuItem);
         }
 
         /// <summary>
@@ -141,8 +141,7 @@ namespace CALVOZO
         {
             // _ListIndex is set by whichever list box opened the context menu (1 speed, 2
             // amplitude, 3 frequency), so the menu acts on that list only.
-            int index = _ListIndex;
-            switch (index)
+            switch (_ListIndex)
             {
                 case 1:
                     // List box rows are built one per entry of the sorted list, so the selected
@@ -387,14 +386,14 @@ namespace CALVOZO
             // it lower down are highlighted too.
             for (int i = _lstVoiceSpeed.Count - 1; i >= 0; i--)
             {
-                var d1 = _lstVoiceSpeed[i];
+                var value = _lstVoiceSpeed[i];
 
                 //从最大值往下找，取在范围内的第一个值
                 if (i > 0)
                 {
                     // For example, with sorted values 1, 2, 3, 4 and threshold 2.5, indexes 3 and
                     // 2 are skipped, index 1 (value 2) is kept, and rows 0 and 1 are highlighted.
-                    if (d1 > dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart])
+                    if (value > dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart])
                     {
                         continue;
                     }
@@ -407,7 +406,7 @@ namespace CALVOZO
                 {
                     // Index 0 is checked against the threshold only. VoiceSpeedIndex starts at
                     // -1, so when every value is above the threshold no row is highlighted.
-                    if (d1 <= dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart])
+                    if (value <= dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart])
                     {
                         VoiceSpeedIndex = i;
                         break;
@@ -431,29 +430,29 @@ namespace CALVOZO
             }
 
             //幅值
-            int Index = -1;
+            int AmplitudeIndex = -1;
             // Same search as for speed, using the amplitude threshold.
             for (int i = _lstAmplitude.Count - 1; i >= 0; i--)
             {
-                var d1 = _lstAmplitude[i];
+                var value = _lstAmplitude[i];
 
                 //从最大值往下找，取在范围内的第一个值
                 if (i > 0)
                 {
-                    if (d1 > dicAmplitudeSuspiciousData[_Int32CurrentSelectPart])
+                    if (value > dicAmplitudeSuspiciousData[_Int32CurrentSelectPart])
                     {
                         continue;
                     }
 
                     // 取的第一个最大可疑点
-                    Index = i;
+                    AmplitudeIndex = i;
                     break;
                 }
                 else
                 {
-                    if (d1 <= dicAmplitudeSuspiciousData[_Int32CurrentSelectPart])
+                    if (value <= dicAmplitudeSuspiciousData[_Int32CurrentSelectPart])
                     {
-                        Index = i;
+                        AmplitudeIndex = i;
                         break;
                     }
                 }
@@ -463,7 +462,7 @@ namespace CALVOZO
                 var v = _lstAmplitude[i];
                 var item1 = new ListBoxItem() { Content = v.ToString("f3")};
                 /// 以上的数据改变颜色，结束《自动》计算
-                if (i <= Index)
+                if (i <= AmplitudeIndex)
                 {
                     item1.Foreground = new SolidColorBrush(Colors.Red);
                     item1.Background = new SolidColorBrush(Colors.AliceBlue);
@@ -473,29 +472,29 @@ namespace CALVOZO
             }
 
             //基频
-            int FIndex = -1;
+            int FrequencyIndex = -1;
             // Same search as for speed, using the base frequency threshold.
             for (int i = _lstFrequency.Count - 1; i >= 0; i--)
             {
-                var d1 = _lstFrequency[i];
+                var value = _lstFrequency[i];
 
                 //从最大值往下找，取在范围内的第一个值
                 if (i > 0)
                 {
-                    if (d1 > dicBasicFrequencySuspiciousData[_Int32CurrentSelectPart])
+                    if (value > dicBasicFrequencySuspiciousData[_Int32CurrentSelectPart])
                     {
                         continue;
                     }
 
                     // 取的第一个最大可疑点
-                    FIndex = i;
+                    FrequencyIndex = i;
                     break;
                 }
                 else
                 {
-                    if (d1 <= dicBasicFrequencySuspiciousData[_Int32CurrentSelectPart])
+                    if (value <= dicBasicFrequencySuspiciousData[_Int32CurrentSelectPart])
                     {
-                        FIndex = i;
+                        FrequencyIndex = i;
                         break;
                     }
                 }
@@ -505,7 +504,7 @@ namespace CALVOZO
                 var v = _lstFrequency[i];
                 var item1 = new ListBoxItem() { Content = v.ToString("f3") };
                 /// 以上的数据改变颜色，结束《自动》计算
-                if (i <= FIndex)
+                if (i <= FrequencyIndex)
                 {
                     item1.Foreground = new SolidColorBrush(Colors.Red);
                     item1.Background = new SolidColorBrush(Colors.AliceBlue);                    
@@ -826,12 +825,12 @@ namespace CALVOZO
                 {
                     return;
                 }
-                float a = 0;
+                float value = 0;
                 try
                 {
                     // Convert.ToSingle parses with the current culture. Empty or invalid text
-                    // throws, the exception is swallowed, and a stays 0.
-                    a = Convert.ToSingle(tb_VoiceSpeed.Text.Trim());
+                    // throws, the exception is swallowed, and value stays 0.
+                    value = Convert.ToSingle(tb_VoiceSpeed.Text.Trim());
                 }
                 catch
                 {
@@ -839,13 +838,13 @@ namespace CALVOZO
                 }
                 // A value of 0 from a failed parse is rejected here along with negative input, so
                 // the stored threshold is always greater than 0.
-                if (a <= 0)
+                if (value <= 0)
                 {
                     MessageBox.Show("请输入大于0的数", null, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
 
-                dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart] = a;
+                dicVoiceSpeedSuspiciousData[_Int32CurrentSelectPart] = value;
 
                 SetValueToListBox(_componentPart);
                 _componentPart.UpdateCriticalValue();
@@ -866,23 +865,23 @@ namespace CALVOZO
                 {
                     return;
                 }
-                float a = 0;
+                float value = 0;
                 try
                 {
                     // Parsing works as for speed. Failures leave 0, which the check below rejects.
-                    a = Convert.ToSingle(tb_Amplitude.Text.Trim());
+                    value = Convert.ToSingle(tb_Amplitude.Text.Trim());
                 }
                 catch
                 {
 
                 }
-                if (a <= 0)
+                if (value <= 0)
                 {
                     MessageBox.Show("请输入大于0的数", null, MessageBoxButton.OK, MessageBoxImage.Error);
                     return; 
                 }
 
-                dicAmplitudeSuspiciousData[_Int32CurrentSelectPart] = a;
+                dicAmplitudeSuspiciousData[_Int32CurrentSelectPart] = value;
 
                 SetValueToListBox(_componentPart);
                 _componentPart.UpdateCriticalValue();
@@ -903,21 +902,21 @@ namespace CALVOZO
                 {
                     return;
                 }
-                float a = 0;
+                float value = 0;
                 try
                 {
                     // Parsing works as for speed. Failures leave 0, which the check below rejects.
-                    a = Convert.ToSingle(tb_Frequency.Text.Trim());
+                    value = Convert.ToSingle(tb_Frequency.Text.Trim());
                 }
                 catch
                 {
                 }
-                if (a <= 0)
+                if (value <= 0)
                 {
                     MessageBox.Show("请输入大于0的数", null, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
-                dicBasicFrequencySuspiciousData[_Int32CurrentSelectPart] = a;
+                dicBasicFrequencySuspiciousData[_Int32CurrentSelectPart] = value;
 
                 SetValueToListBox(_componentPart);
                 _componentPart.UpdateCriticalValue();

@@ -28,19 +28,19 @@ namespace CALVOZO
         /// </summary>
         private void InitContext()
         {
-            MenuItem item1 = new MenuItem()
+            MenuItem addMemberItem = new MenuItem()
             {
                 Header = Application.Current.FindResource("AddMember").ToString()
             };
-            item1.Click += new RoutedEventHandler(this.AddMember_Click);
-            context.Items.Add(item1);
+            addMemberItem.Click += new RoutedEventHandler(this.AddMember_Click);
+            context.Items.Add(addMemberItem);
 
-            MenuItem item2 = new MenuItem()
+            MenuItem removeMemberItem = new MenuItem()
             {
                 Header = Application.Current.FindResource("RemoveMember").ToString()
             };
-            item2.Click += new RoutedEventHandler(this.RemoveMember_Click);
-            context.Items.Add(item2);
+            removeMemberItem.Click += new RoutedEventHandler(this.RemoveMember_Click);
+            context.Items.Add(removeMemberItem);
         }
 
         #region IsReDraw
@@ -152,7 +152,7 @@ namespace CALVOZO
         {
             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
             MergeComponentPartDialog dialog = new MergeComponentPartDialog("添加构件");
-            dialog.Owner = (MainWindow)mainWindow;
+            dialog.Owner = mainWindow;
             dialog.ShowDialog();
         }
 
@@ -163,8 +163,8 @@ namespace CALVOZO
         /// <param name="e"></param>
         private void RemoveMember_Click(object sender, RoutedEventArgs e)
         {
-            var mainWind = Application.Current.MainWindow as MainWindow;
-            mainWind.RemoveMember();
+            var mainWindow = Application.Current.MainWindow as MainWindow;
+            mainWindow.RemoveMember();
         }
 
         private void GDagaGrid_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
