@@ -22,8 +22,7 @@ namespace CALVOZO
         {
             // FindResource throws if the key is missing. If the resource is not a string, the name
             // shows as empty.
-            string _name = this.FindResource("CALVOZO") as string;
-            ProgramName.Text = _name;
+            ProgramName.Text = this.FindResource("CALVOZO") as string;
             ProgramVersion.Text = "Ver： "+_version; 
         }
         #endregion

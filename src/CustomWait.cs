@@ -66,11 +66,11 @@ namespace CALVOZO
         /// <summary>
         /// User调用的
         /// </summary>
-        public static void Start(string str)
+        public static void Start(string prompt)
         {
             if (!B_WINDOW_CLOSED)
                 return;
-            Instance.CreateWaitWindow(str);
+            Instance.CreateWaitWindow(prompt);
             B_WINDOW_CLOSED = false;
         }
 
@@ -101,10 +101,10 @@ namespace CALVOZO
         /// <summary>
         /// 建立新活动
         /// </summary>
-        public void CreateWaitWindow(string str)
+        public void CreateWaitWindow(string prompt)
         {
             waitWinow = null;
-            waitPrompt = str;
+            waitPrompt = prompt;
             waitThread = new Thread(ShowWaitWindow);
             // WPF windows require an STA thread. IsBackground keeps this thread from holding the
             // process open after the main window exits.

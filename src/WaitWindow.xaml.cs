@@ -93,9 +93,9 @@ namespace CALVOZO
                     // -1 marks an empty prompt, so that NewPrompt restores the default text.
                     return -1;
                 }
-                string str = Prompt.TrimEnd('.');
+                string trimmed = Prompt.TrimEnd('.');
                 // Counts only trailing dots; for example "wait..." has 3.
-                return Prompt.Length - str.Length;
+                return Prompt.Length - trimmed.Length;
             }
         }
 
@@ -106,13 +106,13 @@ namespace CALVOZO
         {
             get
             {
-                int i = PromptWaitNum;
-                if (i == -1)
+                int dotCount = PromptWaitNum;
+                if (dotCount == -1)
                 {
                     return "正在执行任务中,请稍后";
                 }
                 // The dots cycle 0 to 5, then back to none: "x....." becomes "x", then "x.".
-                if (i >= 5)
+                if (dotCount >= 5)
                 {
                     return Prompt.TrimEnd('.');
                 }
