@@ -42,12 +42,12 @@ namespace CALVOZO
         /// Loads the dialog with the caller's values; both show two decimals, e.g. 20 and 0.5
         /// display as "20.00" and "0.50".
         /// </summary>
-        public void SetValue(float low, float high, bool blow, bool bhigh)
+        public void SetValue(float low, float high, bool isCalLow, bool isCalHigh)
         {
             LowFilter.Text = low.ToString("f2");  // "%.2f"
             HighFilter.Text = high.ToString("f2"); // "%.2f"
-            cbk_Low.IsChecked = blow;
-            cbk_High.IsChecked = bhigh;
+            cbk_Low.IsChecked = isCalLow;
+            cbk_High.IsChecked = isCalHigh;
 
             // Kept so a rejected OK can restore these values into the boxes.
             m_fLow = low;
@@ -58,24 +58,24 @@ namespace CALVOZO
         {
             bool bFilterHighError = false;  //检查高截止滤波,输入值得出错判断。
             bool bFilterError = false;    //检查低截止频率和高截止滤波,输入值得出错判断。
-            float fShumlia = 0.0f;
-            float fShumlia2 = 0.0f;
+            float fLowInput = 0.0f;
+            float fHighInput = 0.0f;
             //检查输入值得正确性
 
             //高滤波
             try
             {
-                fShumlia2 = Convert.ToSingle(HighFilter.Text);
+                fHighInput = Convert.ToSingle(HighFilter.Text);
                 // High cutoff must lie within 0.01 to 20; the 0.0099995 bound lets a value that
                 // rounds to 0.01 pass.
-                if (fShumlia2 < 0.0099995 || fShumlia2 > 20.0)
+                if (fHighInput < 0.0099995 || fHighInput > 20.0)
                 {
                     bFilterHighError = true;
                 }
             }
             catch (System.FormatException)
             {
-                // An unparsable high value sets the general error flag; fShumlia2 then stays 0 for
+                // An unparsable high value sets the general error flag; fHighInput then stays 0 for
                 // the low check.
                 bFilterError = true;
             }
@@ -88,9 +88,9 @@ namespace CALVOZO
             //低截止滤波
             try
             {
-                fShumlia = Convert.ToSingle(LowFilter.Text);
+                fLowInput = Convert.ToSingle(LowFilter.Text);
                 // Low must not be below high, e.g. high 5 with low 3 is rejected.
-                if (fShumlia < fShumlia2)
+                if (fLowInput < fHighInput)
                 {
                     bFilterError = true;
                 }
@@ -117,8 +117,8 @@ namespace CALVOZO
                 return;
             }
 
-            m_fLow = fShumlia;
-            m_fHigh = fShumlia2;
+            m_fLow = fLowInput;
+            m_fHigh = fHighInput;
 
             // Cleared only after both values pass, so callers read FLow and FHigh only when
             // BIsCancel is false.

@@ -117,12 +117,12 @@ namespace CALVOZO
             {
                 if (PreviewApplyVoiceTime())
                 {
-                    MainWindow MWindowsJudge = System.Windows.Application.Current.MainWindow as MainWindow;
-                    MWindowsJudge.ApplyZeroVoiceTime(ZeroVoiceTime, I32StationSpacing, false);
+                    MainWindow mainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
+                    mainWindow.ApplyZeroVoiceTime(ZeroVoiceTime, I32StationSpacing, false);
                     m_bIsPreview = true;
-                    MWindowsJudge.curveStaff.EWaveDeal = WaveDeal.Amendment;
-                    MWindowsJudge.curveStaff.BWaveDeal = true;
-                    MWindowsJudge.dataFormView.IsRefresh = true;
+                    mainWindow.curveStaff.EWaveDeal = WaveDeal.Amendment;
+                    mainWindow.curveStaff.BWaveDeal = true;
+                    mainWindow.dataFormView.IsRefresh = true;
                 }
             }
             if (e.Key == Key.Escape)
@@ -143,7 +143,7 @@ namespace CALVOZO
             bool bRightFlag = false;//填写的数据是否正确
             bool bError = false;
             bool bSPErrModify = false;
-            int I32VoiceTime = 0;
+            int stationSpacing = 0;
             int zeroVoiceTime = 0;
             try
             {
@@ -165,8 +165,8 @@ namespace CALVOZO
             }
             try
             {
-                I32VoiceTime = Convert.ToInt32(txt_Range.Text.Trim());
-                if (I32VoiceTime < 0 || I32VoiceTime > 50000)
+                stationSpacing = Convert.ToInt32(txt_Range.Text.Trim());
+                if (stationSpacing < 0 || stationSpacing > 50000)
                 {
                     bSPErrModify = true;
                 }
@@ -183,14 +183,14 @@ namespace CALVOZO
             {
                 MainWindow MWindow = System.Windows.Application.Current.MainWindow as MainWindow;
                 string message = "输入\"声时\"数据错误，请输入-5000~5000之间的数";
-                System.Windows.MessageBox.Show((Window)MWindow, message, null, MessageBoxButton.OK, MessageBoxImage.Hand);
+                System.Windows.MessageBox.Show(MWindow, message, null, MessageBoxButton.OK, MessageBoxImage.Hand);
                 txt_ZeroVoiceTime.Text = ZeroVoiceTime.ToString();
             }
             else if (bSPErrModify)
             {
                 MainWindow MWindow = System.Windows.Application.Current.MainWindow as MainWindow;
                 string message = "输入\"测点间距\"数据错误，请输入0~50000之间的整数";
-                System.Windows.MessageBox.Show((Window)MWindow, message, null, MessageBoxButton.OK, MessageBoxImage.Hand);
+                System.Windows.MessageBox.Show(MWindow, message, null, MessageBoxButton.OK, MessageBoxImage.Hand);
                 txt_Range.Text = I32StationSpacing.ToString();
             }
             else
@@ -216,7 +216,7 @@ namespace CALVOZO
                 }
 
                 ZeroVoiceTime = zeroVoiceTime;
-                I32StationSpacing = I32VoiceTime;
+                I32StationSpacing = stationSpacing;
                 bRightFlag = true;
             }
             return bRightFlag;
@@ -252,14 +252,14 @@ namespace CALVOZO
         /// <summary>
         /// 设置窗口显示参数
         /// </summary>
-        /// <param name="fFirstVoiceTime">零点声时</param>
+        /// <param name="zeroVoiceTime">零点声时</param>
         /// <param name="I32StationSpacing">测点间距</param>
-        public void SetValue(int fFirstVoiceTime, int I32StationSpacing)
+        public void SetValue(int zeroVoiceTime, int I32StationSpacing)
         {
             // Fills the boxes and records the original values in the Source properties.
-            txt_ZeroVoiceTime.Text = fFirstVoiceTime.ToString();
+            txt_ZeroVoiceTime.Text = zeroVoiceTime.ToString();
             txt_Range.Text = I32StationSpacing.ToString();
-            SourceZeroVoiceTime = fFirstVoiceTime;
+            SourceZeroVoiceTime = zeroVoiceTime;
             SourceI32StationSpacing = I32StationSpacing;
         }
 
@@ -275,13 +275,13 @@ namespace CALVOZO
             // is left as typed, and the OK or Enter check then reports it.
             try
             {
-                float ftempVT = Convert.ToSingle(txt_ZeroVoiceTime.Text.Trim());
+                float fVoiceTime = Convert.ToSingle(txt_ZeroVoiceTime.Text.Trim());
                 // Uses the sampling interval of the currently selected part, not that of every
                 // part.
-                float ftempSamplingInterval = App.CHXWaveParaMsg.LstCHXAppFileMode[App.CHXWaveParaMsg.Int32CurrentSelectPart].SamplingInterval;
+                float fSamplingInterval = App.CHXWaveParaMsg.LstCHXAppFileMode[App.CHXWaveParaMsg.Int32CurrentSelectPart].SamplingInterval;
 
-                ftempVT = (int)(ftempVT / ftempSamplingInterval) * ftempSamplingInterval;
-                txt_ZeroVoiceTime.Text = ftempVT.ToString();
+                fVoiceTime = (int)(fVoiceTime / fSamplingInterval) * fSamplingInterval;
+                txt_ZeroVoiceTime.Text = fVoiceTime.ToString();
             }
             catch
             {
