@@ -193,14 +193,14 @@ namespace CALVOZO
                         // copies past the end of the area are dropped.
                         for (int i = 0; i < App.CHXWaveParaMsg.LstCopyTestPoints.Count; i++)
                         {
-                            TestPoint newtest = App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.lstTestpointData.Find(
+                            TestPoint targetPoint = App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.lstTestpointData.Find(
                                 data => data.ParaIndex == i + ts.ParaIndex);
-                            if (newtest == null)
+                            if (targetPoint == null)
                             {
                                 break;
                             }
 
-                            this.PasteSourceToResult(newtest, App.CHXWaveParaMsg.LstCopyTestPoints[i],
+                            this.PasteSourceToResult(targetPoint, App.CHXWaveParaMsg.LstCopyTestPoints[i],
                                 lstTestPointOld, lstTestPointNew);
                         }
 
@@ -234,22 +234,22 @@ namespace CALVOZO
         /// <summary>
         /// 数据拷贝
         /// </summary>
-        /// <param name="oldPoint">测点信息</param>
-        /// <param name="newPoint">测点信息</param>
+        /// <param name="targetPoint">测点信息</param>
+        /// <param name="sourcePoint">测点信息</param>
         /// <param name="lstTestPointOld">测点个数</param>
         /// <param name="lstTestPointNew">测点个数</param>
-        private void PasteSourceToResult(TestPoint oldPoint, TestPoint newPoint, List<TestPoint> lstTestPointOld, List<TestPoint> lstTestPointNew)
+        private void PasteSourceToResult(TestPoint targetPoint, TestPoint sourcePoint, List<TestPoint> lstTestPointOld, List<TestPoint> lstTestPointNew)
         {
             // Both snapshots carry the target's row and column, so undo and redo address the
             // target cell and not the copied point's cell.
-            TestPoint oldTestPoint = new TestPoint() { CurrentRow = oldPoint.CurrentRow, CurrentColumn = oldPoint.CurrentColumn };
-            TestPoint newTestPoint = new TestPoint() { CurrentRow = oldPoint.CurrentRow, CurrentColumn = oldPoint.CurrentColumn };
+            TestPoint oldTestPoint = new TestPoint() { CurrentRow = targetPoint.CurrentRow, CurrentColumn = targetPoint.CurrentColumn };
+            TestPoint newTestPoint = new TestPoint() { CurrentRow = targetPoint.CurrentRow, CurrentColumn = targetPoint.CurrentColumn };
 
             // The order matters. The target is captured first, then overwritten with the copied
             // data, then captured again. Swapping these lines would record the same state twice.
-            oldTestPoint.SetValue(oldPoint);
-            oldPoint.SetValue(newPoint);
-            newTestPoint.SetValue(oldPoint);
+            oldTestPoint.SetValue(targetPoint);
+            targetPoint.SetValue(sourcePoint);
+            newTestPoint.SetValue(targetPoint);
 
             lstTestPointOld.Add(oldTestPoint);
             lstTestPointNew.Add(newTestPoint);
@@ -337,10 +337,10 @@ namespace CALVOZO
             // This toggles the mark on the matching point in the part's list instead of the grid
             // item. A second call unmarks the point. Find returns null, and the access throws, if
             // no point has that ParaIndex.
-            bool isMarkAbor = App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.lstTestpointData.Find(
+            bool isMarked = App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.lstTestpointData.Find(
                                 data => data.ParaIndex == ts.ParaIndex).IsMarkAbnormal;
             App.CHXWaveParaMsg.CurrentComponentPart.CTestArea.lstTestpointData.Find(
-                                data => data.ParaIndex == ts.ParaIndex).IsMarkAbnormal = !isMarkAbor;
+                                data => data.ParaIndex == ts.ParaIndex).IsMarkAbnormal = !isMarked;
 
             //// 表明存在数据处理
 
@@ -348,7 +348,7 @@ namespace CALVOZO
 
             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
             mainWindow.SaveRedoHistoryItem(
-                    isMarkAbor ? WaveOperationType.DeleteOutliers : WaveOperationType.SettingOutliers,
+                    isMarked ? WaveOperationType.DeleteOutliers : WaveOperationType.SettingOutliers,
                     App.CHXWaveParaMsg.Int32CurrentSelectPart,
                     ts.CurrentRow,
                     ts.CurrentColumn,
@@ -845,15 +845,15 @@ namespace CALVOZO
         {
             // The search starts at the parent, so obj itself is never returned even when it is of
             // type T. It returns null at the root of the visual tree.
-            DependencyObject parda = VisualTreeHelper.GetParent(obj);
-            while (parda != null)
+            DependencyObject parent = VisualTreeHelper.GetParent(obj);
+            while (parent != null)
             {
-                if (parda is T)
+                if (parent is T)
                 {
-                    return (T)parda;
+                    return (T)parent;
                 }
 
-                parda = VisualTreeHelper.GetParent(parda);
+                parent = VisualTreeHelper.GetParent(parent);
             }
 
             return null;

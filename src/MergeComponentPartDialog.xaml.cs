@@ -114,18 +114,18 @@ namespace CALVOZO
         /// <summary>
         /// 进入文件目录窗口后，根据参数，选择展开的最后一个节点
         /// </summary>
-        /// <param name="m_strLastExpansionPath"></param>
-        private void AutoOpenLastPath(String m_strLastExpansionPath)
+        /// <param name="strLastExpansionPath"></param>
+        private void AutoOpenLastPath(String strLastExpansionPath)
         {
-            if (m_strLastExpansionPath != "")
+            if (strLastExpansionPath != "")
             {
                 string strDeskPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 // A path under the desktop is walked from the desktop node. For example,
                 // "<Desktop>\A\B\" becomes the segments "A" and "B". A sibling folder whose name
                 // only begins with the desktop folder's name is not under it.
-                if ((m_strLastExpansionPath + "\\").StartsWith(strDeskPath + "\\", StringComparison.Ordinal))
+                if ((strLastExpansionPath + "\\").StartsWith(strDeskPath + "\\", StringComparison.Ordinal))
                 {
-                    string strRelativePath = m_strLastExpansionPath.Replace(strDeskPath, string.Empty);
+                    string strRelativePath = strLastExpansionPath.Replace(strDeskPath, string.Empty);
                     if (strRelativePath.StartsWith("\\"))
                     {
                         strRelativePath = strRelativePath.Substring(1, strRelativePath.Length - 1);
@@ -161,7 +161,7 @@ namespace CALVOZO
                     // Any other path is walked from My Computer. For example, "D:\Data\" splits
                     // into "D:" and "Data", and "D:" matches the drive root whose name "D:\" has
                     // its backslash removed.
-                    string strPath = m_strLastExpansionPath;
+                    string strPath = strLastExpansionPath;
                     if (strPath.StartsWith("\\"))
                     {
                         strPath = strPath.Substring(1, strPath.Length - 1);
@@ -406,18 +406,18 @@ namespace CALVOZO
         /// <param name="e"></param>
         private void Btn_Merger_Click(object sender, RoutedEventArgs e)
         {
-            String strFileName = "";
+            String strPartNames = "";
 
             // Each list entry's Name is a full file path, and merging it adds one or more
             // components.
             foreach (CHXMergeFile file in lstBox_FileList.Items)
             {
-                strFileName += MerageFile(file.Name);                
+                strPartNames += MerageFile(file.Name);                
             }
 
             // An empty result means the list was empty, because every merged file adds at least "
             // [name]".
-            if (strFileName != "")
+            if (strPartNames != "")
             {
                 // Parts are appended to the end of the list, so ParaIndex is renumbered to match
                 // each part's position.
@@ -440,7 +440,7 @@ namespace CALVOZO
 
                 MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
                 mainWindow.testPointView.componentDataForm.IsReDraw = true;
-                mainWindow.UpdateStatusInfo(string.Format("新增构件{0}成功！", strFileName), CHXMessageTypes.Normal);
+                mainWindow.UpdateStatusInfo(string.Format("新增构件{0}成功！", strPartNames), CHXMessageTypes.Normal);
 
                 ///2016-9-29 清除历史命令，防止旧的构件带来影响
                 App.CommandHistoryItemList.Clear();
@@ -467,7 +467,7 @@ namespace CALVOZO
         /// <param name="strFilePath"></param>
         private String MerageFile(String strFilePath)
         {
-            String strFilrName = "";
+            String strPartNames = "";
 
             // The return value of OpenFile is not checked here; the parts are built from whatever
             // the controller holds afterwards.
@@ -489,7 +489,7 @@ namespace CALVOZO
             }
             componentPartPara.SetValue(appFileAnalyse.CCHXFile);
 
-            strFilrName += string.Format(" [{0}]", componentPartPara.ComponentPartName);
+            strPartNames += string.Format(" [{0}]", componentPartPara.ComponentPartName);
 
             ///2016-9-29 构件合并bugtestpoint
             App.CHXWaveParaMsg.LstCHXAppFileMode.Add(appFileMode);
@@ -508,7 +508,7 @@ namespace CALVOZO
                 appFileModeOther.SetValue(otherPartFile, appFileAnalyse.CCHXFile);
                 componentPartParaOther.SetValue(otherPartFile);
 
-                strFilrName += string.Format(" [{0}]", componentPartParaOther.ComponentPartName);
+                strPartNames += string.Format(" [{0}]", componentPartParaOther.ComponentPartName);
 
                 ///2016-9-29 构件合并bugtestpoint
                 App.CHXWaveParaMsg.LstCHXAppFileMode.Add(appFileModeOther);
@@ -516,7 +516,7 @@ namespace CALVOZO
             }
 
 
-            return strFilrName;
+            return strPartNames;
         }
 
         /// <summary>
@@ -606,11 +606,11 @@ namespace CALVOZO
     {
         public BitmapImage Pic { get; set; }
         public string Name { get; set; }
-        public CHXMergeFile(string fullName, BitmapImage bt1)
+        public CHXMergeFile(string fullName, BitmapImage pic)
         {
 
             this.Name = fullName;
-            this.Pic = bt1;
+            this.Pic = pic;
         }
     }
 

@@ -53,7 +53,7 @@ namespace CALVOZO
                 App.CSystemSetData.LstProjectName = App.CSystemSetData.LstProjectName.Distinct().ToList();
                 // Items.Clear resets an editable combo box's text, so the text is saved here and
                 // restored after the items are rebuilt.
-                string strStr = cmb_ProjectName.Text.ToString();
+                string strText = cmb_ProjectName.Text.ToString();
                 cmb_ProjectName.Items.Clear();
                 for (int i = App.CSystemSetData.LstProjectName.Count - 1; i >= 0; i--)
                 {
@@ -64,12 +64,12 @@ namespace CALVOZO
                         cmb_ProjectName.Items.Add(new ComboBoxItem { Content = item });
                     }
                 }
-                cmb_ProjectName.Text = strStr;
+                cmb_ProjectName.Text = strText;
             }
             if (App.CSystemSetData.LstTestingUnit.Count > 0)
             {
                 App.CSystemSetData.LstTestingUnit = App.CSystemSetData.LstTestingUnit.Distinct().ToList();
-                string strStr = cmb_TestUnit.Text.ToString();
+                string strText = cmb_TestUnit.Text.ToString();
                 cmb_TestUnit.Items.Clear();
                 for (int i = App.CSystemSetData.LstTestingUnit.Count - 1; i >= 0; i--)
                 {
@@ -79,12 +79,12 @@ namespace CALVOZO
                         cmb_TestUnit.Items.Add(new ComboBoxItem { Content = item });
                     }
                 }
-                cmb_TestUnit.Text = strStr;
+                cmb_TestUnit.Text = strText;
             }
             if (App.CSystemSetData.LstTestMember.Count > 0)
             {
                 App.CSystemSetData.LstTestMember = App.CSystemSetData.LstTestMember.Distinct().ToList();
-                string strStr = cmb_TestPerson.Text.ToString();
+                string strText = cmb_TestPerson.Text.ToString();
                 cmb_TestPerson.Items.Clear();
                 for (int i = App.CSystemSetData.LstTestMember.Count - 1; i >= 0; i--)
                 {
@@ -94,12 +94,12 @@ namespace CALVOZO
                         cmb_TestPerson.Items.Add(new ComboBoxItem { Content = item });
                     }
                 }
-                cmb_TestPerson.Text = strStr;
+                cmb_TestPerson.Text = strText;
             }
             if (App.CSystemSetData.LstEntrustingParty.Count > 0)
             {
                 App.CSystemSetData.LstEntrustingParty= App.CSystemSetData.LstEntrustingParty.Distinct().ToList();
-                string strStr = cmb_EntrustingParty.Text.ToString();
+                string strText = cmb_EntrustingParty.Text.ToString();
                 cmb_EntrustingParty.Items.Clear();
                 for (int i = App.CSystemSetData.LstEntrustingParty.Count - 1; i >= 0; i--)
                 {
@@ -109,12 +109,12 @@ namespace CALVOZO
                         cmb_EntrustingParty.Items.Add(new ComboBoxItem { Content = item });
                     }
                 }
-                cmb_EntrustingParty.Text = strStr;
+                cmb_EntrustingParty.Text = strText;
             }
             if (App.CSystemSetData.LstSupervisingUnit.Count > 0)
             {
                 App.CSystemSetData.LstSupervisingUnit = App.CSystemSetData.LstSupervisingUnit.Distinct().ToList();
-                string strStr = cmb_SupervisingUnit.Text.ToString();
+                string strText = cmb_SupervisingUnit.Text.ToString();
                 cmb_SupervisingUnit.Items.Clear();
                 for (int i = App.CSystemSetData.LstSupervisingUnit.Count - 1; i >= 0; i--)
                 {
@@ -124,7 +124,7 @@ namespace CALVOZO
                         cmb_SupervisingUnit.Items.Add(new ComboBoxItem { Content = item });
                     }
                 }
-                cmb_SupervisingUnit.Text = strStr;
+                cmb_SupervisingUnit.Text = strText;
             }
         }
 
@@ -826,11 +826,11 @@ namespace CALVOZO
         {
             // Only NUL characters are trimmed. Spaces are kept, so "A" and "A " are stored as
             // different entries.
-            string strStr = cmb_ProjectName.Text.Trim('\0');
-            if (!App.CSystemSetData.LstProjectName.Contains(strStr) && !string.IsNullOrEmpty(strStr) )
+            string strText = cmb_ProjectName.Text.Trim('\0');
+            if (!App.CSystemSetData.LstProjectName.Contains(strText) && !string.IsNullOrEmpty(strText) )
             {
-                App.CSystemSetData.LstProjectName.Add(strStr);
-                cmb_ProjectName.Items.Add(new ComboBoxItem { Content = strStr });
+                App.CSystemSetData.LstProjectName.Add(strText);
+                cmb_ProjectName.Items.Add(new ComboBoxItem { Content = strText });
             }
             // The list keeps at most seven entries, dropping the oldest from the front. For
             // example, with 9 entries the loop runs for i = 8 and 7, removing two and leaving 7.
@@ -845,11 +845,11 @@ namespace CALVOZO
 
         private void Cmb_TestUnit_LostFocus(object sender, RoutedEventArgs e)
         {
-            string strStr = cmb_TestUnit.Text.Trim('\0');
-            if (!App.CSystemSetData.LstTestingUnit.Contains(strStr) && !string.IsNullOrEmpty(strStr))
+            string strText = cmb_TestUnit.Text.Trim('\0');
+            if (!App.CSystemSetData.LstTestingUnit.Contains(strText) && !string.IsNullOrEmpty(strText))
             {
-                App.CSystemSetData.LstTestingUnit.Add(strStr);
-                cmb_TestUnit.Items.Add(new ComboBoxItem { Content = strStr });
+                App.CSystemSetData.LstTestingUnit.Add(strText);
+                cmb_TestUnit.Items.Add(new ComboBoxItem { Content = strText });
             }
             if (App.CSystemSetData.LstTestingUnit.Count > 7)
             {
@@ -862,11 +862,11 @@ namespace CALVOZO
 
         private void Cmb_TestPerson_LostFocus(object sender, RoutedEventArgs e)
         {
-            string strStr = cmb_TestPerson.Text.Trim('\0');
-            if (!App.CSystemSetData.LstTestMember.Contains(strStr) && !string.IsNullOrEmpty(strStr))
+            string strText = cmb_TestPerson.Text.Trim('\0');
+            if (!App.CSystemSetData.LstTestMember.Contains(strText) && !string.IsNullOrEmpty(strText))
             {
-                App.CSystemSetData.LstTestMember.Add(strStr);
-                cmb_TestPerson.Items.Add(new ComboBoxItem { Content = strStr });
+                App.CSystemSetData.LstTestMember.Add(strText);
+                cmb_TestPerson.Items.Add(new ComboBoxItem { Content = strText });
             }
             if (App.CSystemSetData.LstTestMember.Count > 7)
             {
@@ -879,11 +879,11 @@ namespace CALVOZO
 
         private void Cmb_EntrustingParty_LostFocus(object sender, RoutedEventArgs e)
         {
-            string strStr = cmb_EntrustingParty.Text.Trim('\0');
-            if (!App.CSystemSetData.LstEntrustingParty.Contains(strStr) && !string.IsNullOrEmpty(strStr))
+            string strText = cmb_EntrustingParty.Text.Trim('\0');
+            if (!App.CSystemSetData.LstEntrustingParty.Contains(strText) && !string.IsNullOrEmpty(strText))
             {
-                App.CSystemSetData.LstEntrustingParty.Add(strStr);
-                cmb_EntrustingParty.Items.Add(new ComboBoxItem { Content = strStr });
+                App.CSystemSetData.LstEntrustingParty.Add(strText);
+                cmb_EntrustingParty.Items.Add(new ComboBoxItem { Content = strText });
             }
             if (App.CSystemSetData.LstEntrustingParty.Count > 7)
             {
@@ -896,11 +896,11 @@ namespace CALVOZO
 
         private void Cmb_SupervisingUnit_LostFocus(object sender, RoutedEventArgs e)
         {
-            string strStr = cmb_SupervisingUnit.Text.Trim('\0');
-            if (!App.CSystemSetData.LstSupervisingUnit.Contains(strStr) && !string.IsNullOrEmpty(strStr))
+            string strText = cmb_SupervisingUnit.Text.Trim('\0');
+            if (!App.CSystemSetData.LstSupervisingUnit.Contains(strText) && !string.IsNullOrEmpty(strText))
             {
-                App.CSystemSetData.LstSupervisingUnit.Add(strStr);
-                cmb_SupervisingUnit.Items.Add(new ComboBoxItem { Content = strStr });
+                App.CSystemSetData.LstSupervisingUnit.Add(strText);
+                cmb_SupervisingUnit.Items.Add(new ComboBoxItem { Content = strText });
             }
             if (App.CSystemSetData.LstSupervisingUnit.Count > 7)
             {
@@ -993,21 +993,21 @@ namespace CALVOZO
         private bool BCheckIsPositiveNum(string strText)
         {
             //默认为false
-            bool falg = false;
+            bool bIsPositive = false;
             try
             {
                 // Accepts only values strictly greater than zero. Zero, negatives, empty text and
                 // unparsable text all return false, because the conversion exception is swallowed.
                 if (Convert.ToSingle(strText) > 0)
                 {
-                    falg = true;
+                    bIsPositive = true;
                 }
             }
             catch (Exception)
             {
 
             }
-            return falg;
+            return bIsPositive;
         }
 
         private void Txt_ComponentPartName_KeyDown(object sender, KeyEventArgs e)
