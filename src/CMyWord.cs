@@ -248,7 +248,7 @@ namespace CALVOZO
                 bool allpart = cSystemSetData.IsCheckAllComponentPart;
                 // A non-zero value exports every test point of each chosen part. Zero exports only
                 // the currently selected test point.
-                int intpart = cSystemSetData.ICurrentTestPoint;
+                int testPointChoice = cSystemSetData.ICurrentTestPoint;
 
                 // Uses the on-screen size of the single-wave curve for both exported charts, so
                 // the images match what the user sees. A window that has not been laid out yet
@@ -271,7 +271,7 @@ namespace CALVOZO
                         for (int tp = 0; tp < componentPart.CTestArea.lstTestpointData.Count; tp++)
                         {
                             TestPoint testpoint = componentPart.CTestArea.lstTestpointData[tp];
-                            if (intpart != 0 || tp == cHXWaveParaMsg.Int32CurrentSelectTestPoint)
+                            if (testPointChoice != 0 || tp == cHXWaveParaMsg.Int32CurrentSelectTestPoint)
                             {
                                 // A failure on one test point is swallowed so the remaining points
                                 // still export. In that case the point gets no image and no
@@ -360,12 +360,12 @@ namespace CALVOZO
             }
             else
             {
-                string fileNa = "";
+                string pageFileName = "";
                 for (int p = 0; p < doc.PageCount; p++)
                 {
-                    fileNa = fileNameA.Remove(fileNameA.LastIndexOf('.')) + $"_第{(p + 1).ToString()}页." + strEx;
+                    pageFileName = fileNameA.Remove(fileNameA.LastIndexOf('.')) + $"_第{(p + 1).ToString()}页." + strEx;
                     imageSaveOptions.PageIndex = p;
-                    doc.Save(fileNa, imageSaveOptions);
+                    doc.Save(pageFileName, imageSaveOptions);
                 }
                 doc.Cleanup();
                 System.GC.Collect();
@@ -377,14 +377,14 @@ namespace CALVOZO
         /// <summary>
         /// 打开当前导出的图片文件夹
         /// </summary>
-        private void OpenCurPic(string m_strDocFilePath)
+        private void OpenCurPic(string folderPath)
         {
             // Errors are ignored, for example when no shell handler exists for the folder, because
             // the files are already written.
             try
             {
                 System.Diagnostics.Process pro = new System.Diagnostics.Process();
-                pro.StartInfo.FileName = m_strDocFilePath;
+                pro.StartInfo.FileName = folderPath;
                 pro.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Maximized;
                 pro.Start();
             }
@@ -487,14 +487,14 @@ namespace CALVOZO
             // LstComponentPart and LstCHXAppFileMode are indexed together below, so both lists
             // must have at least this many entries.
             int componentPartTotal = m_CHXWavePara.LstComponentPart.Count;
-            bool flagA = m_SystemSetData.IsCheckData;
-            bool flagB = m_SystemSetData.IsCheckTrainWaves;
-            bool flagC = m_SystemSetData.IsCheckDefectDiagram;
-            bool flagD = m_SystemSetData.IsCheckFrequency;
-            bool flagE = m_SystemSetData.IsCheckDefectMarking;
+            bool isCheckData = m_SystemSetData.IsCheckData;
+            bool isCheckTrainWaves = m_SystemSetData.IsCheckTrainWaves;
+            bool isCheckDefectDiagram = m_SystemSetData.IsCheckDefectDiagram;
+            bool isCheckFrequency = m_SystemSetData.IsCheckFrequency;
+            bool isCheckDefectMarking = m_SystemSetData.IsCheckDefectMarking;
             // Kept for a later list of image paths; nothing is added to it in this method.
             List<string> lstImagePath = new List<string>();
-            int iColumns = 1;
+            int iPageCount = 1;
             //这段是测点数据部分设置的关键，该处调整列数，可灵活设置多列布局等样式
             iDataColumnsNum = m_SystemSetData.IsCheckDataPageNum + 1;
             iTrainWavesColumnsNum = m_SystemSetData.IsCheckTrainWavesPageNum + 1;
@@ -505,18 +505,18 @@ namespace CALVOZO
             doc.Sections.Clear();
             for (int index = 0; index < componentPartTotal; index++)
             {
-                if (flagA)
+                if (isCheckData)
                 {
                     int iTestPointTotal = m_CHXWavePara.LstComponentPart[index].CTestArea.lstTestpointData.Count;
                     // Data pages per part = ceil(test points / (blocks per page * DATAMAXLINES)).
                     // For example, with 45 points, 2 blocks and 20 lines: 45 / 40 = 1, remainder
                     // 5, so 2 pages. With 0 points no data page is produced.
-                    iColumns = iTestPointTotal / (iDataColumnsNum * App.DATAMAXLINES);
+                    iPageCount = iTestPointTotal / (iDataColumnsNum * App.DATAMAXLINES);
                     if (iTestPointTotal % (iDataColumnsNum * App.DATAMAXLINES) != 0)
                     {
-                        iColumns++;
+                        iPageCount++;
                     }
-                    for (int j = 0; j < iColumns; j++)
+                    for (int j = 0; j < iPageCount; j++)
                     {
                         // Each page is a separate section, so each one starts on a new page and
                         // carries its own header and footer.
@@ -528,8 +528,8 @@ namespace CALVOZO
                                      cellWidth, //部位的宽度
                                      acrossTableSpace, //全部的宽度
                                      BuilderSection, //section
-                                     flagD,
-                                     flagE, j
+                                     isCheckFrequency,
+                                     isCheckDefectMarking, j
                                      );
                         // Added after the body content. InsertHeaderAndFooter puts the header
                         // before the first child and the footer after the last child of the
@@ -537,7 +537,7 @@ namespace CALVOZO
                         InsertHeaderAndFooter(ref BuilderSection, m_SystemSetData);
                     }
                 }
-                if (flagC)
+                if (isCheckDefectDiagram)
                 {
                     // One defect diagram page per part, whatever the number of test points.
                     Section BuilderSection = builder.CurrentSection.Clone();
@@ -550,17 +550,17 @@ namespace CALVOZO
                                  BuilderSection); //section
                     InsertHeaderAndFooter(ref BuilderSection, m_SystemSetData);
                 }
-                if (flagB)
+                if (isCheckTrainWaves)
                 {
                     int iTestPointTotal = m_CHXWavePara.LstComponentPart[index].CTestArea.lstTestpointData.Count;
                     // Waveform pages use the same ceiling division with TRAINWAVESMAXLINES lines
                     // per block.
-                    iColumns = iTestPointTotal / (iTrainWavesColumnsNum * App.TRAINWAVESMAXLINES);
+                    iPageCount = iTestPointTotal / (iTrainWavesColumnsNum * App.TRAINWAVESMAXLINES);
                     if (iTestPointTotal % (iTrainWavesColumnsNum * App.TRAINWAVESMAXLINES) != 0)
                     {
-                        iColumns++;
+                        iPageCount++;
                     }
-                    for (int j = 0; j < iColumns; j++)
+                    for (int j = 0; j < iPageCount; j++)
                     {
                         Section BuilderSection = builder.CurrentSection.Clone();
                         doc.Sections.Add(BuilderSection);
@@ -618,13 +618,13 @@ namespace CALVOZO
                 pageMinheight = heighValue;
             }//判断高度够不够放两行数据
             int componentPartTotal = m_CHXWavePara.LstComponentPart.Count;
-            bool flagA = m_SystemSetData.IsCheckData;
-            bool flagB = m_SystemSetData.IsCheckTrainWaves;
-            bool flagC = m_SystemSetData.IsCheckDefectDiagram;
-            bool flagD = m_SystemSetData.IsCheckFrequency;
-            bool flagE = m_SystemSetData.IsCheckDefectMarking;
+            bool isCheckData = m_SystemSetData.IsCheckData;
+            bool isCheckTrainWaves = m_SystemSetData.IsCheckTrainWaves;
+            bool isCheckDefectDiagram = m_SystemSetData.IsCheckDefectDiagram;
+            bool isCheckFrequency = m_SystemSetData.IsCheckFrequency;
+            bool isCheckDefectMarking = m_SystemSetData.IsCheckDefectMarking;
             List<string> lstImagePath = new List<string>();
-            int iColumns = 1;
+            int iPageCount = 1;
             //这段是测点数据部分设置的关键，该处调整列数，可灵活设置多列布局等样式
             iDataColumnsNum = m_SystemSetData.IsCheckDataPageNum + 1;
             iTrainWavesColumnsNum = m_SystemSetData.IsCheckTrainWavesPageNum + 1;
@@ -1043,15 +1043,15 @@ namespace CALVOZO
             //将构件波形、部位图、可疑测点检测值绘制
             for (int index = 0; index < componentPartTotal; index++)
             {
-                if (flagA)
+                if (isCheckData)
                 {
                     int iTestPointTotal = m_CHXWavePara.LstComponentPart[index].CTestArea.lstTestpointData.Count;
-                    iColumns = iTestPointTotal / (iDataColumnsNum * App.DATAMAXLINES);
+                    iPageCount = iTestPointTotal / (iDataColumnsNum * App.DATAMAXLINES);
                     if (iTestPointTotal % (iDataColumnsNum * App.DATAMAXLINES) != 0)
                     {
-                        iColumns++;
+                        iPageCount++;
                     }
-                    for (int j = 0; j < iColumns; j++)
+                    for (int j = 0; j < iPageCount; j++)
                     {
                         Section BuilderSection = builder.CurrentSection.Clone();
                         doc.Sections.Add(BuilderSection);
@@ -1061,12 +1061,12 @@ namespace CALVOZO
                                      cellWidth, //部位的宽度
                                      acrossTableSpace, //全部的宽度
                                      BuilderSection, //section
-                                     flagD,
-                                     flagE, j);
+                                     isCheckFrequency,
+                                     isCheckDefectMarking, j);
                         InsertHeaderAndFooter(ref BuilderSection, m_SystemSetData);
                     }
                 }
-                if (flagC)
+                if (isCheckDefectDiagram)
                 {
                     Section BuilderSection = builder.CurrentSection.Clone();
                     doc.Sections.Add(BuilderSection);
@@ -1078,18 +1078,18 @@ namespace CALVOZO
                                  BuilderSection); //section
                     InsertHeaderAndFooter(ref BuilderSection, m_SystemSetData);
                 }
-                if (flagB)
+                if (isCheckTrainWaves)
                 {
-                    // A separate counter is used here, so iColumns from the data block does not
+                    // A separate counter is used here, so iPageCount from the data block does not
                     // leak into the waveform page count.
-                    int iColumns1 = 1;
+                    int iWavePageCount = 1;
                     int iTestPointTotal = m_CHXWavePara.LstComponentPart[index].CTestArea.lstTestpointData.Count;
-                    iColumns1 = iTestPointTotal / (iTrainWavesColumnsNum * App.TRAINWAVESMAXLINES);
+                    iWavePageCount = iTestPointTotal / (iTrainWavesColumnsNum * App.TRAINWAVESMAXLINES);
                     if (iTestPointTotal % (iTrainWavesColumnsNum * App.TRAINWAVESMAXLINES) != 0)
                     {
-                        iColumns1++;
+                        iWavePageCount++;
                     }
-                    for (int j = 0; j < iColumns1; j++)
+                    for (int j = 0; j < iWavePageCount; j++)
                     {
                         Section BuilderSection = builder.CurrentSection.Clone();
                         doc.Sections.Add(BuilderSection);
@@ -1571,12 +1571,11 @@ namespace CALVOZO
         //居中处理
         public static string ConvertStringToLength(string src, int length)
         {
-            int index = 0;
-            index = src.Length;
-            if (index > length)
+            int srcLength = src.Length;
+            if (srcLength > length)
                 return src;
             System.Text.StringBuilder str = new System.Text.StringBuilder();
-            str.Append(' ', (length - index) / 2);
+            str.Append(' ', (length - srcLength) / 2);
             str.Append(src);
 
             str.Append(' ', length - str.Length);
@@ -2073,7 +2072,7 @@ namespace CALVOZO
         /// <param name="paragraphAlignment"></param>
         private void SetParaFormat(Aspose.Words.Paragraph paragraph, ParagraphAlignment paragraphAlignment,
                                     StyleIdentifier styleIdentifier, string styleName, LineSpacingRule lineSpacingRule,
-                                    double lineSp, bool isAddsBFEAL, bool isASBFEAD, bool isWordWrap)
+                                    double lineSp, bool isAddSpaceFarEastAlpha, bool isAddSpaceFarEastDigit, bool isWordWrap)
         {
             paragraph.ParagraphFormat.Alignment = paragraphAlignment;// 设置段落格式
             paragraph.ParagraphFormat.StyleIdentifier = styleIdentifier;// 字符样式
@@ -2082,8 +2081,8 @@ namespace CALVOZO
             paragraph.ParagraphFormat.LineSpacing = lineSp;
 
             // Controls the automatic spacing between CJK text and Latin letters or digits.
-            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndAlpha = isAddsBFEAL;
-            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndDigit = isASBFEAD;
+            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndAlpha = isAddSpaceFarEastAlpha;
+            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndDigit = isAddSpaceFarEastDigit;
         }
 
         /// <summary>
@@ -2285,12 +2284,12 @@ namespace CALVOZO
                                  new string[]{"","M","MM","MMM",""}
 
                                };
-            int s = 0; int index = 0; string result = "";
+            int digit = 0; int index = 0; string result = "";
             while (num != 0)
             {
-                s = num % 10;
+                digit = num % 10;
                 num = num / 10;
-                result = roman[index][s] + result;
+                result = roman[index][digit] + result;
                 index++;
             }
             return result;
@@ -2593,11 +2592,11 @@ namespace CALVOZO
         {
             DrawProjectTitle(_CAppFileMode, _componentPart, section, dAcrossTableSpace, CellWidth, 25);
             DrawPart(_componentPart, section, dAcrossTableSpace, 25);
-            double dClearWidthA = RowHeight - 25 - 25;
+            double dClearHeight = RowHeight - 25 - 25;
             Table table = new Table(doc);
 
             Row builderRow = new Row(doc);
-            SetRowFormat(builderRow, HeightRule.Exactly, dClearWidthA, true, false);
+            SetRowFormat(builderRow, HeightRule.Exactly, dClearHeight, true, false);
             //构件展示图
             Cell builderCell = new Cell(doc);
             Paragraph builderParagraph = new Paragraph(doc);
@@ -2606,7 +2605,7 @@ namespace CALVOZO
 
             Shape shape = new Shape(doc, ShapeType.Image);
             double width = CellWidth;
-            double height = dClearWidthA;
+            double height = dClearHeight;
             int offsetX = 0;
             int offsetY = 0;
             int rotation = 90;
@@ -2684,11 +2683,11 @@ namespace CALVOZO
                 }
             }
 
-            double dClearWidthA = RowHeight - 25 - 25;
+            double dClearHeight = RowHeight - 25 - 25;
             Table table = new Table(doc);
 
             Row builderRow = new Row(doc);
-            SetRowFormat(builderRow, HeightRule.Exactly, dClearWidthA, true, false);
+            SetRowFormat(builderRow, HeightRule.Exactly, dClearHeight, true, false);
             //构件展示图
             Cell builderCell = new Cell(doc);
             Paragraph builderParagraph = new Paragraph(doc);
@@ -2697,7 +2696,7 @@ namespace CALVOZO
 
             Shape shape = new Shape(doc, ShapeType.Image);
             double width = CellWidth;
-            double height = dClearWidthA;
+            double height = dClearHeight;
             int OpacityTextHeight = 30;
             int OpacityTextFontSize = 10;
             int DistanceFontToCoordinateLine = 20;
@@ -2827,16 +2826,16 @@ namespace CALVOZO
             columnName.Add("声时(us)");
             columnName.Add("声速(km/s)");
             columnName.Add("幅度(dB)");
-            int iColumnIndex = 5;
+            int iColumnCount = 5;
             if (isCheckFrequency)
             {
                 columnName.Add("主频(kHz)");
-                iColumnIndex = 6;
+                iColumnCount = 6;
             }
 
             // The remaining width of one block is split across the value columns. For example,
             // with 496 pt, 2 blocks, a 50 pt label and 6 columns: (248 - 50) / 5 = 39.6 pt.
-            double NormalDist = ((dAcrossTableSpace / iDataColumnsNum) - StrShortTextWidth) / (iColumnIndex - 1);
+            double NormalDist = ((dAcrossTableSpace / iDataColumnsNum) - StrShortTextWidth) / (iColumnCount - 1);
 
             for (int i = 0; i <= App.DATAMAXLINES; i++)
             {
@@ -2852,7 +2851,7 @@ namespace CALVOZO
                 {
                     SetRowFormat(builderRow, HeightRule.Exactly, TableHeight, true, false);
                 }
-                for (int j = 0; j < iColumnIndex * iDataColumnsNum; j++)
+                for (int j = 0; j < iColumnCount * iDataColumnsNum; j++)
                 {
                     Cell builderCell = new Cell(doc);
                     Paragraph builderParagraph = new Paragraph(doc);
@@ -2886,8 +2885,8 @@ namespace CALVOZO
                                 #region 添加空行
                                 if (j == 0)
                                 {
-                                    double temp = StrShortTextWidth + (iColumnIndex - 1) * NormalDist;
-                                    SetCellFormat(builderCell, temp, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.First);
+                                    double blockWidth = StrShortTextWidth + (iColumnCount - 1) * NormalDist;
+                                    SetCellFormat(builderCell, blockWidth, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.First);
                                 }
                                 else
                                 {
@@ -2899,8 +2898,8 @@ namespace CALVOZO
                             {
                                 if (j == 0)
                                 {
-                                    double temp = StrShortTextWidth + (iColumnIndex - 1) * NormalDist;
-                                    SetCellFormat(builderCell, temp, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.Previous);
+                                    double blockWidth = StrShortTextWidth + (iColumnCount - 1) * NormalDist;
+                                    SetCellFormat(builderCell, blockWidth, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.Previous);
                                 }
                                 else
                                 {
@@ -2954,8 +2953,8 @@ namespace CALVOZO
                             {
                                 if (j - columnName.Count == 0)
                                 {
-                                    double temp = StrShortTextWidth + (iColumnIndex - 1) * NormalDist;
-                                    SetCellFormat(builderCell, temp, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.First);
+                                    double blockWidth = StrShortTextWidth + (iColumnCount - 1) * NormalDist;
+                                    SetCellFormat(builderCell, blockWidth, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.First);
                                 }
                                 else
                                 {
@@ -2966,8 +2965,8 @@ namespace CALVOZO
                             {
                                 if (j - columnName.Count == 0)
                                 {
-                                    double temp = StrShortTextWidth + (iColumnIndex - 1) * NormalDist;
-                                    SetCellFormat(builderCell, temp, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.Previous);
+                                    double blockWidth = StrShortTextWidth + (iColumnCount - 1) * NormalDist;
+                                    SetCellFormat(builderCell, blockWidth, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.Previous);
                                 }
                                 else
                                 {
@@ -3089,7 +3088,7 @@ namespace CALVOZO
         {
             var table = new Table(doc);
             List<string> columnName1 = new List<string>();
-            int iColumnIndex = 5;
+            int iColumnCount = 5;
             columnName1.Add("测点序号");
             columnName1.Add("测距(mm)");
             columnName1.Add("声时(us)");
@@ -3098,9 +3097,9 @@ namespace CALVOZO
             if (isCheckFrequency)
             {
                 columnName1.Add("主频(kHz)");
-                iColumnIndex = 6;
+                iColumnCount = 6;
             }
-            double NormalDist = (dCellWidth - StrShortTextWidth) / (iColumnIndex - 1);
+            double NormalDist = (dCellWidth - StrShortTextWidth) / (iColumnCount - 1);
 
             // One header row plus one row per point. This table does not pad with blank rows, so
             // the table height varies.
@@ -3115,7 +3114,7 @@ namespace CALVOZO
                 {
                     SetRowFormat(builderRow, HeightRule.Exactly, TableHeight, true, false);
                 }
-                for (int j = 0; j < iColumnIndex; j++)
+                for (int j = 0; j < iColumnCount; j++)
                 {
                     Cell builderCell = new Cell(doc);
                     Paragraph builderParagraph = new Paragraph(doc);
@@ -3237,15 +3236,15 @@ namespace CALVOZO
             // The number of fields depends on the print mode and custom header flags. With none,
             // no rows are drawn.
             InitProjectElementName(columnName);
-            int iWidth = 0;
+            int iRowCount = 0;
             if (columnName.Count > 0)
             {
                 // Three label/value pairs per row, so rows = ceil(count / 3). For example, 11
                 // fields give 4 rows and the last row holds 2 pairs.
-                iWidth = (columnName.Count - 1) / 3 + 1;
+                iRowCount = (columnName.Count - 1) / 3 + 1;
             }
             //添加列
-            for (int i = 0; i < iWidth; i++)
+            for (int i = 0; i < iRowCount; i++)
             {
                 Row builderRow = new Row(doc);
                 int iLeng = 6;
@@ -3277,7 +3276,7 @@ namespace CALVOZO
                     }
                 }
                 //决定每行的宽度；
-                if (i < iWidth - 1)
+                if (i < iRowCount - 1)
                 {
                     iLeng = 6;
                     for (int j = 0; j < iLeng; j++)
@@ -3399,13 +3398,13 @@ namespace CALVOZO
             columnName.Add("临界值2");
             columnName.Add("声速km/s");
             columnName.Add("幅度dB");
-            int iColumnNum = 3;
+            int iRowCount = 3;
             if (isCheckFrequency)
             {
                 columnName.Add("主频kHz");
-                iColumnNum = 4;
+                iRowCount = 4;
             }
-            for (int i = 0; i < iColumnNum; i++)
+            for (int i = 0; i < iRowCount; i++)
             {
                 Row builderRow = new Row(doc);
                 int iLeng = 8;
