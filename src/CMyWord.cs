@@ -1650,9 +1650,9 @@ namespace CALVOZO
                 {
                     // .Value throws when a useful point has no reading, so useful points must
                     // carry all three readings.
-                    listFirstVoiceAmplitude.Add((float)testPointData.FirstVoiceAmplitude.Value);
-                    listFirstVoiceSpeed.Add((float)testPointData.FirstVoiceSpeed.Value);
-                    listBasicFrequency.Add((float)testPointData.BasicFrequency.Value);
+                    listFirstVoiceAmplitude.Add(testPointData.FirstVoiceAmplitude.Value);
+                    listFirstVoiceSpeed.Add(testPointData.FirstVoiceSpeed.Value);
+                    listBasicFrequency.Add(testPointData.BasicFrequency.Value);
                 }
             }
 
