@@ -9,13 +9,13 @@ namespace CALVOZO
     public class AsposeHelper
     {
         /// <summary>
-        /// The argument is passed straight to ImageSaveOptions, so any SaveFormat works despite the
-        /// name. At 300 dpi an A4 page renders at about 2480 x 3508 pixels. JpegQuality has an
+        /// The argument is passed straight to ImageSaveOptions, so any SaveFormat works.
+        /// At 300 dpi an A4 page renders at about 2480 x 3508 pixels. JpegQuality has an
         /// effect only for JPEG output.
         /// </summary>
-        public static ImageSaveOptions GetImageSaveOption(SaveFormat png)
+        public static ImageSaveOptions GetImageSaveOption(SaveFormat saveFormat)
         {
-            ImageSaveOptions imageOptions = new ImageSaveOptions(png);
+            ImageSaveOptions imageOptions = new ImageSaveOptions(saveFormat);
 
             imageOptions.Resolution = 300;
 

@@ -118,7 +118,7 @@ namespace CALVOZO
         /// <summary>
         /// 打开前检测本机是否安装excel
         /// </summary>
-        private void OpenCurExcel(string wordPath)
+        private void OpenCurExcel(string excelPath)
         {
             // Opening depends on the shell association for the file type, so nothing is launched
             // without Office.
@@ -126,7 +126,7 @@ namespace CALVOZO
                 new Process
                 {
                     //打开生成的文件
-                    StartInfo = { FileName = wordPath, WindowStyle = ProcessWindowStyle.Maximized }
+                    StartInfo = { FileName = excelPath, WindowStyle = ProcessWindowStyle.Maximized }
                 }.Start();
         }
 

@@ -28,10 +28,10 @@ namespace CALVOZO
             UpdateWavePicAreaEnable(m_bisShowWavePicArea);
         }
 
-        private void UpdateWavePicAreaEnable(bool m_bisShowWavePicArea)
+        private void UpdateWavePicAreaEnable(bool isShowWavePicArea)
         {
-            this.chb_WaveMap.IsEnabled = m_bisShowWavePicArea;
-            if (m_bisShowWavePicArea == false)
+            this.chb_WaveMap.IsEnabled = isShowWavePicArea;
+            if (isShowWavePicArea == false)
             {
                 // This changes only the target; the stored setting becomes false only if OK pushes
                 // it back through UpdateValue.

@@ -211,13 +211,13 @@ namespace CALVOZO
             // RecentColors uses PropertyChanged instead of Explicit, and App.CHXWaveParaMsg is the
             // source, not App.CSystemSetData. Changes to the recent list therefore reach the
             // source at once, even when the dialog is cancelled.
-            Binding recentRolorsBinding = new Binding("RecentColors") { Source = App.CHXWaveParaMsg, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged };
+            Binding recentColorsBinding = new Binding("RecentColors") { Source = App.CHXWaveParaMsg, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged };
             // One Binding object serves all four pickers, so they share a single recent-colours
             // list. A colour picked on one line shows up in the recent list of the other three.
-            XCTK_WaveColor.SetBinding(ColorPicker.RecentColorsProperty, recentRolorsBinding);
-            XCTK_XColor.SetBinding(ColorPicker.RecentColorsProperty, recentRolorsBinding);
-            XCTK_YColor.SetBinding(ColorPicker.RecentColorsProperty, recentRolorsBinding);
-            XCTK_ZeroColor.SetBinding(ColorPicker.RecentColorsProperty, recentRolorsBinding);
+            XCTK_WaveColor.SetBinding(ColorPicker.RecentColorsProperty, recentColorsBinding);
+            XCTK_XColor.SetBinding(ColorPicker.RecentColorsProperty, recentColorsBinding);
+            XCTK_YColor.SetBinding(ColorPicker.RecentColorsProperty, recentColorsBinding);
+            XCTK_ZeroColor.SetBinding(ColorPicker.RecentColorsProperty, recentColorsBinding);
         }
 
         /// <summary>
@@ -291,13 +291,13 @@ namespace CALVOZO
             // font in both lists.
             foreach (FontFamily font in Fonts.SystemFontFamilies)
             {
-                LanguageSpecificStringDictionary GetFontName = font.FamilyNames;
+                LanguageSpecificStringDictionary familyNames = font.FamilyNames;
                 // A font's zh-cn family name is used when it has one, otherwise its en-us name. A
                 // font with neither name is skipped and takes no index.
-                if (GetFontName.ContainsKey(System.Windows.Markup.XmlLanguage.GetLanguage("zh-cn")))
+                if (familyNames.ContainsKey(System.Windows.Markup.XmlLanguage.GetLanguage("zh-cn")))
                 {
                     string fontName;
-                    if (GetFontName.TryGetValue(System.Windows.Markup.XmlLanguage.GetLanguage("zh-cn"), out fontName))
+                    if (familyNames.TryGetValue(System.Windows.Markup.XmlLanguage.GetLanguage("zh-cn"), out fontName))
                     {
                         CBfontFamily.Items.Add(new System.Windows.Controls.ComboBoxItem() { Content = fontName });
                         CBfootFamily2.Items.Add(new System.Windows.Controls.ComboBoxItem() { Content = fontName });
@@ -321,7 +321,7 @@ namespace CALVOZO
                 else //en-us 可添加其他语言
                 {
                     string fontName;
-                    if (GetFontName.TryGetValue(System.Windows.Markup.XmlLanguage.GetLanguage("en-us"), out fontName))
+                    if (familyNames.TryGetValue(System.Windows.Markup.XmlLanguage.GetLanguage("en-us"), out fontName))
                     {
                         CBfontFamily.Items.Add(new System.Windows.Controls.ComboBoxItem() { Content = fontName });
                         CBfootFamily2.Items.Add(new System.Windows.Controls.ComboBoxItem() { Content = fontName });

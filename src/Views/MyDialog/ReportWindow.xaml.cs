@@ -69,17 +69,17 @@ namespace CALVOZO
             for(int i = 0; i < vectProjectPath.Count ; i++)
             {
                 CHXWavePara objCHXWavePara = new CHXWavePara();
-                CAppFileController poRCHXAnalyseFile = new CAppFileController();
+                CAppFileController objAppFileController = new CAppFileController();
                 ProjectMessagePara objProjectMessagePara = new ProjectMessagePara();
                 CMyWord myWord = new CMyWord();
                 string strFileName = vectProjectPath[i];
-                poRCHXAnalyseFile.OpenFile(strFileName, true);
+                objAppFileController.OpenFile(strFileName, true);
                 //obj值赋值
-                objCHXWavePara.SetValue(poRCHXAnalyseFile,false);
+                objCHXWavePara.SetValue(objAppFileController,false);
                 // The first part is the current one; these setters reach no main window (there is none).
                 objCHXWavePara.CurrentComponentPart = objCHXWavePara.LstComponentPart[0];
                 objCHXWavePara.CurrentFileMode = objCHXWavePara.LstCHXAppFileMode[0];
-                objProjectMessagePara.SetValue(poRCHXAnalyseFile);
+                objProjectMessagePara.SetValue(objAppFileController);
                 // The name has second precision, so two files with the same project name done in
                 // the same second give the same path. Characters not allowed in file names become
                 // "_", so the report stays in the output folder.
