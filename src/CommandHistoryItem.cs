@@ -139,13 +139,11 @@ namespace CALVOZO
                         mainWindow.SettingAutomaticInterpretation(this.Int32CurrentSelectPart, (ComponentPart)this.PreviousState);
                         break;
                     case WaveOperationType.Amendment:
-                        // The same method name gets two overloads here. This list form takes a
-                        // flag that is true on undo and false on redo, while digital filtering
-                        // uses the part-index and FilterPara overload.
+                        // The flag is true on undo and false on redo.
                         mainWindow.SettingZeroVoiceTime((List<Amendment>)this.PreviousState, true);
                         break;
                     case WaveOperationType.Digitalfiltering:
-                        mainWindow.SettingZeroVoiceTime(this.Int32CurrentSelectPart, (FilterPara)this.PreviousState);
+                        mainWindow.SettingDigitalFilter(this.Int32CurrentSelectPart, (FilterPara)this.PreviousState);
                         break;
                     case WaveOperationType.SetDistanceMeasurement:
                         mainWindow.SettingDistanceMeasurement(this.Int32CurrentSelectPart, this.Int32CurrentSelectRowNum, this.Int32CurrentSelectColumnNum, (int)this.PreviousState);
@@ -336,7 +334,7 @@ namespace CALVOZO
                         mainWindow.SettingZeroVoiceTime((List<Amendment>)this.PresentState, false);
                         break;
                     case WaveOperationType.Digitalfiltering:
-                        mainWindow.SettingZeroVoiceTime(this.Int32CurrentSelectPart, (FilterPara)this.PresentState);
+                        mainWindow.SettingDigitalFilter(this.Int32CurrentSelectPart, (FilterPara)this.PresentState);
                         break;
                     case WaveOperationType.SetDistanceMeasurement:
                         mainWindow.SettingDistanceMeasurement(this.Int32CurrentSelectPart, this.Int32CurrentSelectRowNum, this.Int32CurrentSelectColumnNum, (int)this.PresentState);

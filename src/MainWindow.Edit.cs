@@ -338,7 +338,7 @@ namespace CALVOZO
             bool isDeal = App.CHXWaveParaMsg.BIsDeal;
             FilterPara oldFilter = new FilterPara() { LowPassFilter = area.LowPassFilter, HighPassFilter = area.HighPassFilter, IsCalLowFilter = area.IsCalLowFilter, IsCalHighFilter = area.IsCalHighFilter };
             FilterPara newFilter = new FilterPara() { LowPassFilter = dlg.FLow, HighPassFilter = dlg.FHigh, IsCalLowFilter = dlg.cbk_Low.IsChecked == true, IsCalHighFilter = dlg.cbk_High.IsChecked == true };
-            this.SettingZeroVoiceTime(part, newFilter);
+            this.SettingDigitalFilter(part, newFilter);
             this.SaveRedoHistoryItem(WaveOperationType.Digitalfiltering, part, 0, 0, isDeal, oldFilter, newFilter);
             App.CHXWaveParaMsg.BIsDeal = true;
         }
@@ -346,7 +346,7 @@ namespace CALVOZO
         /// <summary>
         /// 设置构件的数字滤波参数并重算(数字滤波及其撤销/重做)
         /// </summary>
-        public void SettingZeroVoiceTime(int part, FilterPara filter)
+        public void SettingDigitalFilter(int part, FilterPara filter)
         {
             TestArea area = App.CHXWaveParaMsg.LstComponentPart[part].CTestArea;
             area.LowPassFilter = filter.LowPassFilter;

@@ -43,7 +43,7 @@ namespace CALVOZO.Tests
             yield return Row(WaveOperationType.Amendment, amendBefore, amendAfter, MessageType.NULL,
                 Call("SettingZeroVoiceTime", amendBefore, true), Call("SettingZeroVoiceTime", amendAfter, false));
             yield return Row(WaveOperationType.Digitalfiltering, filterBefore, filterAfter, MessageType.NULL,
-                Call("SettingZeroVoiceTime", 1, filterBefore), Call("SettingZeroVoiceTime", 1, filterAfter));
+                Call("SettingDigitalFilter", 1, filterBefore), Call("SettingDigitalFilter", 1, filterAfter));
             yield return Row(WaveOperationType.SetDistanceMeasurement, 200, 250, MessageType.NULL,
                 Call("SettingDistanceMeasurement", 1, 2, 3, 200), Call("SettingDistanceMeasurement", 1, 2, 3, 250));
             yield return Row(WaveOperationType.ChangeSingleOrMulitiPart, true, false, MessageType.NULL,

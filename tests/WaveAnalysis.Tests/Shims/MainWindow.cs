@@ -37,7 +37,7 @@ namespace CALVOZO
         public void SettingProjectMessage(int part, object value, MessageType type) { Record("SettingProjectMessage", part, value, type); }
         public void SettingAutomaticInterpretation(int part, ComponentPart snapshot) { Record("SettingAutomaticInterpretation", part, snapshot); }
         public void SettingZeroVoiceTime(List<Amendment> amendments, bool isUndo) { Record("SettingZeroVoiceTime", amendments, isUndo); }
-        public void SettingZeroVoiceTime(int part, FilterPara filter) { Record("SettingZeroVoiceTime", part, filter); }
+        public void SettingDigitalFilter(int part, FilterPara filter) { Record("SettingDigitalFilter", part, filter); }
         public void SwitchSingleOrMulitiPart(bool single) { Record("SwitchSingleOrMulitiPart", single); }
     }
 
