@@ -243,13 +243,13 @@ namespace CALVOZO
                     //命令行里带有txt则获取该txt
                     string strTxtPath = string.Empty;
                     //命令行最后一项就是导出路径
-                    string strChxPath = string.Empty;
+                    string strOutputPath = string.Empty;
                     //获取的命令是"-projectreport" "D:\分析软件\IXREMEX-CQX-workshop\IXREMEX-CQX-workshop\bin\Debug\22222.txt" "D:\分析软件\IXREMEX-CQX-workshop\IXREMEX-CQX-workshop\bin\Debug\20160926_004_WordTest.chx"
                     string[] strcommandarr = strcommand.Split('"');
 
                     // Splitting on quotes leaves each quoted argument as its own piece. strTxtPath
-                    // becomes the last piece containing "txt". strChxPath becomes the last non-empty
-                    // piece from there on, which is the final argument (the chx path).
+                    // becomes the last piece containing "txt". strOutputPath becomes the last non-empty
+                    // piece from there on, which is the final argument (the output folder).
                     for (int i = 0; i < strcommandarr.Length; i++)
                     {
                         if (strcommandarr[i].Contains("txt"))
@@ -258,12 +258,12 @@ namespace CALVOZO
                         }
                         if (strTxtPath != string.Empty && strcommandarr[i] != "")
                         {
-                            strChxPath = strcommandarr[i];
+                            strOutputPath = strcommandarr[i];
                         }
                     }
 
                     ReportProjectFileTxtPath = strTxtPath;
-                    ReportModeFilePath = strChxPath;
+                    ReportModeFilePath = strOutputPath;
 
                     //执行打印单页页面
                     StartupUri = new Uri("Views/MyDialog/ReportWindow.xaml", UriKind.Relative);
